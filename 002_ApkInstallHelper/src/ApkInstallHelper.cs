@@ -1,0 +1,656 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Runtime.InteropServices;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using System.Xml;
+
+using AdbTools;
+
+using ICSharpCode.SharpZipLib.Zip;
+
+using Microsoft.Win32;
+
+namespace ApkInstallHelper
+{
+    public partial class ApkInstallHelper : Form
+    {
+        [DllImport("shell32.dll", EntryPoint = "SHGetFileInfo")]
+        public static extern IntPtr SHGetFileInfo(string pszPath, uint dwFileAttributes, ref SHFILEINFO psfi, uint cbSizeFileInfo, uint uFlags);
+
+        [DllImport("User32.dll", EntryPoint = "FindWindow")]
+        public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
+
+        [DllImport("User32.dll", EntryPoint = "ShowWindow")]
+        public static extern bool ShowWindow(IntPtr lpClassName, int nCmdShow);
+
+        /// <summary>
+        /// Keyed by lowercase permission name.
+        /// </summary>
+        Dictionary<string, Permission> PerMissionDictionary = new Dictionary<string, Permission>();
+        /// <summary>
+        /// Stays set after the first pick so later installs skip the phone dialog.
+        /// </summary>
+        AnDroidClient selectAdc;//保留下的手机
+        String filepath;
+        FileInfo f;
+        string newpath;
+        int FormState;
+        Bitmap woringIco = new Bitmap(Application.StartupPath + "\\images\\Littleicons\\warning_32.png");
+        List<Permission> PermissionList = new List<Permission>();
+        /// <summary>
+        /// Y offset in Pan_Permission where the next permission row is drawn.
+        /// </summary>
+        int h = 10;
+        string InstallMessage = string.Empty;
+        int time = 3;
+
+        /// <summary>
+        /// Field order and sizes must match the native SHFILEINFO (260 = MAX_PATH). The struct and
+        /// the import both use the default ANSI character set.
+        /// </summary>
+        public struct SHFILEINFO
+        {
+            public IntPtr hIcon;
+            public IntPtr iIcon;
+            public uint dwAttributes;
+
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
+            public string szDisplayName;
+
+            [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 80)]
+            public string szTypeName;
+        }
+
+        public enum SHGFI
+        {
+            SHGFI_ICON = 0x000000100,
+            SHGFI_LARGEICON = 0x000000000,///默认
+            SHGFI_USEFILEATTRIBUTES = 0x000000010
+        }
+
+        public ApkInstallHelper(String _fielpath)
+        {
+            InitializeComponent();
+            if (!File.Exists(_fielpath))
+            {
+                byte[] bytes = Encoding.Default.GetBytes(_fielpath);
+                filepath = Encoding.Default.GetString(bytes);
+
+                if (!File.Exists(filepath))
+                {
+                    MessageBox.Show(filepath + "文件无法打开！");
+                    Application.Exit();
+                }
+            }
+            else
+            {
+                filepath = _fielpath;
+            }
+
+            try
+            {
+                string filename = Path.GetFileName(filepath);
+                // Example: a 20-character name shows its first 15 characters followed by "...".
+                if (filename.Length > 15)
+                {
+                    filename = filename.Substring(0, 15) + "...";
+                }
+                Lab_FileName.Text = filename;
+
+                XmlDocument xml = new XmlDocument();
+                xml.Load(Application.StartupPath + "\\permInfo.xml");
+                XmlNodeList permlist = xml.SelectNodes("response/Permission");
+                foreach (XmlNode permnode in permlist)
+                {
+                    Permission p = new Permission();
+                    // Names are lowercased because GetAPKInfor lowercases the aapt output before
+                    // lookup. Both sides must stay lowercase or no permission will match.
+                    string name = permnode.SelectSingleNode("name").InnerText.ToLower();
+                    string perstring = permnode.SelectSingleNode("perstring").InnerText;
+                    string grostring = permnode.SelectSingleNode("grostring").InnerText;
+                    int lvi = int.Parse(permnode.SelectSingleNode("level").InnerText);
+                    p.Name = name;
+                    p.PermissionInfo = perstring;
+                    p.Grostring = grostring;
+                    if (lvi == 0)
+                    {
+                        p.Level = WoringType.还行;
+                    }
+                    else
+                    {
+                        p.Level = WoringType.危险;
+                    }
+                    // A duplicate name makes Add throw. So does a missing child node or a
+                    // non-numeric level. The empty catch then stops loading every later entry.
+                    PerMissionDictionary.Add(p.Name, p);
+                }
+            }
+            catch 
+            { 
+            }
+
+        }
+        private void Form1_Load(object sender, EventArgs e)
+        {
+            if (filepath != null)
+            {
+                // f must be set before GetAPKInfor, because GetIco reads f.FullName.
+                f = new FileInfo(filepath);
+                Lab_Size.Text= AdbHelper.GetSizeByString(f.Length.ToString());
+                try
+                {
+                    GetAPKInfor();
+                }
+                catch 
+                { 
+                }
+            }
+        }
+
+        private void GetAPKInfor()
+        {
+            System.Diagnostics.Process proc = new System.Diagnostics.Process();
+            proc.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory + "\\apktool\\aapt.exe";
+            // The path is quoted only when it holds a space, so aapt receives it as one argument.
+            if (filepath.Contains(" "))
+            {
+                proc.StartInfo.Arguments = "d badging \"" + filepath + "\"";
+            }
+            else
+            {
+                proc.StartInfo.Arguments = "d badging " + filepath;
+            }
+            proc.StartInfo.UseShellExecute = false;
+            proc.StartInfo.RedirectStandardInput = true;
+            proc.StartInfo.RedirectStandardOutput = true;
+            proc.StartInfo.RedirectStandardError = true;
+            proc.StartInfo.CreateNoWindow = true;
+            proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+            proc.Start();
+            String outputText = null;
+            outputText = proc.StandardOutput.ReadToEnd();
+            if (outputText == null)
+            {
+                return;
+            }
+            // StandardOutput is decoded with the system code page. Turning it back into bytes with
+            // Encoding.Default and decoding them as UTF-8 recovers the UTF-8 text aapt wrote.
+            byte[] bytes = Encoding.Default.GetBytes(outputText);
+            outputText = Encoding.UTF8.GetString(bytes);
+            outputText = outputText.ToLower();
+            // GetName must run before GetLable, which falls back to Lab_Pak.Text. An exception in
+            // any step is caught in Form1_Load and skips all later steps.
+            GetVersionName(outputText);
+            GetName(outputText);
+            GetLable(outputText);
+            GetIco(outputText);
+            GetSdkVi(outputText);
+            GetPermission(outputText);
+            foreach (Permission p in PermissionList)
+            {
+                DrawPreItem(p);
+            }
+        }
+
+        private void DrawPermission()
+        { 
+
+        }
+
+        /// <summary>
+        /// Walks the uses-permission entries one per recursive call. Each call cuts the text after
+        /// the closing quote of the current entry and passes the rest on. Level 危险 entries are
+        /// drawn as soon as they are found. Level 还行 entries are kept in PermissionList and drawn
+        /// after the scan, so risky ones appear first in the panel.
+        /// </summary>
+        private void GetPermission(String info)
+        {
+            string info1 = "uses-permission:'";
+            int v1 = info.IndexOf(info1, 0, info.Length);
+            if (v1 < 0)
+            {
+                return;
+            }
+            info = info.Substring(v1 + info1.Length, info.Length - v1 - info1.Length);
+            v1 = info.IndexOf("'", 0, info.Length);
+            info1 = info.Substring(0, v1);
+            Permission p;
+            if (PerMissionDictionary.ContainsKey(info1))
+            {
+                p = PerMissionDictionary[info1];
+            }
+            else {
+                return;
+            }
+            if (p.Level == WoringType.还行)
+            {
+                PermissionList.Add(p);
+            }
+            else
+            {
+                DrawPreItem(p);
+            }
+            info = info.Substring(v1 + 1, info.Length - v1 - 1);
+            GetPermission(info);
+        }
+
+        /// <summary>
+        /// Lays out one permission row at vertical offset h. The title sits at h+8 and the
+        /// description at h+15+17. h then moves below the description plus 5 px.
+        /// </summary>
+        private void DrawPreItem(Permission p)
+        {
+            if (p.Level == WoringType.还行)
+            {
+                PictureBox pictureBox3 = new PictureBox();
+                pictureBox3.Image = woringIco;
+                pictureBox3.SizeMode = PictureBoxSizeMode.AutoSize;
+                pictureBox3.Location = new Point(5, h);
+                Pan_Permission.Controls.Add(pictureBox3);
+            }
+            Label lab = new Label();
+            lab.Text = p.PermissionInfo;
+            lab.Location = new Point(5 + woringIco.Width + 10, h + 8);
+            lab.Font = new Font(this.Font, FontStyle.Bold);
+            Graphics g = this.CreateGraphics();
+            lab.Size = new Size(200, 17);
+            Pan_Permission.Controls.Add(lab);
+            Label lab2 = new Label();
+            lab2.Text = p.Grostring;
+            lab2.Location = new Point(20, h + 15 + lab.Height);
+            string nnn = string.Empty; ;
+            string nn = string.Empty;
+            // With the 270 px panel from the designer this gives 270 - 20 - 35 = 215 px per line.
+            int width = Pan_Permission.Width - lab2.Location.X - 35;
+            // Adds one character at a time and measures. The break goes after the character that
+            // crossed the width, so a line may end up to one character wider. An empty Grostring
+            // leaves the text empty.
+            for (int i = 0; i < lab2.Text.Length; i++)
+            {
+                nn += lab2.Text[i];
+                SizeF length = g.MeasureString(nn, this.Font);
+                if (length.ToSize().Width > width)
+                {
+                    nn += "\r\n";
+                    nnn += nn;
+                    nn = string.Empty;
+                    continue;
+                }
+                if (i == lab2.Text.Length - 1)
+                {
+                    nnn += nn;
+                    break;
+                }
+            }
+            lab2.Text = nnn;
+            lab2.Size = g.MeasureString(lab2.Text, this.Font).ToSize();
+
+            Pan_Permission.Controls.Add(lab2);
+            // The next row starts 5 px below this description.
+            h = lab2.Location.Y + lab2.Height + 5;
+        }
+
+        private void GetVersionName(String info)
+        {
+            String info1 = "versionname";
+            int v1 = info.IndexOf(info1, 0, info.Length);
+            if (v1 < 0)
+            {
+                return;
+            }
+            // Takes the text up to the end of the line and then the first quoted value in it. If
+            // the match is on a last line with no CRLF, v2 is -1 and Substring throws.
+            int v2 = info.IndexOf("\r\n", v1);
+            String info2 = info.Substring(v1, v2 - v1);
+            int v3 = info2.IndexOf("'", 0);
+            int v4 = info2.IndexOf("'", v3 + 1);
+            Lab_Vi.Text = info2.Substring(v3 + 1, v4 - v3 - 1);
+        }
+
+        private void GetName(String info)
+        {
+            String info1 = "package: name";
+            int v1 = info.IndexOf(info1, 0, info.Length);
+            if (v1 < 0)
+            {
+                return;
+            }
+            // Example: "package: name='a.b.c' versioncode=..." yields a.b.c.
+            int v2 = info.IndexOf(" ", v1 + info1.Length);
+            string info2 = info.Substring(v1, v2 - v1);
+            int v3 = info2.IndexOf("'", 0);
+            int v4 = info2.IndexOf("'", v3 + 1);
+            Lab_Pak.Text = info2.Substring(v3 + 1, v4 - v3 - 1);
+        }
+
+        private void GetLable(String info)
+        {
+            String info1 = "application: label";
+            int v1 = info.IndexOf(info1, 0, info.Length);
+            if (v1 == -1)
+            {
+                // Without a label the package id is shown, so this relies on GetName having run.
+                Lab_Softname.Text = Lab_Pak.Text;
+                return;
+            }
+            int v2 = info.IndexOf("'", v1 + info1.Length);
+            int v3 = info.IndexOf("'", v2 + 1);
+            Lab_Softname.Text = info.Substring(v2 + 1, v3 - v2 - 1);
+        }
+
+        private void GetIco(String info)
+        {
+            String info1 = "icon";
+            int v1 = info.IndexOf(info1, 0, info.Length);
+            if (v1 < 0)
+            {
+                return;
+            }
+            int v2 = info.IndexOf(" ", v1 + info1.Length);
+            string info2 = info.Substring(v1, v2 - v1);
+            int v3 = info2.IndexOf("'", 0);
+            int v4 = info2.IndexOf("'", v3 + 1);
+            // The path comes from lowercased output. Only a zip entry whose name matches it
+            // exactly, in lowercase, is loaded.
+            String iconpath = info2.Substring(v3 + 1, v4 - v3 - 1);
+            String err = "";
+            UnZipFile(f.FullName, iconpath, out err);
+        }
+
+        /// <summary>
+        /// 从zip格式的文件中读取图标。
+        /// </summary>
+        /// <param name="zipFilePath">压缩文件路径</param>
+        /// <param name="icopath">图标在压缩文件中的路径</param>
+        /// <param name="err">错误信息</param>
+        /// <returns>读取是否成功</returns>
+        public bool UnZipFile(string zipFilePath,string icopath, out string err)
+        {
+            err = "";
+            if (zipFilePath == string.Empty)
+            {
+                err = "压缩文件不能为空！";
+                return false;
+            }
+            if (!File.Exists(zipFilePath))
+            {
+                err = "压缩文件不存在！";
+                return false;
+            }
+            //读取压缩文件(zip文件)
+            try
+            {
+                using (ZipInputStream s = new ZipInputStream(File.OpenRead(zipFilePath)))
+                {
+                    ZipEntry theEntry;
+                    while ((theEntry = s.GetNextEntry()) != null)
+                    {
+                        if (icopath.Equals(theEntry.Name))
+                        {
+                            string directoryName = Path.GetDirectoryName(theEntry.Name);
+                            string fileName = Path.GetFileName(theEntry.Name);
+                            if (!directoryName.EndsWith("\\"))
+                            {
+                                directoryName += "\\";
+                            }
+                            if (fileName != string.Empty)
+                            {
+                                // The bitmap reads the current entry's data straight from the zip
+                                // stream. The break stops the loop before GetNextEntry moves the
+                                // stream on.
+                                Bitmap bitmap = new Bitmap(s,false);
+                                pictureBox1.Image = bitmap;
+                                break;
+                            }
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                err = ex.Message;
+                return false;
+            }
+            // Also returns true when no entry matched and no icon was set.
+            return true;
+        }
+
+        private void GetSdkVi(String info)
+        {
+            String info1 = "sdkversion";
+            int v1 = info.IndexOf(info1, 0, info.Length);
+            if (v1 < 0)
+            {
+                return;
+            }
+            int v2 = info.IndexOf(" ", v1 + info1.Length);
+            string info2 = info.Substring(v1, v2 - v1);
+            int v3 = info2.IndexOf("'", 0);
+            int v4 = info2.IndexOf("'", v3 + 1);
+            String sdkini = info2.Substring(v3 + 1, v4 - v3 - 1);
+            // Only minimum SDK levels 1 to 9 get a version number. Any other value shows just
+            // "Android".
+            switch (sdkini)
+            {
+                case "1":
+                    sdkini = "Android 1.0";
+                    break;
+                case "2":
+                    sdkini = "Android 1.1";
+                    break;
+                case "3":
+                    sdkini = "Android 1.5";
+                    break;
+                case "4":
+                    sdkini = "Android 1.6";
+                    break;
+                case "5":
+                    sdkini = "Android 2.0";
+                    break;
+                case "6":
+                    sdkini = "Android 2.01";
+                    break;
+                case "7":
+                    sdkini = "Android 2.1";
+                    break;
+                case "8":
+                    sdkini = "Android 2.2";
+                    break;
+                case "9":
+                    sdkini = "Android 2.3";
+                    break;
+                default:
+                    sdkini = "Android";
+                    break;
+            }
+            Lab_Sdkvi.Text =sdkini;
+        }
+
+        /// <summary>
+        /// Makes p_FileTypeName point to the ProgID "Exec", whose shell\open\command runs
+        /// p_Filename with the opened file as "%1". Old keys are removed first so no earlier
+        /// handler is left. Writing under HKEY_CLASSES_ROOT needs admin rights.
+        /// </summary>
+        public static void SaveReg(string p_Filename, string p_FileTypeName)
+        {
+
+            RegistryKey root = Registry.ClassesRoot.OpenSubKey("", true);
+            RegistryKey FileKye = root.OpenSubKey(p_FileTypeName);
+            if (FileKye != null) root.DeleteSubKey(p_FileTypeName, true);//删除旧注册表项
+                try
+                {
+                    root.CreateSubKey(p_FileTypeName);
+                }
+                catch
+                {
+                    MessageBox.Show("权限不足，请切换Admin 用户再试");
+                    return;
+                }
+            FileKye = root.OpenSubKey(p_FileTypeName, true);
+            FileKye.SetValue("", "Exec");
+
+            FileKye = root.OpenSubKey("Exec", true);//尝试删除原有的子键
+            if (FileKye != null) root.DeleteSubKeyTree("Exec");
+
+            root.CreateSubKey("Exec");
+            FileKye = root.OpenSubKey("Exec", true);
+            FileKye.CreateSubKey("shell");
+            FileKye = FileKye.OpenSubKey("shell", true);
+            FileKye.CreateSubKey("open");
+            FileKye = FileKye.OpenSubKey("open", true);
+            FileKye.CreateSubKey("command");
+            FileKye = FileKye.OpenSubKey("command", true);
+            String info = "\"" + p_Filename + "\" \"%1\"";
+            FileKye.SetValue("", info);
+        }
+
+        public static void DelReg(string p_FileTypeName) {
+            RegistryKey root = Registry.ClassesRoot.OpenSubKey("", true);
+            RegistryKey FileKye = root.OpenSubKey(p_FileTypeName);
+            if (FileKye != null) root.DeleteSubKey(p_FileTypeName, true);//删除旧注册表项
+            // FileKye was read before the deletion above, so Exec is removed only when the type
+            // key existed.
+            if (FileKye != null) root.DeleteSubKeyTree("Exec");
+        }
+
+
+        private void But_Close_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
+
+        public static Icon GetFileIcon(string p_Path)
+        {
+            SHFILEINFO shfi = new SHFILEINFO();
+
+            // SHGFI_USEFILEATTRIBUTES lets the shell pick the icon from the extension, so p_Path
+            // need not exist.
+            if (SHGetFileInfo(p_Path, 0, ref shfi,
+               (uint)Marshal.SizeOf(shfi),
+               (uint)(SHGFI.SHGFI_ICON | SHGFI.SHGFI_USEFILEATTRIBUTES)).Equals(IntPtr.Zero))
+                return null;
+            return Icon.FromHandle(shfi.hIcon);
+        }
+
+
+        public static Icon GetDirectoryIcon()
+        {
+            SHFILEINFO shfi = new SHFILEINFO();
+            if (SHGetFileInfo("", 0, ref shfi,
+               (uint)Marshal.SizeOf(shfi),
+               (uint)(SHGFI.SHGFI_ICON | SHGFI.SHGFI_LARGEICON)).Equals(IntPtr.Zero))
+                return null;
+            return Icon.FromHandle(shfi.hIcon);
+        }
+
+        private void But_Install_Click(object sender, EventArgs e)
+        {
+            // The phone is chosen once and reused for every later install from this window.
+            // Cancelling the dialog leaves it null and nothing happens.
+            if (selectAdc == null)
+            {
+                SelectPhoneForm selectdeviceForm = new SelectPhoneForm();
+                selectdeviceForm.ShowDialog();
+                selectAdc = selectdeviceForm.Selectedadc;
+            }
+            if (selectAdc != null)
+            {
+                // The buttons stay disabled while the install thread runs, so a second install
+                // can't start. They come back only on failure.
+                But_Close.Enabled = false;
+                But_Install.Enabled = false;
+                But_StarHelper.Enabled = false;
+                pictureBox3.Show();
+                Thread t = new Thread(install);
+                // A background thread does not keep the process alive if the window closes
+                // mid-install.
+                t.IsBackground = true;
+                t.Start();
+            }
+        }
+
+        public void install()
+        {
+            InstallMessage = selectAdc.install(filepath,true);
+            // The install runs off the UI thread, so control updates are marshalled back with
+            // Invoke.
+            this.Invoke(new EventHandler(InsatllEnd));
+        }
+
+        private void InsatllEnd(object o, EventArgs e) {
+            Lab_Insatllendinfo.Show();
+            // Success is recognised only by this exact text from install. On success the buttons
+            // stay disabled and the close countdown starts.
+            if (InstallMessage.Equals("安装成功"))
+            {
+                Lab_Insatllendinfo.Text = InstallMessage;
+                Lab_InfoClose.Show();
+                timer1.Enabled = true;
+            }
+            else
+            {
+                But_Close.Enabled = true;
+                But_Install.Enabled = true;
+                But_StarHelper.Enabled = true;
+                Lab_Insatllendinfo.Text = "安装失败";
+            }
+            pictureBox3.Hide();
+            MessageBox.Show(InstallMessage, "结果");
+        }
+
+        private void ApkInstallHelper_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            if (newpath != null)
+            {
+                File.Delete(newpath);
+            }
+        }
+
+        private void UninstallSoft() {
+            AdbHelper.FindClient();
+            ErrorType err = AdbHelper.Uninstall(Lab_Pak.Text);
+            if (err != ErrorType.属性就绪)
+            {
+                MessageBox.Show(err.ToString());
+            }
+            else {
+                MessageBox.Show(Lab_Softname.Text + "卸载成功!");
+            }
+            FormState = 3;
+        }
+
+        private void But_StarHelper_Click(object sender, EventArgs e)
+        {
+            Boolean isSet;
+            new Mutex(false, "www.jalleto.com", out isSet);
+            // isSet is false when another process already created this named mutex. In that case
+            // the running window is brought forward instead of starting a second copy. ShowWindow
+            // with 1 shows it normally. If no window matches, the handle is zero and nothing is
+            // shown.
+            if (isSet == false)
+            {
+                IntPtr hWnd_littlehelper = FindWindow("WindowsForms10.Window.8.app.0.33c0d9d", "傲游手机助手");
+                ShowWindow(hWnd_littlehelper, 1);
+                return;
+            }
+            System.Diagnostics.Process.Start(AppDomain.CurrentDomain.BaseDirectory + "SolmerexLittleHelper.exe");
+        }
+
+        private void timer1_Tick(object sender, EventArgs e)
+        {
+            // With time starting at 3 and a 1000 ms interval, the label reads 3, 2, 1, 0. The form
+            // closes on the fourth tick, about 4 seconds after success.
+            Lab_InfoClose.Text = "安装完成,将在"+time.ToString()+"秒后关闭";
+            time--;
+            if (time < 0) {
+                timer1.Enabled = false;
+                this.Close();
+            }
+        }
+
+    }
+}

@@ -1,0 +1,38 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms.Design;
+using System.ComponentModel;
+
+namespace TaskManager
+{
+    class TaskManagerControlDesigner : ControlDesigner
+    {
+        protected override void PreFilterProperties(System.Collections.IDictionary properties)
+        {
+            // Hides these inherited properties from the designer's property grid; they still exist
+            // at run time.
+            properties.Remove("Text");
+            properties.Remove("BackgroundImage");
+            properties.Remove("ForeColor");
+            properties.Remove("ImeMode");
+            properties.Remove("Padding");
+            properties.Remove("BackgroundImageLayout");
+            properties.Remove("Font");
+            properties.Remove("RightToLeft");
+            base.PreFilterProperties(properties);
+        }
+
+        protected void SetPropertyVisibility(object obj, string propertyName, bool visible)
+        {
+            Type atype = typeof(BrowsableAttribute);
+            PropertyDescriptorCollection pdc = TypeDescriptor.GetProperties(obj);
+            // pdc[propertyName] is null for an unknown name, which throws here.
+            AttributeCollection atts = pdc[propertyName].Attributes;
+            // Writes BrowsableAttribute's private field by reflection, because the attribute
+            // exposes no setter.
+            FieldInfo afieldInfo = atype.GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance);
+            afieldInfo.SetValue(atts[atype], visible);
+        }
+    }
+}
