@@ -39,7 +39,7 @@ namespace ApkInstallHelper
         FileInfo f;
         string newpath;
         int FormState;
-        Bitmap woringIco = new Bitmap(Application.StartupPath + "\\images\\Littleicons\\warning_32.png");
+        Bitmap woringIco = new Bitmap(Application.StartupPath + "/images/Littleicons/warning_32.png");
         List<Permission> PermissionList = new List<Permission>();
         /// <summary>
         /// Y offset in Pan_Permission where the next permission row is drawn.

@@ -72,7 +72,7 @@ namespace MP4_Converter
                 pt.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 pt.StartInfo.UseShellExecute = false;
                 pt.StartInfo.RedirectStandardError = true;
-                strParms = " -i \"" + inputFile;
+                strParms = " -i \"" + inputFile + "\"";
                 pt.StartInfo.Arguments = strParms;
                 if (!pt.Start())
                 {

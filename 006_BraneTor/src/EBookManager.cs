@@ -184,7 +184,7 @@ namespace BraneTor
 
             // Owner must be the MainForm; its task manager drives the add dialog's transfers.
             tjuc.Tm = (base.Owner as MainForm).taskManagerEx1;
-            searchBox.Ico = new Bitmap(Application.StartupPath + @"\images\button\button_seach.png");
+            searchBox.Ico = new Bitmap(Application.StartupPath + @"/images/button/button_seach.png");
             searchBox.AddSeachButClick(new EventHandler(searchBox_Click));
             EbookDiclist.Clear();
             ImageList.Images.Clear();
@@ -325,7 +325,7 @@ namespace BraneTor
                             {
                                 AdbHelper.PullFile(si.ImageSdPath, si.ImageLocalPath);
                             }
-                            ImageList.Images.Add(new Bitmap(si.ImageLocalPath));
+                            ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
                         }
                         else
                         {
@@ -474,7 +474,7 @@ namespace BraneTor
                             {
                                 AdbHelper.PullFile(si.ImageSdPath, si.ImageLocalPath);
                             }
-                            ImageList.Images.Add(new Bitmap(si.ImageLocalPath));
+                            ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
                         }
                         else
                         {
@@ -561,30 +561,29 @@ namespace BraneTor
                 searchBox.Enabled = false;
                 string strtargetebook = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "\\" + AdbHelper.selectedadc.Id;
                 string strebookimage = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "Image\\" + AdbHelper.selectedadc.Id;
-                if (!Directory.Exists(strtargetebook))
+                if (!System.IO.Directory.Exists(strtargetebook))
                 {
-                    Directory.CreateDirectory(strtargetebook);
+                    System.IO.Directory.CreateDirectory(strtargetebook);
                 }
-                if (!Directory.Exists(strebookimage))
+                if (!System.IO.Directory.Exists(strebookimage))
                 {
-                    Directory.CreateDirectory(strebookimage);
+                    System.IO.Directory.CreateDirectory(strebookimage);
                 }
                 // This is the same extension set that ListV_Ebook_DragDrop accepts for import.
                 string strfilter = "*.txt|*.chm|*.umd|*.ndz|*.jar|*.epub|*.fb2|*.lit|*.lrf|*.mob|*.pdb|*.pdf|*.pmlz|*.rb|*.rtf|*.tcr|*.doc|*.docx|*.ceb|*.pdg|*.stk";
                 string[] stringstrings = strfilter.Split('|');
                 for (int i = 0; i < stringstrings.Length; i++)//搜索文件选目录
                 {
-                    if (Directory.Exists(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir))
+                    if (System.IO.Directory.Exists(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir))
                     {
-                        string[] files = Directory.GetFiles(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir, stringstrings[i]);
+                        string[] files = System.IO.Directory.GetFiles(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir, stringstrings[i]);
                         foreach (var filePath in files)
                         {
                             var extention = Path.GetExtension(filePath);
                             // A three-character pattern such as "*.doc" also matches ".docx" in
                             // Directory.GetFiles. This exact comparison stops such files from
-                            // being counted and listed twice. It is also case-sensitive, so an
-                            // upper-case extension like ".TXT" is skipped here.
-                            if (extention.Equals(stringstrings[i].Substring(1)))
+                            // being counted and listed twice. Case is ignored, as in the drop import.
+                            if (extention.Equals(stringstrings[i].Substring(1), StringComparison.OrdinalIgnoreCase))
                             {
                                 ebookAllCount++;
                                 // A book counts as recent if it was created on or after midnight
@@ -622,7 +621,7 @@ namespace BraneTor
                                     {
                                         File.Copy(si.ImageSdPath, si.ImageLocalPath);
                                     }
-                                    ImageList.Images.Add(new Bitmap(si.ImageLocalPath));
+                                    ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
                                 }
                                 else
                                 {
@@ -704,25 +703,25 @@ namespace BraneTor
                 searchBox.Enabled = false;
                 string strtargetebook = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "\\" + AdbHelper.selectedadc.Id;
                 string strebookimage = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "Image\\" + AdbHelper.selectedadc.Id;
-                if (!Directory.Exists(strtargetebook))
+                if (!System.IO.Directory.Exists(strtargetebook))
                 {
-                    Directory.CreateDirectory(strtargetebook);
+                    System.IO.Directory.CreateDirectory(strtargetebook);
                 }
-                if (!Directory.Exists(strebookimage))
+                if (!System.IO.Directory.Exists(strebookimage))
                 {
-                    Directory.CreateDirectory(strebookimage);
+                    System.IO.Directory.CreateDirectory(strebookimage);
                 }
                 string strfilter = "*.txt|*.chm|*.umd|*.ndz|*.jar|*.epub|*.fb2|*.lit|*.lrf|*.mob|*.pdb|*.pdf|*.pmlz|*.rb|*.rtf|*.tcr|*.doc|*.docx|*.ceb|*.pdg|*.stk";
                 string[] stringstrings = strfilter.Split('|');
                 for (int i = 0; i < stringstrings.Length; i++)//搜索文件选目录
                 {
-                    if (Directory.Exists(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir))
+                    if (System.IO.Directory.Exists(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir))
                     {
-                        string[] files = Directory.GetFiles(AdbHelper.ClientDiskName + "\\" + SettingTools.Configration.EBookSaveDir, stringstrings[i]);
+                        string[] files = System.IO.Directory.GetFiles(AdbHelper.ClientDiskName + "\\" + SettingTools.Configration.EBookSaveDir, stringstrings[i]);
                         foreach (var filePath in files)
                         {
                             var extention = Path.GetExtension(filePath);
-                            if (extention.Equals(stringstrings[i].Substring(1)))
+                            if (extention.Equals(stringstrings[i].Substring(1), StringComparison.OrdinalIgnoreCase))
                             {
                                 ebookAllCount++;
                                 if (new FileInfo(filePath).CreationTime >= DateTime.Now.Date.AddDays(-10)) //最近10天添加的
@@ -755,7 +754,7 @@ namespace BraneTor
                                         {
                                             File.Copy(si.ImageSdPath, si.ImageLocalPath);
                                         }
-                                        ImageList.Images.Add(new Bitmap(si.ImageLocalPath));
+                                        ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
                                     }
                                     else
                                     {
@@ -883,14 +882,14 @@ namespace BraneTor
 			{
                 string targetpath = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "\\" + AdbHelper.selectedadc.Id;
                 string localImagePath = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "Image\\" + AdbHelper.selectedadc.Id;
-                if (!Directory.Exists(targetpath))
+                if (!System.IO.Directory.Exists(targetpath))
                 {
-                    Directory.CreateDirectory(targetpath);
+                    System.IO.Directory.CreateDirectory(targetpath);
                 }
 
-                if (!Directory.Exists(localImagePath))
+                if (!System.IO.Directory.Exists(localImagePath))
                 {
-                    Directory.CreateDirectory(localImagePath);
+                    System.IO.Directory.CreateDirectory(localImagePath);
                 }
                 Ebookitem si = new Ebookitem();
                 si.EbookSdPath = oi.clientPath;//文件
@@ -933,7 +932,7 @@ namespace BraneTor
                 // still added per book.
                 if (File.Exists(si.ImageLocalPath))
                 {
-                    ImageList.Images.Add(new Bitmap(si.ImageLocalPath));
+                    ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
                 }
                 else
                 {

@@ -10,7 +10,7 @@ using System.Threading;
 using System.Windows.Forms;
 using System.Xml;
 using AdbTools;
-using AdbTools.SettingTools;
+using static AdbTools.SettingTools;
 using GarviLin;
 using RegistryHelper;
 using TaskManager;
@@ -72,31 +72,31 @@ namespace BraneTor
         public MainForm()
         {
             InitializeComponent();
-            bit_panmemorry = new System.Drawing.Bitmap(Application.StartupPath + @"\images\Memorry\memoryBorder.png");
+            bit_panmemorry = new System.Drawing.Bitmap(Application.StartupPath + @"/images/Memorry/memoryBorder.png");
             bit_panmemorry_Rf = bit_panmemorry.Clone() as Bitmap;
             bit_panmemorry_Rf.RotateFlip(System.Drawing.RotateFlipType.RotateNoneFlipX);
 
-            Tb_Menu.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\WindowsBar\menu.png"), 22);
-            TB_BasePage.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\home.png"), 63);
+            Tb_Menu.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/WindowsBar/menu.png"), 22);
+            TB_BasePage.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/home.png"), 63);
             TB_BasePage.SelectedState = 2;
             
-            Tb_WebDownLoad.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\download.png"), 63);
+            Tb_WebDownLoad.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/download.png"), 63);
             Tb_WebDownLoad.SelectedState = 2;
-            Tb_SoftManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\soft.png"), 63);
+            Tb_SoftManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/soft.png"), 63);
             Tb_SoftManager.SelectedState = 2;
-            TB_ToolsManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\tools.png"), 63);
+            TB_ToolsManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/tools.png"), 63);
             TB_ToolsManager.SelectedState = 2;
-            TB_ImageManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\image.png"), 63);
+            TB_ImageManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/image.png"), 63);
             TB_ImageManager.SelectedState = 2;
-            TB_SoundManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\movie.png"), 63);
+            TB_SoundManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/movie.png"), 63);
             TB_SoundManager.SelectedState = 2;
-            TB_EbookManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\menu\ebook.png"), 63);
+            TB_EbookManager.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/menu/ebook.png"), 63);
             TB_EbookManager.SelectedState = 2;
 
-            Tb_Min.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\windowsbar\min.png"), 19);
+            Tb_Min.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/windowsbar/min.png"), 19);
             Tb_Normal.UpdateImage(StaticImageTools.MainForm_Tbnomal, 19);
-            Tb_Close.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\windowsbar\close.png"), 26);
-            Tb_ClientSelect.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"\images\BasePage\ClientSelectBar.png"), 20);
+            Tb_Close.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/windowsbar/close.png"), 26);
+            Tb_ClientSelect.UpdateImage(new System.Drawing.Bitmap(Application.StartupPath + @"/images/BasePage/ClientSelectBar.png"), 20);
             bp = new BasePage();
             bp.Owner = this;
 
@@ -198,7 +198,7 @@ namespace BraneTor
         private void SetSavePathAttributes(string path,FileAttributes fa)
         {
 
-                if (Directory.Exists(path))
+                if (System.IO.Directory.Exists(path))
                 {
                     if (path.LastIndexOf('\\') >= 0)
                     {
@@ -673,14 +673,10 @@ namespace BraneTor
                     cd.ShowDialog();
                     if (cd.Ct == CloseType.CloseApplication)
                     {
-                        Configration.CloseToClose = CloseType.CloseApplication;
-                        Configration.SaveSetting();
                         CloseForm();
                     }
                     else if (cd.Ct == CloseType.MinToNotify)
                     {
-                        Configration.CloseToClose = CloseType.MinToNotify;
-                        Configration.SaveSetting();
                         this.Hide();
                     }
                     else
@@ -1244,9 +1240,9 @@ namespace BraneTor
 
             if (!string.IsNullOrEmpty(attachId))
                 id = attachId;
-            if (!Directory.Exists(Configration.Savepath + @"\DownLoad"))
+            if (!System.IO.Directory.Exists(Configration.Savepath + @"\DownLoad"))
             {
-                Directory.CreateDirectory(Configration.Savepath + @"\DownLoad");
+                System.IO.Directory.CreateDirectory(Configration.Savepath + @"\DownLoad");
             }
             string Getjson1 = Proxy.WebRequest(e.Url.AbsoluteUri);
 

@@ -38,11 +38,10 @@ namespace YouxiWindowsFormsControl
                 SetLinkLabe("收起");
                 int top = 0; //底行剩余字数目
                 int hang = 0; //行数
-                // The length includes the "\r\n" added by SetTextBox. For example, a 30-character
-                // description is stored as 34 characters, giving 3 lines and a height of 35 + 36 =
-                // 71.
-                top = lbXiangxineirong.Text.Length % wordCount;
-                hang = lbXiangxineirong.Text.Length / wordCount;
+                // The "\r\n" added by SetTextBox is not counted. For example, a 30-character
+                // description gives 3 lines and a height of 35 + 36 = 71.
+                top = lbXiangxineirong.Text.Replace("\r\n", "").Length % wordCount;
+                hang = lbXiangxineirong.Text.Replace("\r\n", "").Length / wordCount;
                 if (top != 0)
                 {
                     hang++;

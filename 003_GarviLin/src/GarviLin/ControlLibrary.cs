@@ -52,6 +52,7 @@ namespace GarviLin
         /// 删除电子书
         /// </summary>
         DeleteEbook = 2,
+        DeleteEbookMessage = DeleteEbook,
     }
 
     /// <summary>

@@ -74,6 +74,16 @@ namespace GarviLin
 
         public MyOpaqueLayer(int Alpha,bool showLoadingImage)
 		{
+            this._alpha = Alpha;
+            this.DoubleBuffered = true;
+            // The loading picture always exists, so LoadingBitmap works; it shows only when asked.
+            pictureBox_Loading = new System.Windows.Forms.PictureBox();
+            pictureBox_Loading.SizeMode = System.Windows.Forms.PictureBoxSizeMode.AutoSize;
+            pictureBox_Loading.Image = StaticImageTools.LoadingImage;
+            pictureBox_Loading.Location = new Point((this.Width - pictureBox_Loading.Width) / 2, (this.Height - pictureBox_Loading.Height) / 2);
+            pictureBox_Loading.Anchor = System.Windows.Forms.AnchorStyles.None;
+            pictureBox_Loading.Visible = showLoadingImage;
+            this.Controls.Add(pictureBox_Loading);
 		}
 
 

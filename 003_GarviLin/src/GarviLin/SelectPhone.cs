@@ -72,7 +72,7 @@ namespace GarviLin
         /// </summary>
         public void SetDefaultImage()
         {
-            string imgpath = Application.StartupPath + "\\Images\\SelectPhone\\";
+            string imgpath = Application.StartupPath + "/images/SelectPhone/";
             bk_panel.BackgroundImage = Image.FromFile(imgpath + "bk.png");
             pb_1.Image = Image.FromFile(imgpath + "phone_normal.png");
             pb_2.Image = Image.FromFile(imgpath + "phone_normal.png");

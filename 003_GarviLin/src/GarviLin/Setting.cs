@@ -1189,7 +1189,7 @@ namespace GarviLin
 
             // The image is loaded from the images folder under the startup path. A missing file
             // throws here, during Load.
-            Pan_FormBar.BackgroundImage = new Bitmap(Application.StartupPath + "\\images\\BasePage\\bg_frame.png");
+            Pan_FormBar.BackgroundImage = new Bitmap(Application.StartupPath + "/images/BasePage/bg_frame.png");
             Pan_FormBar.BackgroundImageLayout = ImageLayout.Stretch;
 
             
@@ -1269,7 +1269,7 @@ namespace GarviLin
             {
                 //具体实现缓存目录修改
                 Tb_SavePath.Text = folderBrowserDialog1.SelectedPath + "\\MaxthonlittleHelper";
-                Directory.CreateDirectory(Tb_SavePath.Text);
+                System.IO.Directory.CreateDirectory(Tb_SavePath.Text);
 
                 //复制原目录下的备份文件到新目录下
                 if (MessageBox.Show("缓存文件中包含您的手机备份，以及下载的网络资源，\r\n转移他们可以保证您的数据安全！是否转移？", "提示", MessageBoxButtons.OKCancel, MessageBoxIcon.Question) == DialogResult.OK)
@@ -1306,7 +1306,7 @@ namespace GarviLin
 
             try
             {
-                Directory.Delete(st.Savepath,true);
+                System.IO.Directory.Delete(st.Savepath,true);
             }
             catch { }
 
@@ -1344,17 +1344,17 @@ namespace GarviLin
             string[] filenames;
             try
             {
-                filenames = Directory.GetFileSystemEntries(srcdir);
+                filenames = System.IO.Directory.GetFileSystemEntries(srcdir);
             }
             catch { return; }
             foreach (string file in filenames)//遍历所有的文件和目录 
             {
-                if (Directory.Exists(file))//如果是文件夹,进行递归 
+                if (System.IO.Directory.Exists(file))//如果是文件夹,进行递归 
                 {
                     string currentdir = newpath + "\\" + file.Substring(file.LastIndexOf("\\") + 1);
-                    if (!Directory.Exists(currentdir))
+                    if (!System.IO.Directory.Exists(currentdir))
                     {
-                        Directory.CreateDirectory(currentdir);
+                        System.IO.Directory.CreateDirectory(currentdir);
                     }
 
                     // Passing newpath makes the child land at newpath plus the child's own name,
@@ -1365,9 +1365,9 @@ namespace GarviLin
                 {
                     string srcfileName = file.Substring(file.LastIndexOf("\\") + 1);
                     srcfileName = newpath + "\\" + srcfileName;//转成目的文件名 
-                    if (!Directory.Exists(newpath))//目的目录如果不存在则创建 
+                    if (!System.IO.Directory.Exists(newpath))//目的目录如果不存在则创建 
                     {
-                        Directory.CreateDirectory(newpath);
+                        System.IO.Directory.CreateDirectory(newpath);
                     }
                     File.Copy(file, srcfileName);
                 }

@@ -677,7 +677,8 @@ namespace GarviLin
                 // check-all box.
                 ListViewPr.RowTag rt = (ListViewPr.RowTag)listViewPr1.Items[listViewPr1.selectedItemIndex].Tag;
 
-                AdbTools.SoftItem si = SoftList[listViewPr1.selectedItemIndex];
+                // The row is matched by its package column, so a filtered list picks the right app.
+                AdbTools.SoftItem si = SoftList.Find(s => s.Apkname == listViewPr1.Items[listViewPr1.selectedItemIndex].SubItems[3].Text);
                 if (!rt.CheckBoxState)
                 {
                     SelectedItems.Remove(si);

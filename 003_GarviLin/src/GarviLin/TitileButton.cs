@@ -50,6 +50,11 @@ namespace GarviLin
 
         private int state4 = 3; //unable
 
+        /// <summary>
+        /// Frame names for ButType, which stays an int.
+        /// </summary>
+        public static class ButTypes { public const int Nomal = 0; }
+
         public TitileButton()
         {
             InitializeComponent();

@@ -158,7 +158,7 @@ namespace GarviLin
 			{
 				// If the launch fails, the exception is swallowed and the double-click does
 				// nothing.
-				Process.Start(Application.StartupPath + @"\ApkInstallHelper.exe");
+				Process.Start(Application.StartupPath + @"/ApkInstallHelper.exe");
 			}
 			catch { }
 		}
@@ -167,7 +167,7 @@ namespace GarviLin
 		{
 			try
 			{
-				Process.Start(Application.StartupPath + @"\VideoConverter.exe");
+				Process.Start(Application.StartupPath + @"/VideoConverter.exe");
 			}
 			catch { }
 		}

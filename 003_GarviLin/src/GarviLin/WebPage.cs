@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Threading;
 using System.Drawing;
 using System.Drawing.Imaging;
-using clsMCIPlay;
 using System.ComponentModel;
 namespace GarviLin
 {
@@ -488,8 +487,8 @@ namespace GarviLin
             // Wbneh after this has no effect. An unset value adds nothing.
             Wb_Jalleto.Navigating += wbneh;
             Pb_Loading.Image=StaticImageTools.LoadingImage;
-            Pb_LogoLoading.Image = new Bitmap(Application.StartupPath+"\\images\\MainForm\\LoagingLogo.png");
-            Bitmap bit=new Bitmap(Application.StartupPath+"\\images\\button\\File_Left.png");
+            Pb_LogoLoading.Image = new Bitmap(Application.StartupPath+"/images/MainForm/LoagingLogo.png");
+            Bitmap bit=new Bitmap(Application.StartupPath+"/images/button/File_Left.png");
             // The clone is flipped, so Tb_Pri keeps the original left arrow while Tb_Next gets the
             // mirrored one.
             Bitmap bitNext = bit.Clone() as Bitmap ;
@@ -497,7 +496,7 @@ namespace GarviLin
             Tb_Pri.UpdateImage(bit,19);
             Tb_Next.UpdateImage(bitNext, 19);
             Tb_Rest.UpdateImage(StaticImageTools.redo_black, 25);
-            Pb_Error.Image=new Bitmap(Application.StartupPath+"\\images\\MainForm\\404.jpg");
+            Pb_Error.Image=new Bitmap(Application.StartupPath+"/images/MainForm/404.jpg");
             Tb_JalletoUrl.UpdateImage(StaticImageTools.TopButton, 25);
             Tb_BaiduUrl.UpdateImage(StaticImageTools.TopButton, 25);
             Tb_JalletoUrl.ForeColorBeSelect = Color.FromArgb(236,236,236);

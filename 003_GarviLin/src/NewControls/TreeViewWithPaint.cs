@@ -67,7 +67,7 @@ namespace NewControls
         const int treePaddingLen = 19;          //树节点之间的距离。
         const int ImagePaddingLen = 17;         
         const int WM_PAINT = 0xf;               //窗口刷新消息
-        const int WM_PRINTCLIENT = 0x0316;      //控件绘制消息
+        const int WM_PRINTCLIENT = 0x0318;      //控件绘制消息
         const int WM_ERASEBKGND = 20;           //背景刷新消息
         const int WM_LBUTTONDOWN = 513;         //鼠标左键按下消息
         const int WM_LBUTTONUP = 514;           //鼠标键左键弹起消息
@@ -494,7 +494,7 @@ namespace NewControls
                 // WM_PRINTCLIENT makes the native tree paint its client area into the buffer's
                 // device context instead of the window. With OwnerDrawAll, rows reach that context
                 // through OnDrawNode.
-                Message m = Message.Create(this.Handle, 0x0316, hdc, IntPtr.Zero);
+                Message m = Message.Create(this.Handle, WM_PRINTCLIENT, hdc, IntPtr.Zero);
                 base.DefWndProc(ref m);
                 // The HDC must be released before internalGraphics is drawn with again, because
                 // GDI+ rejects Graphics calls while an HDC is held.

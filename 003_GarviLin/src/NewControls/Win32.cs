@@ -92,6 +92,8 @@ namespace NewControls
         /// high word; MakeLong can build that value.
         /// </summary>
         public const int SB_THUMBTRACK = 5;
+        public const int SB_HORZ = 0, SB_VERT = 1, SB_BOTH = 3;
+        public const uint SIF_RANGE = 0x1, SIF_PAGE = 0x2, SIF_POS = 0x4, SIF_DISABLENOSCROLL = 0x8, SIF_TRACKPOS = 0x10;
         public enum fnBar
         {
 

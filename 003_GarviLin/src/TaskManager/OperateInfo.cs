@@ -12,6 +12,7 @@ namespace TaskManager
         /// 无异常，操作成功
         /// </summary>
         Noting = 0,
+        normal = Noting,
         /// <summary>
         /// 尚未连接到客户端
         /// </summary>
@@ -169,6 +170,8 @@ namespace TaskManager
         FilePulldisc = 6,
         FilePushdisc = 7,
         FilePushEbook = 8,
+        FilePullPackageEx = 9,
+        download = fileDownload,
     }
 
     #endregion

@@ -48,6 +48,13 @@ namespace TaskManager
         /// WIFI兼容软件类型
         /// </summary>
         WifiSoftware = 8,
+        Toum = 9,
+        Ordinary = FileDownload,
+        Install = Software,
+        MoveApk = WifiSoftware,
+        WallPaper = Image,
+        EBook = Ebook,
+        PD_电子书模块 = Ebook,
     }
 
     #endregion

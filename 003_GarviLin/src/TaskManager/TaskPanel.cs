@@ -105,7 +105,7 @@ namespace TaskManager
             else
             {
                 string directoryName = Path.GetDirectoryName(str2);
-                if (!Directory.Exists(directoryName))
+                if (!System.IO.Directory.Exists(directoryName))
                 {
                     et = ErrorType.请检查输出文件路径;
                 }
@@ -829,9 +829,9 @@ namespace TaskManager
                         if (!AdbHelper.CheackStrContainChinese(localPath))
                         {
                             newfilepath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\RentetixLittleHelper\" + Guid.NewGuid().ToString() + ".apk";
-                            if (!Directory.Exists(Path.GetDirectoryName(newfilepath)))
+                            if (!System.IO.Directory.Exists(Path.GetDirectoryName(newfilepath)))
                             {
-                                Directory.CreateDirectory(Path.GetDirectoryName(newfilepath));
+                                System.IO.Directory.CreateDirectory(Path.GetDirectoryName(newfilepath));
                             }
                             File.Copy(localPath, newfilepath, true);
                             ProcessStartInfo info2 = ip.StartInfo;
@@ -846,9 +846,9 @@ namespace TaskManager
                     else if (!AdbHelper.CheackStrContainChinese(localPath))
                     {
                         newfilepath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\BraneTor\" + Guid.NewGuid().ToString() + ".apk";
-                        if (!Directory.Exists(Path.GetDirectoryName(newfilepath)))
+                        if (!System.IO.Directory.Exists(Path.GetDirectoryName(newfilepath)))
                         {
-                            Directory.CreateDirectory(Path.GetDirectoryName(newfilepath));
+                            System.IO.Directory.CreateDirectory(Path.GetDirectoryName(newfilepath));
                         }
                         File.Copy(localPath, newfilepath, true);
                         ProcessStartInfo info4 = ip.StartInfo;
@@ -994,9 +994,9 @@ namespace TaskManager
                 else
                 {
                     string directoryName = Path.GetDirectoryName(localPath);
-                    if (!Directory.Exists(directoryName))
+                    if (!System.IO.Directory.Exists(directoryName))
                     {
-                        Directory.CreateDirectory(directoryName);
+                        System.IO.Directory.CreateDirectory(directoryName);
                     }
                     buffer = new byte[0x2800];
                     string path = localPath + ".tmp";
@@ -1241,9 +1241,9 @@ namespace TaskManager
                 pw.NowIndex = 20;
                 if (File.Exists(info.localPath))
                 {
-                    if (!Directory.Exists(Path.GetDirectoryName(info.clientPath)))
+                    if (!System.IO.Directory.Exists(Path.GetDirectoryName(info.clientPath)))
                     {
-                        Directory.CreateDirectory(Path.GetDirectoryName(info.clientPath));
+                        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(info.clientPath));
                     }
                     File.Copy(info.localPath, info.clientPath);
                     pw.NowIndex = 100;
@@ -1599,9 +1599,9 @@ namespace TaskManager
                 Array.Reverse(buffer);
                 long num3 = BitConverter.ToInt64(buffer, 0);
                 string directoryName = Path.GetDirectoryName(localPath);
-                if (!Directory.Exists(directoryName))
+                if (!System.IO.Directory.Exists(directoryName))
                 {
-                    Directory.CreateDirectory(directoryName);
+                    System.IO.Directory.CreateDirectory(directoryName);
                 }
                 buffer = new byte[0x2800];
                 FileStream stream = new FileStream(localPath, FileMode.Create);

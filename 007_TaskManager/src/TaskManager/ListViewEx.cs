@@ -12,8 +12,8 @@ namespace TaskManager
 	/// </summary>
 	public class   ListViewEx : ListView
 	{
-        public delegate void RemoveItemHandle(object sender, TaskManager.TaskPanel.OperateInfo oi);
-        public delegate void RetryItemHandle(TaskManager.TaskPanel.OperateInfo oi);
+        public delegate void RemoveItemHandle(object sender, OperateInfo oi);
+        public delegate void RetryItemHandle(OperateInfo oi);
         #region win constants
 
         protected System.Drawing.Image tImagePicture;
@@ -25,6 +25,8 @@ namespace TaskManager
         protected System.Drawing.Image tImageRemoveNomal;
         protected System.Drawing.Image tImageRemoveOver;
         protected System.Drawing.Image tImageRemoveDown;
+        protected System.Drawing.Image tImageEbook;
+        protected System.Drawing.Image tImageFileDownload;
         private const int LVM_FIRST = 0x1000;
 		private const int LVM_GETCOLUMNORDERARRAY = (LVM_FIRST + 59);
 
@@ -184,6 +186,16 @@ namespace TaskManager
             {
                 tImageRemoveDown = value;
             }
+        }
+        public Image ImageEbook
+        {
+            get { return tImageEbook; }
+            set { tImageEbook = value; }
+        }
+        public Image ImageFileDownload
+        {
+            get { return tImageFileDownload; }
+            set { tImageFileDownload = value; }
         }
         /// <summary>
         /// ResetPos 
@@ -367,13 +379,14 @@ namespace TaskManager
                     _embeddedControls[i] = ec;
                 }
             }
-            // The event is raised before Items.RemoveAt so handlers still see the row. Its Tag
-            // must be an OperateInfo or the cast throws.
+            // The event is raised after Items.RemoveAt, so handlers see the list without the row.
+            // Its Tag must be an OperateInfo or the cast throws.
+            OperateInfo oi = (OperateInfo)this.Items[row].Tag;
+            Items.RemoveAt(row);
             if (RemoveItemEvent != null)
             {
-                RemoveItemEvent(this, (TaskManager.TaskPanel.OperateInfo)this.Items[row].Tag);
+                RemoveItemEvent(this, oi);
             }
-            Items.RemoveAt(row);
            RestCtrlPos(false);
 
 		}
@@ -471,10 +484,10 @@ namespace TaskManager
                                                                       item.SubItems[1].Bounds.Width - 40, 20);
             Rectangle rectHandle = new Rectangle(item.SubItems[1].Bounds.Right-40,item.SubItems[2].Bounds.Bottom-20,40,20);
             string handleText=string.Empty;
-            TaskPanel.OperateInfo taskInfo = (TaskPanel.OperateInfo)item.Tag;
+            OperateInfo taskInfo = (OperateInfo)item.Tag;
             // The link reads "继续" when et is ok and "重试" otherwise. It is drawn only for failed
             // tasks, underlined while the row is in state 5.
-            if (taskInfo.et == TaskPanel.ErrType.ok)
+            if (taskInfo.et == ErrorType.Noting)
             {
                 handleText = "继续";
             }
@@ -489,7 +502,7 @@ namespace TaskManager
             int icoY = (rect.Height - ImageAudio.Height) / 2;
             string strTitle = System.IO.Path.GetFileName(taskInfo.localPath);
             Rectangle rectTitle = new Rectangle(item.SubItems[1].Bounds.X + OFFLeft, item.SubItems[1].Bounds.Y + nTop, Columns[1].Width, Font.Height);
-            if (ImagePicture!=null&&taskInfo.ft == TaskPanel.FileType.Picture)
+            if (ImagePicture!=null&&taskInfo.ft == FileType.Image)
             {
                 int icoX = 0;     
                 e.Graphics.DrawImage(ImagePicture, icoX, rect.Top + icoY, ImagePicture.Width, ImagePicture.Height);
@@ -511,14 +524,14 @@ namespace TaskManager
                 }
                 else
                 {
-                    if (taskInfo.type == TaskPanel.OperateType.filePull)
+                    if (taskInfo.type == OperateType.filePull)
                         e.Graphics.DrawString("类型：传输到PC", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                    else if (taskInfo.type == TaskPanel.OperateType.filePush)
+                    else if (taskInfo.type == OperateType.filePush)
                         e.Graphics.DrawString("类型：传输到手机", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
                 }
                
             }
-            else if (ImageAudio!=null && taskInfo.ft == TaskPanel.FileType.Audio)
+            else if (ImageAudio!=null && taskInfo.ft == FileType.Audio)
             {
                 int icoX = 0;
                 e.Graphics.DrawImage(ImageAudio, icoX, rect.Top + icoY, ImageAudio.Width, ImageAudio.Height);
@@ -540,14 +553,14 @@ namespace TaskManager
 					}
 					else
 					{
-						if(taskInfo.type == TaskPanel.OperateType.filePull)
+						if(taskInfo.type == OperateType.filePull)
 							e.Graphics.DrawString("类型：传输到PC", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-						else if(taskInfo.type == TaskPanel.OperateType.filePush)
+						else if(taskInfo.type == OperateType.filePush)
 							e.Graphics.DrawString("类型：传输到手机", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
 					}
               
             }
-            else if (ImageVideo!=null && taskInfo.ft == TaskPanel.FileType.Video)
+            else if (ImageVideo!=null && taskInfo.ft == FileType.Video)
             {
                 int icoX = 0;
                 e.Graphics.DrawImage(ImageVideo, icoX, rect.Top + icoY, ImageVideo.Width, ImageVideo.Height);
@@ -566,16 +579,16 @@ namespace TaskManager
 					}
                    
                 }
-                else if (taskInfo.type == TaskPanel.OperateType.filePull)
+                else if (taskInfo.type == OperateType.filePull)
                     e.Graphics.DrawString("类型：传输到PC", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                else if (taskInfo.type == TaskPanel.OperateType.filePush)
+                else if (taskInfo.type == OperateType.filePush)
                     e.Graphics.DrawString("类型：传输到手机", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                else if (taskInfo.type == TaskPanel.OperateType.fileOpen)
+                else if (taskInfo.type == OperateType.fileOpen)
                     e.Graphics.DrawString("类型：传输播放", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                else if (taskInfo.type == TaskPanel.OperateType.converter)
+                else if (taskInfo.type == OperateType.converter)
                     e.Graphics.DrawString("类型：转码", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
             }
-            else if (ImageSofeware != null && taskInfo.ft == TaskPanel.FileType.Software)
+            else if (ImageSofeware != null && (taskInfo.ft == FileType.Software || taskInfo.ft == FileType.WifiSoftware || taskInfo.ft == FileType.Game))
             {
                 int icoX = 0;
                 e.Graphics.DrawImage(ImageSofeware, icoX, rect.Top + icoY, ImageSofeware.Width, ImageSofeware.Height);
@@ -594,10 +607,12 @@ namespace TaskManager
 					}
                     
                 }
-                else if (taskInfo.type == TaskPanel.OperateType.fileInstall)
+                else if (taskInfo.type == OperateType.install)
                     e.Graphics.DrawString("类型：安装", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
+                else if (taskInfo.type == OperateType.filePush)
+                    e.Graphics.DrawString("类型：传输到手机", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
             }
-            else if (ImageFile!=null && taskInfo.ft == TaskPanel.FileType.File)
+            else if (ImageFile!=null && taskInfo.ft == FileType.File)
             {
                int icoX = 0;
                 e.Graphics.DrawImage(ImageFile, icoX, rect.Top + icoY, ImageFile.Width, ImageFile.Height);
@@ -616,15 +631,34 @@ namespace TaskManager
 					}
                     
                 }
-                else if (taskInfo.type == TaskPanel.OperateType.filePull)
+                else if (taskInfo.type == OperateType.filePull)
                     e.Graphics.DrawString("类型：传输到PC", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                else if (taskInfo.type == TaskPanel.OperateType.filePush)
+                else if (taskInfo.type == OperateType.filePush)
                     e.Graphics.DrawString("类型：传输到手机", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                else if (taskInfo.type == TaskPanel.OperateType.fileOpen)
+                else if (taskInfo.type == OperateType.fileOpen)
                     e.Graphics.DrawString("类型：传输播放", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
-                else if (taskInfo.type == TaskPanel.OperateType.converter)
+                else if (taskInfo.type == OperateType.converter)
                     e.Graphics.DrawString("类型：转码", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
                
+            }
+            else if ((ImageEbook != null && taskInfo.ft == FileType.Ebook) || (ImageFileDownload != null && taskInfo.ft == FileType.FileDownload))
+            {
+                Image ico = taskInfo.ft == FileType.Ebook ? ImageEbook : ImageFileDownload;
+                e.Graphics.DrawImage(ico, 0, rect.Top + icoY, ico.Width, ico.Height);
+                e.Graphics.DrawString(strTitle, Font, new SolidBrush(ForeColor), rectTitle, _stringFormat);
+                if (taskInfo.isFailed)
+                {
+                    e.Graphics.DrawString(taskInfo.et.ToString(), Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
+                    e.Graphics.DrawString(handleText, item.ImageIndex == 5 ? new Font(Font, FontStyle.Underline) : Font, new SolidBrush(System.Drawing.Color.Red), rectHandle, _stringFormat);
+                }
+                else if (taskInfo.type == OperateType.filePull)
+                    e.Graphics.DrawString("类型：传输到PC", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
+                else if (taskInfo.type == OperateType.filePush)
+                    e.Graphics.DrawString("类型：传输到手机", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
+                else if (taskInfo.type == OperateType.fileOpen)
+                    e.Graphics.DrawString("类型：传输播放", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
+                else if (taskInfo.type == OperateType.fileDownload)
+                    e.Graphics.DrawString("类型：下载", Font, new SolidBrush(ForeColor), rectProgressLable, _stringFormat);
             }
          if (ImageRemoveNomal != null && ImageRemoveOver != null && ImageRemoveDown !=null&&ImageComplete!=null)
 			{
@@ -736,7 +770,7 @@ namespace TaskManager
                             RemoveBtnClicked = true;
                           
                         }
-                        else if (rectHandle.Contains(pt) && ((TaskManager.TaskPanel.OperateInfo)item.Tag).et != TaskManager.TaskPanel.ErrType.ok)
+                        else if (rectHandle.Contains(pt) && ((OperateInfo)item.Tag).et != ErrorType.Noting)
                         {
                             item.ImageIndex = 6;
                             Refresh();
@@ -748,7 +782,7 @@ namespace TaskManager
                         // cleared on every release.
                         if (ErrorBtnClicked && RetryItemEvent != null)
                         {
-                            RetryItemEvent((TaskManager.TaskPanel.OperateInfo)item.Tag);
+                            RetryItemEvent((OperateInfo)item.Tag);
                         }
                     }
                    

@@ -88,7 +88,7 @@ namespace MP4_Converter
                 // the Duration, reach it.
                 p.ErrorDataReceived += new DataReceivedEventHandler(ReadFFmpegOutput);
 
-                string strSize = nYResolution.ToString() + "x" + nXResolution.ToString();//视频大小分辨率
+                string strSize = nXResolution.ToString() + "x" + nYResolution.ToString();//视频大小分辨率
 
                 // This test matches any name ending in "MP4", even without the dot, and it runs
                 // before the other formats are checked.
@@ -308,10 +308,9 @@ namespace MP4_Converter
             {
                 // Cancel is set before the kill, so the caller's completed event reports
                 // Cancelled.
+                // Convert closes and clears p itself once the killed process has exited.
                 Et.Cancel = true;
                 p.Kill();
-                p.Close();
-                p = null;
             }
         }
 

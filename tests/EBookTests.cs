@@ -1,0 +1,298 @@
+using System;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AdbTools;
+using BraneTor;
+using GarviLin;
+using TianjiaWindowsFormsControl;
+using Xunit;
+
+/// <summary>The e-book page (006 EBookManager) opened from MainForm's tab, on the stand-in phone.</summary>
+[Collection("Phones")]
+public class EBookTests
+{
+    static string Book(string file, string text, int daysOld = 0)
+    {
+        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(file));
+        File.WriteAllText(file, text);
+        File.SetLastWriteTime(file, DateTime.Now.AddDays(-daysOld));
+        File.SetCreationTime(file, DateTime.Now.AddDays(-daysOld));
+        return file;
+    }
+
+    static void Png(string file, Color c)
+    {
+        System.IO.Directory.CreateDirectory(Path.GetDirectoryName(file));
+        using (Bitmap b = new Bitmap(70, 90))
+        {
+            using (Graphics g = Graphics.FromImage(b)) g.Clear(c);
+            b.Save(file, ImageFormat.Png);
+        }
+    }
+
+    /// <summary>A phone with a.txt (red cover), b.pdf, c.epub (30 days old) in its e-book folder, connected, and
+    /// MainForm's e-book tab opened. disk: the card is mounted as the local folder returned in card.</summary>
+    static EBookManager Open(string serial, out MainForm f, out string card, bool disk = false)
+    {
+        Phones.Make(serial);
+        card = Phones.Card(serial);
+        if (disk)
+        {
+            Phones.Set(serial, "sdcard", "disk");
+            card = Phones.Temp() + "/";
+        }
+        AdbHelper.ClientDiskName = disk ? card : null;
+        Book(Path.Combine(card, "Ebook/a.txt"), "book a");
+        Png(Path.Combine(card, "EbookImage/a.png"), Color.Red);
+        Book(Path.Combine(card, "Ebook/b.pdf"), "book bb");
+        Book(Path.Combine(card, "Ebook/c.epub"), "book ccc", 30);
+        Book(Path.Combine(card, "Ebook/d.exe"), "no book");
+        SettingTools.Configration.Savepath = Phones.Temp();
+        SettingTools.Configration.EBookSaveDir = "Ebook";
+        f = WebDownloadTests.Open(serial);
+        Ui.Click(f, "TB_EbookManager");
+        EBookManager eb = Ui.Get<EBookManager>(f, "ebook");
+        Loaded(eb);
+        return eb;
+    }
+
+    static void Loaded(EBookManager eb)
+    {
+        Assert.True(Ui.Pump(() => { Thread t = Ui.Get<Thread>(eb, "threadToGetEbook"); return t != null && !t.IsAlive; }, 30000));
+        Ui.Pump(() => false, 100);
+    }
+
+    static ListView List(EBookManager eb) { return Ui.Get<ListView>(eb, "ListV_Ebook"); }
+
+    static string[] Names(EBookManager eb) { return List(eb).Items.Cast<ListViewItem>().Select(i => i.Text).ToArray(); }
+
+    static string Count(EBookManager eb, string button) { return Ui.Get<TitileButton>(eb, button).DrawText; }
+
+    static void Call(object o, string method, params object[] args)
+    {
+        o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+    }
+
+    static void Select(EBookManager eb, string name)
+    {
+        foreach (ListViewItem i in List(eb).Items) i.Selected = i.Text == name;
+    }
+
+    [Fact]
+    public void TabListsBooksWithCoversSizesAndCountsAndRecentLeavesOldOut()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb1", out f, out card);
+        Assert.Equal(new[] { "a", "b", "c" }, Names(eb));
+        Assert.Equal("全部 (3)", Count(eb, "TB_EbookAll"));
+        Assert.Equal("最近添加 (2)", Count(eb, "TB_EbookLast"));
+        ImageList covers = Ui.Get<ImageList>(eb, "ImageList");
+        Assert.Equal(Color.Red.ToArgb(), ((Bitmap)covers.Images[List(eb).Items[0].ImageIndex]).GetPixel(35, 45).ToArgb());
+        Assert.NotEqual(Color.Red.ToArgb(), ((Bitmap)covers.Images[List(eb).Items[1].ImageIndex]).GetPixel(35, 45).ToArgb());
+        Assert.Contains("文件大小:" + AdbHelper.GetSizeByString("7"), List(eb).Items[1].ToolTipText);
+
+        Ui.Click(eb, "TB_EbookLast");
+        Loaded(eb);
+        Assert.Equal(new[] { "a", "b" }, Names(eb));
+        Ui.Click(eb, "TB_EbookAll");
+        Loaded(eb);
+        Assert.Equal(new[] { "a", "b", "c" }, Names(eb));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void RefreshAddsABookThatAppearedAndDropsOneThatVanished()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb2", out f, out card);
+        Book(Path.Combine(card, "Ebook/e.txt"), "new");
+        File.Delete(Path.Combine(card, "Ebook/b.pdf"));
+        Ui.Click(eb, "TB_Rest");
+        Loaded(eb);
+        Assert.Equal(new[] { "a", "c", "e" }, Names(eb));
+        Assert.Equal("全部 (3)", Count(eb, "TB_EbookAll"));
+        f.Dispose();
+    }
+
+    /// <summary>Add through the dialog and by dropping files; each book shows up once its push completes.</summary>
+    static void AddAndDrop(EBookManager eb, string card)
+    {
+        string dir = Phones.Temp();
+        TianjiaUserControl tjuc = Ui.Get<TianjiaUserControl>(eb, "tjuc");
+        Ui.Click(eb, "TB_AddEbook");
+        Assert.True(tjuc.Visible);
+        Ui.Get<DataGridView>(tjuc, "dgvYingyongliebiao").Rows.Add("f.txt", "", Book(Path.Combine(dir, "f.txt"), "via dialog"));
+        Ui.Click(tjuc, "But_OK");
+        Assert.False(tjuc.Visible);
+        string[] dropped = { Book(Path.Combine(dir, "g.PDF"), "dropped"), Book(Path.Combine(dir, "h.exe"), "refused") };
+        Call(eb, "ListV_Ebook_DragDrop", List(eb), new DragEventArgs(new DataObject(DataFormats.FileDrop, dropped), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Move));
+        Assert.True(Ui.Pump(() => Names(eb).Contains("f") && Names(eb).Contains("g"), 30000));
+        Assert.Equal("via dialog", File.ReadAllText(Path.Combine(card, "Ebook/f.txt")));
+        Assert.Equal("dropped", File.ReadAllText(Path.Combine(card, "Ebook/g.PDF")));
+        Assert.False(File.Exists(Path.Combine(card, "Ebook/h.exe")));
+    }
+
+    [Fact]
+    public void AddThroughTheDialogAndByDroppingShowsTheBooksOncePushed()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb3", out f, out card);
+        AddAndDrop(eb, card);
+        Assert.Equal("全部 (5)", Count(eb, "TB_EbookAll"));
+        f.Dispose();
+    }
+
+    static void Delete(EBookManager eb)
+    {
+        Select(eb, "");
+        Assert.Equal("请选择您要删除的电子书！", Ui.AnswerMessageBox(() => Ui.Click(eb, "TB_Delete")));
+        Select(eb, "a");
+        Ui.Click(eb, "TB_Delete");
+        UnInstallMessageBox uim = Ui.Get<UnInstallMessageBox>(eb, "uim");
+        Assert.True(uim.Visible);
+        Ui.Click(uim, "Tb_Ok");
+        Loaded(eb);
+        Assert.DoesNotContain("a", Names(eb));
+    }
+
+    [Fact]
+    public void DeleteRemovesTheSelectedBookAndCoverAndWarnsWhenNoneIsSelected()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb4", out f, out card);
+        Delete(eb);
+        Assert.False(File.Exists(Path.Combine(card, "Ebook/a.txt")));
+        Assert.False(File.Exists(Path.Combine(card, "EbookImage/a.png")));
+        Assert.Equal(new[] { "b", "c" }, Names(eb));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void ExportPullsTheSelectedBooksIntoTheChosenFolder()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb5", out f, out card);
+        string dest = Phones.Temp();
+        FolderBrowserDialog fbd = Ui.Get<FolderBrowserDialog>(eb, "folderBrowserDialog1");
+        fbd.SelectedPath = dest;
+        foreach (ListViewItem i in List(eb).Items) i.Selected = i.Text != "c";
+        System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+        t.Interval = 100;
+        t.Tick += (s, e) =>
+        {
+            Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name == "DialogForm");
+            if (d == null) return;
+            t.Stop();
+            ((Button)d.AcceptButton).PerformClick();
+        };
+        t.Start();
+        Ui.Click(eb, "TB_DownLoadFile");
+        Assert.True(Ui.Pump(() => File.Exists(Path.Combine(dest, "a.txt")) && File.Exists(Path.Combine(dest, "b.pdf")), 30000));
+        Assert.Equal("book bb", File.ReadAllText(Path.Combine(dest, "b.pdf")));
+        Assert.False(File.Exists(Path.Combine(dest, "c.epub")));
+        f.Dispose();
+    }
+
+    /// <summary>Renames the selected row as an in-place label edit does; returns the message shown, if any.</summary>
+    static string Rename(EBookManager eb, string name, string label)
+    {
+        Select(eb, name);
+        ListViewItem item = List(eb).Items.Cast<ListViewItem>().First(i => i.Text == name);
+        LabelEditEventArgs e = new LabelEditEventArgs(item.Index, label);
+        Call(eb, "ListV_Ebook_AfterLabelEdit", List(eb), e);
+        if (!e.CancelEdit) return null;
+        Form box = null;
+        Ui.Pump(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm")) != null, 5000);
+        string text = Ui.Get<string>(box, "msgbox_text");
+        box.Invoke(new MethodInvoker(box.Close));
+        return text;
+    }
+
+    [Fact]
+    public void RenameInPlaceRenamesOnThePhoneAndRefusesForbiddenCharacters()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb6", out f, out card);
+        Assert.Null(Rename(eb, "b", "bee"));
+        Assert.True(File.Exists(Path.Combine(card, "Ebook/bee.pdf")));
+        Assert.Contains(List(eb).Items.Cast<ListViewItem>(), i => i.Name == AdbHelper.SdCard.Path + "/Ebook/bee.pdf");
+        foreach (string bad in new[] { "x\\y", "x/y", "x:y", "x*y", "x?y", "x\"y", "x<y", "x>y", "x|y" })
+            Assert.StartsWith("文件名不能包含下列任何字符", Rename(eb, "a", bad));
+        Assert.True(File.Exists(Path.Combine(card, "Ebook/a.txt")));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void DoubleClickFetchesTheBookAndOpensIt()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb7", out f, out card);
+        string cached = Path.Combine(SettingTools.Configration.Savepath, "Ebook", "eb7", "b.pdf");
+        Assert.True(File.Exists(cached));
+        File.Delete(cached);
+        Rectangle r = List(eb).Items[1].Bounds;
+        Ui.Raise(List(eb), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+        Assert.True(Ui.Pump(() => File.Exists(cached) && new FileInfo(cached).Length == 7, 30000));
+        f.Dispose();
+    }
+
+    [Fact]
+    public void SearchFiltersByNameAndSaysWhenNothingMatches()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb8", out f, out card);
+        SearchBox sb = Ui.Get<SearchBox>(eb, "searchBox");
+        Label info = Ui.Get<Label>(eb, "Lab_SerachInfo");
+        Ui.Get<RichTextBox>(sb, "AT_Text").Text = "B.P";
+        Call(eb, "searchBox_Click", sb, EventArgs.Empty);
+        Assert.Equal(new[] { "b" }, Names(eb));
+        Ui.Get<RichTextBox>(sb, "AT_Text").Text = "zzz";
+        Call(eb, "searchBox_Click", sb, EventArgs.Empty);
+        Assert.Empty(Names(eb));
+        Assert.True(info.Visible);
+        Assert.Equal("没有与搜索条件匹配的文件", info.Text);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void OnACardMountedAsADiskListRefreshAddDeleteAndRenameWork()
+    {
+        MainForm f;
+        string card;
+        EBookManager eb = Open("eb9", out f, out card, true);
+        Assert.Equal(SDCardState.ClientDisk, AdbHelper.selectedadc.clientSDCardState);
+        Assert.Equal(new[] { "a", "b", "c" }, Names(eb).OrderBy(n => n));
+        Assert.Equal("最近添加 (2)", Count(eb, "TB_EbookLast"));
+        ImageList covers = Ui.Get<ImageList>(eb, "ImageList");
+        ListViewItem a = List(eb).Items.Cast<ListViewItem>().First(i => i.Text == "a");
+        Assert.Equal(Color.Red.ToArgb(), ((Bitmap)covers.Images[a.ImageIndex]).GetPixel(35, 45).ToArgb());
+
+        Book(Path.Combine(card, "Ebook/e.txt"), "new");
+        Ui.Click(eb, "TB_Rest");
+        Loaded(eb);
+        Assert.Contains("e", Names(eb));
+
+        AddAndDrop(eb, card);
+        Delete(eb);
+        Assert.False(File.Exists(Path.Combine(card, "Ebook/a.txt")));
+        Assert.False(File.Exists(Path.Combine(card, "EbookImage/a.png")));
+        Assert.Null(Rename(eb, "b", "bee"));
+        Assert.True(File.Exists(Path.Combine(card, "Ebook/bee.pdf")));
+        Assert.Contains(List(eb).Items.Cast<ListViewItem>(), i => i.Name.EndsWith("bee.pdf"));
+        Assert.Contains("g", Names(eb));
+        f.Dispose();
+    }
+}

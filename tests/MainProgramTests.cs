@@ -1,0 +1,255 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using AdbTools;
+using BraneTor;
+using GarviLin;
+using Microsoft.Win32;
+using TaskManager;
+using Xunit;
+
+/// <summary>The main program (006 BraneTor): MainForm driven in the test host under Xvfb.</summary>
+[Collection("Phones")]
+public class MainProgramTests
+{
+    static MainForm Open()
+    {
+        MainForm.ft = FormType.BasePage;
+        AdbHelper.iffindClient = false;
+        AdbHelper.selectedadc = null;
+        MainForm f = new MainForm();
+        f.Show();
+        Ui.Pump(() => false, 500);
+        return f;
+    }
+
+    static T Get<T>(object o, string field) { return Ui.Get<T>(o, field); }
+
+    static bool Enabled(MainForm f, string tab) { return Get<TitileButton>(f, tab).Enabled; }
+
+    static void Call(object o, string method, params object[] args)
+    {
+        o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
+    }
+
+    /// <summary>Runs action while a timer lets answer() handle the first open form of type T.</summary>
+    static T WithDialog<T>(Action action, Action<T> answer) where T : Form
+    {
+        T seen = null;
+        System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+        t.Interval = 100;
+        t.Tick += (s, e) =>
+        {
+            T d = Application.OpenForms.OfType<T>().FirstOrDefault();
+            if (d == null || !d.Visible) return;
+            t.Stop();
+            seen = d;
+            answer(d);
+        };
+        t.Start();
+        action();
+        t.Stop();
+        return seen;
+    }
+
+    [Fact]
+    public void StartUpOpensWindowClosesSplashRegistersApkWritesMd5OnceAndSendsActivation()
+    {
+        string md5 = Path.Combine(Application.StartupPath, "FileSample_md5.xml");
+        File.Delete(md5);
+        TcpListener server = new TcpListener(IPAddress.Loopback, 18080);
+        server.Start();
+        string request = null;
+        Thread th = new Thread(() =>
+        {
+            using (TcpClient c = server.AcceptTcpClient())
+            {
+                NetworkStream s = c.GetStream();
+                request = new StreamReader(s).ReadLine();
+                byte[] r = Encoding.ASCII.GetBytes("HTTP/1.0 200 OK\r\nContent-Length: 2\r\n\r\nok");
+                s.Write(r, 0, r.Length);
+            }
+        });
+        th.IsBackground = true;
+        th.Start();
+
+        SplashScreen.ShowSplashScreen();
+        MainForm f = Open();
+        th.Join(10000);
+        server.Stop();
+
+        Assert.Null(typeof(SplashScreen).GetField("splash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
+        foreach (string tab in new[] { "TB_BasePage", "Tb_WebDownLoad", "Tb_SoftManager", "TB_ImageManager", "TB_SoundManager",
+            "TB_EbookManager", "TB_ToolsManager", "Tb_Menu", "Tb_Min", "Tb_Normal", "Tb_Close", "Tb_ClientSelect" })
+            Assert.True(Get<TitileButton>(f, tab).Visible, tab);
+        Assert.True(f.taskManagerEx1.Visible);
+        Assert.False(Enabled(f, "Tb_SoftManager") || Enabled(f, "TB_ImageManager") || Enabled(f, "TB_SoundManager") || Enabled(f, "TB_EbookManager"));
+
+        using (RegistryKey apk = Registry.ClassesRoot.OpenSubKey(".apk"))
+        using (RegistryKey cmd = Registry.ClassesRoot.OpenSubKey(apk.GetValue("") + "\\shell\\open\\command"))
+            Assert.Equal("\"" + Application.StartupPath + "\\ApkInstallHelper.exe\" \"%1\"", cmd.GetValue(""));
+        Assert.Contains("path=\"SolmerexLittleHelper.exe\"", File.ReadAllText(md5));
+        Assert.StartsWith("GET /helper/actived", request);
+
+        DateTime written = File.GetLastWriteTimeUtc(md5);
+        f.Dispose();
+        Open().Dispose();
+        Assert.Equal(written, File.GetLastWriteTimeUtc(md5));
+    }
+
+    [Fact]
+    public void PickingAPhoneEnablesDeviceTabsAndLosingItResetsTheWindow()
+    {
+        string root = Phones.Temp();
+        foreach (string serial in new[] { "main1", "main2" })
+        {
+            Phones.Make(serial, "Acme", serial == "main1" ? "A1" : "B2");
+            Phones.Install(serial, "com.jalleto.helper");
+            System.IO.Directory.Move(Path.Combine(Phones.Root, serial), Path.Combine(root, serial));
+        }
+        File.AppendAllText(Path.Combine(root, "main2", "phone.txt"), "sdsize=1048576\n");
+        File.WriteAllBytes(Path.Combine(root, "main2", "sdcard", "a.mp3"), new byte[262144]);
+        Environment.SetEnvironmentVariable("ADB_STUB_PHONES", root);
+        MainForm f = null;
+        try
+        {
+            f = Open();
+            BasePage bp = Get<BasePage>(f, "bp");
+            SelectPhone sp = Get<SelectPhone>(bp, "selectPhone");
+            Assert.True(Ui.Pump(() => sp.PList.Count == 2, 20000));
+            Assert.Equal(new[] { "Acme A1", "Acme B2" }, sp.PList.Select(p => p.devicename));
+
+            Ui.Raise(Get<PictureBox>(sp, "pb_2"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 30000));
+            Assert.True(Enabled(f, "TB_ImageManager") && Enabled(f, "TB_SoundManager") && Enabled(f, "TB_EbookManager"));
+            Assert.Equal("main2", AdbHelper.selectedadc.AdbId);
+            Assert.Equal("768.00KB", AdbHelper.ClientPrememorry.strsdfree);
+            Assert.Equal("512.00MB", AdbHelper.ClientPrememorry.strmfree);
+
+            Ui.Click(f, "TB_ImageManager");
+            Assert.Equal(FormType.ImageManager, MainForm.ft);
+            Assert.True(Get<Panel>(f, "Pan_ShowMemory").Visible);
+            Ui.Click(f, "TB_BasePage");
+            Assert.Equal(FormType.BasePage, MainForm.ft);
+            Assert.False(Get<Panel>(f, "Pan_ShowMemory").Visible);
+
+            System.IO.Directory.Delete(Path.Combine(root, "main2"), true);
+            Ui.Click(sp, "TB_FindClient");
+            Assert.True(Ui.Pump(() => !Enabled(f, "Tb_SoftManager"), 20000));
+            Assert.Null(AdbHelper.selectedadc);
+            Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
+            Assert.True(Ui.Pump(() => sp.PList.Count == 1));
+
+            Ui.Raise(Get<PictureBox>(sp, "pb_1"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 30000));
+            Assert.NotEqual(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
+            Ui.Click(f, "TB_SoundManager");
+            Ui.Click(f, "Tb_ClientSelect");
+            Assert.Equal(FormType.BasePage, MainForm.ft);
+            Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("ADB_STUB_PHONES", Phones.Root);
+            if (f != null) f.Dispose();
+        }
+    }
+
+    [Fact]
+    public void WindowButtonsDragTrayAndMenu()
+    {
+        MainForm f = Open();
+        System.Drawing.Point at = f.Location;
+        Ui.Raise(f, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 10, 10, 0));
+        Ui.Raise(f, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 30, 25, 0));
+        Ui.Raise(f, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 30, 25, 0));
+        Assert.Equal(new System.Drawing.Point(at.X + 20, at.Y + 15), f.Location);
+
+        // Without a window manager Xvfb keeps the window's state: the buttons' own work is checked.
+        Ui.Click(f, "Tb_Normal");
+        Assert.Same(StaticImageTools.MainForm_TbMax, Get<System.Drawing.Bitmap>(Get<TitileButton>(f, "Tb_Normal"), "ico"));
+        Assert.Equal(Screen.PrimaryScreen.WorkingArea.Size, f.MaximumSize);
+        Ui.Click(f, "Tb_Min");
+
+        MouseEventArgs left = new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0);
+        Call(f, "notifyIcon1_MouseClick", null, left);
+        Assert.False(f.Visible);
+        Call(f, "notifyIcon1_MouseClick", null, left);
+        Assert.True(f.Visible);
+        Assert.Equal(FormWindowState.Normal, f.WindowState);
+        Call(f, "notifyIcon1_MouseClick", null, left);
+        Assert.False(f.Visible);
+        Get<ToolStripMenuItem>(f, "openToolStripMenuItem").PerformClick();
+        Assert.True(f.Visible);
+
+        Ui.Click(f, "Tb_Menu");
+        Assert.True(Get<ContextMenuStrip>(f, "Cms_Mune").Visible);
+        Assert.NotNull(WithDialog<Setting>(() => Get<ToolStripMenuItem>(f, "设置ToolStripMenuItem").PerformClick(), d => d.Close()));
+        Assert.NotNull(WithDialog<AboutSoftWare>(() => Get<ToolStripMenuItem>(f, "关于ToolStripMenuItem").PerformClick(), d => d.Close()));
+        Ui.Click(f, "Tb_Menu");
+        Get<ToolStripMenuItem>(f, "意见反馈ToolStripMenuItem1").PerformClick();
+        Assert.False(Get<ContextMenuStrip>(f, "Cms_Mune").Visible);
+        f.Dispose();
+    }
+
+    [Fact]
+    public void CloseWarnsOfTasksAsksWithAndWithoutRememberAndQuits()
+    {
+        CloseType saved = SettingTools.Configration.CloseToClose;
+        TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+        silent.Start();
+        try
+        {
+            MainForm f = Open();
+            OperateInfo oi = new OperateInfo();
+            oi.type = OperateType.download;
+            oi.ft = TaskManager.FileType.Ordinary;
+            oi.Class = TaskManager.FileType.Install;
+            oi.name = "slow";
+            oi.sid = "1";
+            oi.url = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/slow.apk";
+            oi.localPath = Path.Combine(Phones.Temp(), "slow.apk");
+            f.taskManagerEx1.FileDownload(oi);
+            Assert.StartsWith("任务管理器中还有未完成任务", Ui.AnswerMessageBox(() => Ui.Click(f, "Tb_Close")));
+            Assert.True(f.Visible);
+            f.Dispose();
+
+            SettingTools.Configration.CloseToClose = CloseType.Ask;
+            f = Open();
+            WithDialog<CloseDialog>(() => Ui.Click(f, "Tb_Close"), d =>
+            {
+                Get<CheckBox>(d, "Cb_Reme").Checked = false;
+                Get<Button>(d, "Bu_OK").PerformClick();
+            });
+            Assert.False(f.Visible);
+            Assert.Equal(CloseType.Ask, SettingTools.Configration.CloseToClose);
+
+            Phones.Make("mainq");
+            Phones.Connect("mainq");
+            string servers = Path.Combine(Phones.Root, ".servers");
+            Assert.NotEmpty(System.IO.Directory.GetFiles(servers));
+            WithDialog<CloseDialog>(() => Ui.Click(f, "Tb_Close"), d =>
+            {
+                Get<RadioButton>(d, "Rb_Close").Checked = true;
+                Get<CheckBox>(d, "Cb_Reme").Checked = true;
+                Get<Button>(d, "Bu_OK").PerformClick();
+            });
+            Assert.Equal(CloseType.CloseApplication, SettingTools.Configration.CloseToClose);
+            Assert.True(f.IsDisposed);
+            Assert.False(AdbHelper.iffindClient);
+            Assert.Empty(System.IO.Directory.GetFiles(servers));
+        }
+        finally
+        {
+            silent.Stop();
+            SettingTools.Configration.CloseToClose = saved;
+            SettingTools.Configration.SaveSetting();
+        }
+    }
+}

@@ -1,0 +1,218 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using AdbTools;
+using GarviLin;
+using TaskManager;
+using Xunit;
+
+// The task list (TaskManagerEx) as MainForm uses it, against the adb / phone-helper, ffmpeg and HTTP stand-ins.
+[Collection("Phones")]
+public class TaskManagerTests
+{
+    static List<OperateInfo> completed = new List<OperateInfo>();
+
+    // A connected phone and a TaskManagerEx set up as MainForm does (images, save path, TaskCompleteEvent).
+    static TaskManagerEx Tm(string serial)
+    {
+        Phones.Make(serial);
+        Phones.Connect(serial);
+        SettingTools.Configration.Savepath = Phones.Temp();
+        System.IO.Directory.CreateDirectory(Path.Combine(SettingTools.Configration.Savepath, "Download"));
+        TaskManagerEx tm = new TaskManagerEx();
+        tm.TMProgressImage = StaticImageTools.TaskmanagerProgress;
+        tm.TMBackGroundImage = StaticImageTools.TaskmanagerTaskBk;
+        tm.TMButtonImage_Normal = StaticImageTools.TaskmanagerTMButtonImage_Normal;
+        tm.SetSavePath(SettingTools.Configration.Savepath + @"\Download");
+        tm.TaskCompleteEvent += new TaskManagerEx.TaskCompleteHandle(oi => { lock (completed) completed.Add(oi); });
+        return tm;
+    }
+
+    static OperateInfo Row(TaskManagerEx tm, int i) { return (OperateInfo)tm.TP.listViewEx.Items[i].Tag; }
+
+    static void Wait(Func<bool> done)
+    {
+        Stopwatch sw = Stopwatch.StartNew();
+        while (!done())
+        {
+            Assert.True(sw.ElapsedMilliseconds < 60000, "task did not end");
+            Application.DoEvents();
+            Thread.Sleep(20);
+        }
+    }
+
+    static string Local(string name, string text)
+    {
+        string f = Path.Combine(Phones.Temp(), name);
+        File.WriteAllText(f, text);
+        return f;
+    }
+
+    [Fact]
+    public void InstallCompletesAndInstallFailedShowsItsError()
+    {
+        TaskManagerEx tm = Tm("tmi");
+        string dir = Phones.Temp();
+        tm.FileInstall(Phones.Apk(Path.Combine(dir, "a.apk"), "com.tm.a"));
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.True(File.Exists(Path.Combine(Phones.Root, "tmi", "apps", "com.tm.a.apk")));
+
+        tm.FileInstall(Phones.Apk(Path.Combine(dir, "b.apk"), "com.tm.b", minSdk: 20));
+        Wait(() => Row(tm, 1).isFailed);
+        Assert.Equal("手机版本过低", Row(tm, 1).et.ToString());
+        Assert.False(Row(tm, 1).isFinished);
+    }
+
+    [Fact]
+    public void PushLandsOnTheCardAndRaisesTaskComplete()
+    {
+        TaskManagerEx tm = Tm("tmp");
+        tm.FilePush(Local("a.mp3", "song"), "/mnt/sdcard/Music/a.mp3", FileType.Audio);
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.Equal("song", File.ReadAllText(Phones.Card("tmp", "Music/a.mp3")));
+        lock (completed) Assert.Contains(completed, oi => oi == Row(tm, 0) && oi.clientPath == "/mnt/sdcard/Music/a.mp3");
+        Assert.Equal(0, tm.GetUnfinishedTaskCount());
+    }
+
+    [Fact]
+    public void PullAndOpenFetchThePhonesFile()
+    {
+        TaskManagerEx tm = Tm("tmo");
+        System.IO.Directory.CreateDirectory(Phones.Card("tmo", "Docs"));
+        File.WriteAllText(Phones.Card("tmo", "Docs/n.txt"), "note");
+        string dir = Phones.Temp();
+        tm.FilePull(Path.Combine(dir, "n.txt"), "/mnt/sdcard/Docs/n.txt", FileType.File);
+        tm.FileOpen(Path.Combine(dir, "open", "n.txt"), "/mnt/sdcard/Docs/n.txt", FileType.File);
+        Wait(() => Row(tm, 0).isFinished && Row(tm, 1).isFinished);
+        Assert.Equal("note", File.ReadAllText(Path.Combine(dir, "n.txt")));
+        Assert.Equal("note", File.ReadAllText(Path.Combine(dir, "open", "n.txt")));
+    }
+
+    [Fact]
+    public void PushdiscAndPulldiscCopyToAndFromTheMountedCard()
+    {
+        TaskManagerEx tm = Tm("tmd");
+        string card = Phones.Temp(), back = Path.Combine(Phones.Temp(), "b.mp3");
+        tm.FilePushdisc(Local("a.mp3", "disc"), card + @"\Music\a.mp3", FileType.Audio);
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.Equal("disc", File.ReadAllText(Path.Combine(card, "Music", "a.mp3")));
+        tm.FilePulldisc(back, card + @"\Music\a.mp3", FileType.Audio);
+        Wait(() => Row(tm, 1).isFinished);
+        Assert.Equal("disc", File.ReadAllText(back));
+    }
+
+    [Fact]
+    public void PushEbookUnpacksBookAndCover()
+    {
+        TaskManagerEx tm = Tm("tme");
+        string book = Local("book.txt", "chapter"), cover = Path.Combine(Path.GetDirectoryName(book), "book.png");
+        File.WriteAllBytes(cover, new byte[] { 1, 2, 3 });
+        string zip = Path.Combine(Phones.Temp(), "book.zip");
+        ZipClass.ZipFile(zip, 9, 0x19000, new string[] { book, cover });
+        tm.FilePushEbook(zip, "/mnt/sdcard/Ebook/book.zip", FileType.EBook);
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.Equal("chapter", File.ReadAllText(Phones.Card("tme", "Ebook/book.txt")));
+        Assert.Equal("/mnt/sdcard/Ebook/book.txt", Row(tm, 0).clientPath);
+        Assert.Equal("/mnt/sdcard/EbookImage/book.png", Row(tm, 0).pic);
+    }
+
+    [Fact]
+    public void ConverterConvertsThenPushes()
+    {
+        TaskManagerEx tm = Tm("tmc");
+        string src = Path.Combine(Phones.Temp(), "clip.avi");
+        Process.Start(new ProcessStartInfo("/usr/bin/ffmpeg", "-v quiet -f lavfi -i testsrc=duration=1:size=64x48:rate=10 -y \"" + src + "\"") { UseShellExecute = false }).WaitForExit();
+        tm.FileConverter(src, "/mnt/sdcard/Video/clip.mp4", 32, 24);
+        Wait(() => Row(tm, 0).isFinished || Row(tm, 0).isFailed);
+        Assert.True(Row(tm, 0).isFinished, Row(tm, 0).et.ToString());
+        Assert.True(new FileInfo(Phones.Card("tmc", "Video/clip.mp4")).Length > 0);
+    }
+
+    [Fact]
+    public void DownloadThenInstallOrPushByClass()
+    {
+        TaskManagerEx tm = Tm("tmw");
+        string apk = Phones.Apk(Path.Combine(Phones.Temp(), "w.apk"), "com.tm.web");
+        string save = SettingTools.Configration.Savepath + @"\Download\";
+        tm.FileDownload(Info(Serve(File.ReadAllBytes(apk)), save + "Web-1.apk", FileType.Install, ""));
+        tm.FileDownload(Info(Serve(new byte[] { 7, 8, 9 }), save + "Tune-2.mp3", FileType.Audio, "/mnt/sdcard/Music/Tune.mp3"));
+        // A row is finished for a moment when its download ends, before the install or push starts.
+        Wait(() => Row(tm, 0).isFinished && Row(tm, 0).type == OperateType.install && Row(tm, 1).isFinished && Row(tm, 1).type == OperateType.filePush);
+        Assert.True(File.Exists(Path.Combine(Phones.Root, "tmw", "apps", "com.tm.web.apk")));
+        Assert.Equal(new byte[] { 7, 8, 9 }, File.ReadAllBytes(Phones.Card("tmw", "Music/Tune.mp3")));
+    }
+
+    // As MainForm.DownloadFile fills it.
+    static OperateInfo Info(string url, string localPath, FileType cls, string clientPath)
+    {
+        OperateInfo info = new OperateInfo();
+        info.GoOnWorking = true;
+        info.localPath = localPath;
+        info.type = OperateType.download;
+        info.clientPath = clientPath;
+        info.ft = FileType.Ordinary;
+        info.name = Path.GetFileNameWithoutExtension(localPath);
+        info.url = url;
+        info.Class = cls;
+        return info;
+    }
+
+    static string Serve(byte[] data)
+    {
+        int port = Phones.FreePort();
+        HttpListener l = new HttpListener();
+        l.Prefixes.Add("http://127.0.0.1:" + port + "/");
+        l.Start();
+        Thread t = new Thread(() =>
+        {
+            while (true)
+            {
+                HttpListenerContext c = l.GetContext();
+                c.Response.ContentLength64 = data.Length;
+                c.Response.OutputStream.Write(data, 0, data.Length);
+                c.Response.Close();
+            }
+        });
+        t.IsBackground = true;
+        t.Start();
+        return "http://127.0.0.1:" + port + "/f";
+    }
+
+    [Fact]
+    public void RetryThenRemoveRowClearsTheDisplay()
+    {
+        TaskManagerEx tm = Tm("tmr");
+        string local = Path.Combine(Phones.Temp(), "r.txt");
+        tm.FilePull(local, "/mnt/sdcard/r.txt", FileType.File);
+        Wait(() => Row(tm, 0).isFailed);
+        Assert.Equal(1, tm.GetUnfinishedTaskCount());
+
+        File.WriteAllText(Phones.Card("tmr", "r.txt"), "again");
+        tm.TP.Show();
+        ListViewItem item = tm.TP.listViewEx.Items[0];
+        Click(tm.TP.listViewEx, item.SubItems[1].Bounds.Right - 35, item.SubItems[2].Bounds.Bottom - 15);
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.Equal("again", File.ReadAllText(local));
+        Assert.Equal(0, tm.GetUnfinishedTaskCount());
+
+        System.Drawing.Rectangle b = item.SubItems[2].Bounds;
+        Click(tm.TP.listViewEx, b.Left + b.Width / 2, b.Top + b.Height / 2);
+        Assert.Empty(tm.TP.listViewEx.Items);
+        tm.TP.Hide();
+        // The last row gone, the bar is reset (it showed the row's 100 %).
+        Assert.Equal(0, typeof(TaskManagerEx).GetField("TMProgress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tm));
+    }
+
+    // A left click as the list receives it: WM_LBUTTONDOWN, then WM_LBUTTONUP.
+    static void Click(ListViewEx lv, int x, int y)
+    {
+        MethodInfo wndProc = typeof(ListViewEx).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
+        foreach (int msg in new int[] { 0x0201, 0x0202 })
+            wndProc.Invoke(lv, new object[] { Message.Create(lv.Handle, msg, IntPtr.Zero, (IntPtr)((y << 16) | x)) });
+    }
+}
