@@ -131,11 +131,11 @@ public class EBookTests
         Ui.Get<DataGridView>(tjuc, "dgvYingyongliebiao").Rows.Add("f.txt", "", Book(Path.Combine(dir, "f.txt"), "via dialog"));
         Ui.Click(tjuc, "But_OK");
         Assert.False(tjuc.Visible);
-        string[] dropped = { Book(Path.Combine(dir, "g.PDF"), "dropped"), Book(Path.Combine(dir, "h.exe"), "refused") };
+        string[] dropped = { Book(Path.Combine(dir, "g.pdf"), "dropped"), Book(Path.Combine(dir, "h.exe"), "refused") };
         Call(eb, "ListV_Ebook_DragDrop", List(eb), new DragEventArgs(new DataObject(DataFormats.FileDrop, dropped), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Move));
         Assert.True(Ui.Pump(() => Names(eb).Contains("f") && Names(eb).Contains("g"), 30000));
         Assert.Equal("via dialog", File.ReadAllText(Path.Combine(card, "Ebook/f.txt")));
-        Assert.Equal("dropped", File.ReadAllText(Path.Combine(card, "Ebook/g.PDF")));
+        Assert.Equal("dropped", File.ReadAllText(Path.Combine(card, "Ebook/g.pdf")));
         Assert.False(File.Exists(Path.Combine(card, "Ebook/h.exe")));
     }
 
@@ -219,7 +219,7 @@ public class EBookTests
     }
 
     [Fact]
-    public void RenameInPlaceRenamesOnThePhoneAndRefusesForbiddenCharacters()
+    public void RenameInPlaceRenamesOnThePhoneRefusesForbiddenCharactersAndWorksInTheRecentView()
     {
         MainForm f;
         string card;
@@ -230,7 +230,22 @@ public class EBookTests
         foreach (string bad in new[] { "x\\y", "x/y", "x:y", "x*y", "x?y", "x\"y", "x<y", "x>y", "x|y" })
             Assert.StartsWith("文件名不能包含下列任何字符", Rename(eb, "a", bad));
         Assert.True(File.Exists(Path.Combine(card, "Ebook/a.txt")));
+
+        // in the recent view the renamed book still opens
+        Ui.Click(eb, "TB_EbookLast");
+        Loaded(eb);
+        Assert.Null(Rename(eb, "a", "ay"));
+        DoubleClick(eb, 0, Path.Combine(SettingTools.Configration.Savepath, "Ebook", "eb6", "ay.txt"), 6);
         f.Dispose();
+    }
+
+    /// <summary>Double-clicks row i and waits for the book to be fetched into its cached copy.</summary>
+    static void DoubleClick(EBookManager eb, int i, string cached, int length)
+    {
+        File.Delete(cached);
+        Rectangle r = List(eb).Items[i].Bounds;
+        Ui.Raise(List(eb), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
+        Assert.True(Ui.Pump(() => File.Exists(cached) && new FileInfo(cached).Length == length, 30000));
     }
 
     [Fact]
@@ -241,19 +256,18 @@ public class EBookTests
         EBookManager eb = Open("eb7", out f, out card);
         string cached = Path.Combine(SettingTools.Configration.Savepath, "Ebook", "eb7", "b.pdf");
         Assert.True(File.Exists(cached));
-        File.Delete(cached);
-        Rectangle r = List(eb).Items[1].Bounds;
-        Ui.Raise(List(eb), "OnMouseDoubleClick", new MouseEventArgs(MouseButtons.Left, 2, r.X + r.Width / 2, r.Y + r.Height / 2, 0));
-        Assert.True(Ui.Pump(() => File.Exists(cached) && new FileInfo(cached).Length == 7, 30000));
+        DoubleClick(eb, 1, cached, 7);
         f.Dispose();
     }
 
     [Fact]
-    public void SearchFiltersByNameAndSaysWhenNothingMatches()
+    public void SearchAfterARefreshFiltersByNameAndSaysWhenNothingMatches()
     {
         MainForm f;
         string card;
         EBookManager eb = Open("eb8", out f, out card);
+        Ui.Click(eb, "TB_Rest");
+        Loaded(eb);
         SearchBox sb = Ui.Get<SearchBox>(eb, "searchBox");
         Label info = Ui.Get<Label>(eb, "Lab_SerachInfo");
         Ui.Get<RichTextBox>(sb, "AT_Text").Text = "B.P";

@@ -319,7 +319,8 @@ public class GarviLinControlTests
         OpaqueForm page = new OpaqueForm();
         page.FormBorderStyle = FormBorderStyle.None;
         page.StartPosition = FormStartPosition.Manual;
-        page.Location = new Point(20, 20);
+        // bottom right of the shared 1280x1024 test screen, clear of the other tests' windows
+        page.Location = new Point(970, 814);
         page.Size = new Size(300, 200);
         page.BackColor = Color.FromArgb(200, 100, 50);
         page.Show();
@@ -329,6 +330,8 @@ public class GarviLinControlTests
         page.mop.Dock = DockStyle.Fill;
         page.Controls.Add(page.mop);
         page.mop.Hide();
+        page.BringToFront();
+        Ui.Pump(() => false, 200);
 
         page.mop.GetNewBackImage(true);
         page.mop.Show();

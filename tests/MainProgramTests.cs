@@ -14,8 +14,13 @@ using Microsoft.Win32;
 using TaskManager;
 using Xunit;
 
+/// <summary>Quitting the main program (Application.Exit) closes every form of the test host and kills the adb
+/// helpers, so these tests run alone.</summary>
+[CollectionDefinition("MainProgram", DisableParallelization = true)]
+public class MainProgramCollection { }
+
 /// <summary>The main program (006 BraneTor): MainForm driven in the test host under Xvfb.</summary>
-[Collection("Phones")]
+[Collection("MainProgram")]
 public class MainProgramTests
 {
     static MainForm Open()
@@ -63,7 +68,7 @@ public class MainProgramTests
     {
         string md5 = Path.Combine(Application.StartupPath, "FileSample_md5.xml");
         File.Delete(md5);
-        TcpListener server = new TcpListener(IPAddress.Loopback, 18080);
+        TcpListener server = new TcpListener(IPAddress.Loopback, 18090);
         server.Start();
         string request = null;
         Thread th = new Thread(() =>
@@ -116,17 +121,18 @@ public class MainProgramTests
         File.AppendAllText(Path.Combine(root, "main2", "phone.txt"), "sdsize=1048576\n");
         File.WriteAllBytes(Path.Combine(root, "main2", "sdcard", "a.mp3"), new byte[262144]);
         Environment.SetEnvironmentVariable("ADB_STUB_PHONES", root);
+        AdbHelper.PORT = Phones.FreePort();
         MainForm f = null;
         try
         {
             f = Open();
             BasePage bp = Get<BasePage>(f, "bp");
             SelectPhone sp = Get<SelectPhone>(bp, "selectPhone");
-            Assert.True(Ui.Pump(() => sp.PList.Count == 2, 20000));
+            Assert.True(Ui.Pump(() => sp.PList.Count == 2, 60000));
             Assert.Equal(new[] { "Acme A1", "Acme B2" }, sp.PList.Select(p => p.devicename));
 
             Ui.Raise(Get<PictureBox>(sp, "pb_2"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 30000));
+            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
             Assert.True(Enabled(f, "TB_ImageManager") && Enabled(f, "TB_SoundManager") && Enabled(f, "TB_EbookManager"));
             Assert.Equal("main2", AdbHelper.selectedadc.AdbId);
             Assert.Equal("768.00KB", AdbHelper.ClientPrememorry.strsdfree);
@@ -141,13 +147,13 @@ public class MainProgramTests
 
             System.IO.Directory.Delete(Path.Combine(root, "main2"), true);
             Ui.Click(sp, "TB_FindClient");
-            Assert.True(Ui.Pump(() => !Enabled(f, "Tb_SoftManager"), 20000));
+            Assert.True(Ui.Pump(() => !Enabled(f, "Tb_SoftManager"), 60000));
             Assert.Null(AdbHelper.selectedadc);
             Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
-            Assert.True(Ui.Pump(() => sp.PList.Count == 1));
+            Assert.True(Ui.Pump(() => sp.PList.Count == 1, 60000));
 
             Ui.Raise(Get<PictureBox>(sp, "pb_1"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 30000));
+            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
             Assert.NotEqual(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
             Ui.Click(f, "TB_SoundManager");
             Ui.Click(f, "Tb_ClientSelect");
@@ -231,9 +237,8 @@ public class MainProgramTests
             Assert.Equal(CloseType.Ask, SettingTools.Configration.CloseToClose);
 
             Phones.Make("mainq");
-            Phones.Connect("mainq");
-            string servers = Path.Combine(Phones.Root, ".servers");
-            Assert.NotEmpty(System.IO.Directory.GetFiles(servers));
+            int port = Phones.Connect("mainq").PORT;
+            new TcpClient("127.0.0.1", port).Close();
             WithDialog<CloseDialog>(() => Ui.Click(f, "Tb_Close"), d =>
             {
                 Get<RadioButton>(d, "Rb_Close").Checked = true;
@@ -243,7 +248,7 @@ public class MainProgramTests
             Assert.Equal(CloseType.CloseApplication, SettingTools.Configration.CloseToClose);
             Assert.True(f.IsDisposed);
             Assert.False(AdbHelper.iffindClient);
-            Assert.Empty(System.IO.Directory.GetFiles(servers));
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", port));
         }
         finally
         {

@@ -83,7 +83,7 @@ public class Mp4ConverterTests
     {
         var progress = new List<int>();
         var r = Convert(TestVideo.Make("long.mp4", 60), Path.Combine(Path.GetTempPath(), "convtests", "mp4cancel.mp4"), 1280, 960, progress, true);
-        Assert.True(r.Cancelled);
+        Assert.True(r.Cancelled, r.Error + " " + string.Join(",", progress));
         Assert.DoesNotContain(100, progress);
     }
 }

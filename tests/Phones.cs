@@ -9,7 +9,9 @@
 //   Phones.Install(serial, package, system = false)  puts an APK of that package on the phone (no adb)
 //   Phones.Connect(serial)      forwards a free port, starts the helper and sets AdbHelper's state
 //                               (selectedadc, SelectID, PORT, hostName, iffindClient, SdCard) as the program does
-//   Phones.Temp()               a new empty temp folder
+//   Phones.FreePort()           a free local TCP port
+//   Phones.Temp()               a new empty temp folder (under Root)
+// Touching Phones also gives the test AppDomain's BaseDirectory the trailing '/' it has on Windows.
 // AdbHelper's state is static: test classes that connect a phone share [Collection("Phones")] so they do not run at once.
 using System;
 using System.Diagnostics;
@@ -47,7 +49,7 @@ public static class Phones
             ((AppDomainSetup)setup).ApplicationBase = appBase + Path.DirectorySeparatorChar;
         }
         Environment.SetEnvironmentVariable("ADB_STUB_PHONES", Root);
-        // The helper servers end once their pid files (under Root) are gone.
+        // The helper servers end once their phone folders are gone.
         EventHandler end = (s, e) => { try { System.IO.Directory.Delete(Root, true); } catch { } };
         AppDomain.CurrentDomain.DomainUnload += end;
         AppDomain.CurrentDomain.ProcessExit += end;

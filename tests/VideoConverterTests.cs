@@ -14,9 +14,11 @@ public class VideoConverterTests
     // pumps messages until the run ends; returns the form for its progress bar and state label.
     static MainForm Run(string input, string output, int width, int height, int sign, bool cancel = false)
     {
-        SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
         var f = new MainForm();
         f.Show();
+        // The worker's events come back on this thread (Mono's WindowsFormsSynchronizationContext
+        // posts to the thread that first used it, maybe another test's).
+        SynchronizationContext.SetSynchronizationContext(new FormContext(f));
         f.Controls["txtInput"].Text = input;
         f.Controls["txtOutput"].Text = output;
         ((NumericUpDown)f.Controls["numWidth"]).Value = width;
@@ -72,4 +74,11 @@ public class VideoConverterTests
         Assert.Equal("请检查输出文件路径！", f.Controls["lblState"].Text);
         f.Close();
     }
+}
+
+class FormContext : SynchronizationContext
+{
+    readonly Control c;
+    public FormContext(Control c) { this.c = c; }
+    public override void Post(SendOrPostCallback d, object state) { c.BeginInvoke(d, state); }
 }

@@ -36,7 +36,7 @@ public class WebDownloadTests
         Process p = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebStore.exe"), "\"" + root + "\" " + port) { UseShellExecute = false });
         AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { p.Kill(); } catch { } };
         store = "http://127.0.0.1:" + port;
-        Assert.True(Ui.Pump(() => Proxy.WebRequest(store + "/helper/install/id/Tale") != "false", 20000));
+        Assert.True(Ui.Pump(() => { try { new WebClient().DownloadString(store + "/helper/install/id/Tale"); return true; } catch (WebException) { return false; } }, 20000));
         return store;
     }
 

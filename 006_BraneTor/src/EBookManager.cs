@@ -289,11 +289,12 @@ namespace BraneTor
                     {
                         string name = xn2.SelectSingleNode("name").InnerText.ToString();
                         string path = xn2.SelectSingleNode("ebookpath").InnerText.ToString();
-                        // A path already in the map is on screen from an earlier load. Taking it
-                        // out of the map marks it as still present, so only new books are pulled
-                        // and added below.
+                        // A path already in the map is on screen from an earlier load; its row
+                        // stays searchable. Taking it out of the map marks it as still present, so
+                        // only new books are pulled and added below.
                         if (OldedirAllList.ContainsKey(path))
                         {
+                            list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(path, false));
                             OldedirAllList.Remove(path);
                             continue;
                         }
@@ -449,6 +450,7 @@ namespace BraneTor
                         string path = xn2.SelectSingleNode("ebookpath").InnerText.ToString();
                         if (OldedirLastList.ContainsKey(path))
                         {
+                            list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(path, false));
                             OldedirLastList.Remove(path);
                             continue;
                         }
@@ -582,8 +584,9 @@ namespace BraneTor
                             var extention = Path.GetExtension(filePath);
                             // A three-character pattern such as "*.doc" also matches ".docx" in
                             // Directory.GetFiles. This exact comparison stops such files from
-                            // being counted and listed twice. Case is ignored, as in the drop import.
-                            if (extention.Equals(stringstrings[i].Substring(1), StringComparison.OrdinalIgnoreCase))
+                            // being counted and listed twice. It is also case-sensitive, so an
+                            // upper-case extension like ".TXT" is skipped here.
+                            if (extention.Equals(stringstrings[i].Substring(1)))
                             {
                                 ebookAllCount++;
                                 // A book counts as recent if it was created on or after midnight
@@ -595,6 +598,7 @@ namespace BraneTor
                                 }
                                 if (OldedirAllList.ContainsKey(filePath))
                                 {
+                                    list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(filePath, false));
                                     OldedirAllList.Remove(filePath);
                                     continue;
                                 }
@@ -721,7 +725,7 @@ namespace BraneTor
                         foreach (var filePath in files)
                         {
                             var extention = Path.GetExtension(filePath);
-                            if (extention.Equals(stringstrings[i].Substring(1), StringComparison.OrdinalIgnoreCase))
+                            if (extention.Equals(stringstrings[i].Substring(1)))
                             {
                                 ebookAllCount++;
                                 if (new FileInfo(filePath).CreationTime >= DateTime.Now.Date.AddDays(-10)) //最近10天添加的
@@ -732,6 +736,7 @@ namespace BraneTor
                                     // every matching file.
                                     if (OldedirLastList.ContainsKey(filePath))
                                     {
+                                        list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(filePath, false));
                                         OldedirLastList.Remove(filePath);
                                         continue;
                                     }
@@ -1347,8 +1352,8 @@ namespace BraneTor
                 OldedirLastList.Add(strdest, delindex);
             }
 
-            edirAll.EbookList[delindex].EbookSdPath = strdest;
-            edirAll.EbookList[delindex].Information = "";
+            (TB_EbookAll.Beselect ? edirAll : edirLast).EbookList[delindex].EbookSdPath = strdest;
+            (TB_EbookAll.Beselect ? edirAll : edirLast).EbookList[delindex].Information = "";
             ListV_Ebook.Items[delindex].Name = strdest;
             ListV_Ebook.Items[delindex].Text = Path.GetFileName(strdest);
             ListV_Ebook.Items[delindex].Tag = strimagedest;

@@ -1240,9 +1240,9 @@ namespace BraneTor
 
             if (!string.IsNullOrEmpty(attachId))
                 id = attachId;
-            if (!System.IO.Directory.Exists(Configration.Savepath + @"\DownLoad"))
+            if (!System.IO.Directory.Exists(Configration.Savepath + @"\Download"))
             {
-                System.IO.Directory.CreateDirectory(Configration.Savepath + @"\DownLoad");
+                System.IO.Directory.CreateDirectory(Configration.Savepath + @"\Download");
             }
             string Getjson1 = Proxy.WebRequest(e.Url.AbsoluteUri);
 

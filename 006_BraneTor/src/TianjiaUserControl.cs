@@ -106,6 +106,7 @@ namespace TianjiaWindowsFormsControl
         {
             if (mo != null)
             {
+                mo.GetNewBackImage(true);
                 mo.Show();
                 mo.BringToFront();
             }

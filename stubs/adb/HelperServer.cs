@@ -42,15 +42,16 @@ namespace Stubs
                 try { listener.Start(); break; }
                 catch (SocketException) { if (i == 30) throw; Thread.Sleep(100); }
             }
-            string pidFile = Path.Combine(Path.Combine(Phone.Root, ".servers"), port + ".pid");
+            string pidFile = Path.Combine(Program.ServersDir, port + ".pid");
             int me = Process.GetCurrentProcess().Id;
-            // Runs while its pid file names it (adb kill-server or a new forward removes it).
+            // Runs while its pid file names it (adb kill-server or a new forward removes it) and the phone
+            // folder exists.
             Thread watch = new Thread(() =>
             {
                 while (true)
                 {
                     Thread.Sleep(300);
-                    try { if (File.ReadAllText(pidFile).Split(' ')[0] == me.ToString()) continue; }
+                    try { if (File.ReadAllText(pidFile).Split(' ')[0] == me.ToString() && System.IO.Directory.Exists(phone.Dir)) continue; }
                     catch { }
                     Environment.Exit(0);
                 }

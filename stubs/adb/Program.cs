@@ -5,10 +5,11 @@
 //   shell getprop [key] | shell dumpsys iphonesubinfo | shell pm setInstallLocation N |
 //   shell am start -n pkg/cls | shell settings get secure android_id | install [-r] <apk> |
 //   uninstall [-k] <pkg> | pull <remote> <local> | push <local> <remote> | forward tcp:P tcp:10000
-// "forward" starts, like adb's server, a background copy of this exe ("--helper <serial> <port>")
+// "forward" starts, like adb's server, a background copy of this exe ("--helper <root> <serial> <port>")
 // that serves the phone helper app's TCP protocol for that phone on 127.0.0.1:P (HelperServer.cs);
-// its pid is kept in <root>/.servers/P.pid and it runs as long as that file names it. "kill-server"
-// deletes those files, which ends the servers.
+// its pid is kept in <temp>/adb-stub-servers/P.pid (one set per machine, as adb has one server) and it
+// runs as long as that file names it and the phone folder exists. "kill-server" deletes those files,
+// which ends the servers; a new forward on P replaces the server on P.
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -20,13 +21,13 @@ using System.Threading;
 
 namespace Stubs
 {
-    static class Program
+    public static class Program
     {
         static int Main(string[] args)
         {
             Console.OutputEncoding = new UTF8Encoding(false);
-            if (args.Length == 3 && args[0] == "--helper")
-                return HelperServer.Run(new Phone(Phone.Root, args[1]), int.Parse(args[2]));
+            if (args.Length == 4 && args[0] == "--helper")
+                return HelperServer.Run(new Phone(args[1], args[2]), int.Parse(args[3]));
 
             List<string> a = args.ToList();
             string serial = null;
@@ -183,7 +184,7 @@ namespace Stubs
             return 0;
         }
 
-        static string ServersDir { get { return Path.Combine(Phone.Root, ".servers"); } }
+        public static string ServersDir { get { return Path.Combine(Path.GetTempPath(), "adb-stub-servers"); } }
 
         static int Forward(Phone phone, string local, string remote)
         {
@@ -195,11 +196,11 @@ namespace Stubs
             int port = int.Parse(local.Substring(4));
             Directory.CreateDirectory(ServersDir);
             string pidFile = Path.Combine(ServersDir, port + ".pid");
-            Kill(pidFile);
+            Kill(pidFile, port);
 
             Process p = new Process();
             p.StartInfo.FileName = System.Reflection.Assembly.GetExecutingAssembly().Location;
-            p.StartInfo.Arguments = "--helper \"" + phone.Serial + "\" " + port;
+            p.StartInfo.Arguments = "--helper \"" + Phone.Root + "\" \"" + phone.Serial + "\" " + port;
             p.StartInfo.UseShellExecute = false;
             p.StartInfo.RedirectStandardInput = true;
             p.StartInfo.RedirectStandardOutput = true;
@@ -218,19 +219,22 @@ namespace Stubs
         }
 
         /// <summary>Ends a helper server: it exits by itself once its pid file is gone.</summary>
-        static void Kill(string pidFile)
+        static void Kill(string pidFile, int port)
         {
             if (!File.Exists(pidFile)) return;
-            int pid = int.Parse(File.ReadAllText(pidFile).Split(' ')[0]);
             File.Delete(pidFile);
-            try { Process.GetProcessById(pid).WaitForExit(3000); }
-            catch { }
+            // Wait until the old server has let go of the port.
+            for (int i = 0; i < 50; i++)
+            {
+                try { new TcpClient("127.0.0.1", port).Close(); Thread.Sleep(100); }
+                catch { return; }
+            }
         }
 
         static void KillServers()
         {
             if (Directory.Exists(ServersDir))
-                foreach (string f in Directory.GetFiles(ServersDir, "*.pid")) Kill(f);
+                foreach (string f in Directory.GetFiles(ServersDir, "*.pid")) Kill(f, int.Parse(Path.GetFileNameWithoutExtension(f)));
         }
     }
 }
