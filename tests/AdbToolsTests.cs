@@ -39,6 +39,10 @@ public class AdbToolsTests
         Assert.Equal("安装成功", c.install(Phones.Apk(Path.Combine(dir, "a.apk"), "com.t.a"), true));
         Assert.True(File.Exists(Path.Combine(Phones.Root, "inst1", "apps", "com.t.a.apk")));
         Assert.StartsWith("您的手机系统版本低于软件所需版本", c.install(Phones.Apk(Path.Combine(dir, "b.apk"), "com.t.b", minSdk: 14), true));
+        // A path with Chinese is installed from a copy in a folder that a fresh machine lacks.
+        string copies = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "RentetixLittleHelper");
+        if (System.IO.Directory.Exists(copies)) System.IO.Directory.Delete(copies, true);
+        Assert.Equal("安装成功", c.install(Phones.Apk(Path.Combine(dir, "安装包.apk"), "com.t.c"), true));
     }
 
     [Fact]

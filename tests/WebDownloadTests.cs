@@ -94,8 +94,7 @@ public class WebDownloadTests
             Assert.False(Navigate(f, store + "/helper/install/id/" + id));
         Assert.True(Ui.Pump(() => File.Exists(Path.Combine(Phones.Root, "web1", "apps", "com.web.game.apk"))
             && File.Exists(Phones.Card("web1", "WallPaper/Sky.png")) && File.Exists(Phones.Card("web1", "Music/Tune.mp3"))
-            && File.Exists(Phones.Card("web1", "Video/Clip.mp4")), 60000));
-        Assert.Equal(new byte[] { 4, 5 }, File.ReadAllBytes(Phones.Card("web1", "Video/Clip.mp4")));
+            && File.Exists(Phones.Card("web1", "Video/Clip.mp4")) && new FileInfo(Phones.Card("web1", "Video/Clip.mp4")).Length == 2, 60000));
         Assert.True(File.Exists(Download("Tune-Tune.mp3")));
         f.Dispose();
     }

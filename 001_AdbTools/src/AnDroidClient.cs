@@ -404,10 +404,10 @@ namespace AdbTools
             if (ifcover)
                 p.StartInfo.Arguments += "-r";
             // One branch copies the APK to a GUID-named file and installs the copy; the other
-            // installs the path as given. The folder under CommonApplicationData must already
-            // exist, because File.Copy does not create it and its exception reaches the caller.
+            // installs the path as given.
             if (!AdbHelper.CheackStrContainChinese(filepath))
             {
+                System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\RentetixLittleHelper");
                 sp = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\RentetixLittleHelper\\" + Guid.NewGuid().ToString() + ".apk";
                 File.Copy(filepath, sp);
                 p.StartInfo.Arguments += " \"" + sp + "\"";
@@ -551,8 +551,8 @@ namespace AdbTools
                 p.StartInfo.Arguments += "-r";
             if (!AdbHelper.CheackStrContainChinese(filepath))
             {
-                // Copies go to a different CommonApplicationData subfolder than the other
-                // overload, and that folder must also exist.
+                // Copies go to a different CommonApplicationData subfolder than the other overload.
+                System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BraneTor");
                 sp = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BraneTor\\" + Guid.NewGuid().ToString() + ".apk";
                 File.Copy(filepath, sp);
                 p.StartInfo.Arguments += " \"" + sp + "\"";
