@@ -15,9 +15,16 @@ using Xunit;
 /// <summary>The download page's store links (MainForm.webBrowser1_Navigating / DownloadFile) against the store stand-in
 /// (bin/WebStore.exe) and the stand-in phone.</summary>
 [Collection("Phones")]
-public class WebDownloadTests
+public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
 {
     static string store;
+    static Process storeProcess;
+
+    /// <summary>Ends the store stand-in after the class's tests.</summary>
+    public class StoreEnd : IDisposable
+    {
+        public void Dispose() { if (storeProcess != null) storeProcess.Kill(); }
+    }
 
     /// <summary>Starts the store stand-in once, serving soft/Game1.apk, wallpaper/Sky.png, audio/Tune.mp3,
     /// video/Clip.mp4, ebook/Tale.txt with cover pic/Tale.png.</summary>
@@ -33,8 +40,7 @@ public class WebDownloadTests
         File.WriteAllText(Path.Combine(root, "ebook", "Tale.txt"), "once upon a time");
         Png(Path.Combine(root, "pic", "Tale.png"));
         int port = Phones.FreePort();
-        Process p = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebStore.exe"), "\"" + root + "\" " + port) { UseShellExecute = false });
-        AppDomain.CurrentDomain.ProcessExit += (s, e) => { try { p.Kill(); } catch { } };
+        storeProcess = Process.Start(new ProcessStartInfo(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "WebStore.exe"), "\"" + root + "\" " + port) { UseShellExecute = false });
         store = "http://127.0.0.1:" + port;
         Assert.True(Ui.Pump(() => { try { new WebClient().DownloadString(store + "/helper/install/id/Tale"); return true; } catch (WebException) { return false; } }, 20000));
         return store;

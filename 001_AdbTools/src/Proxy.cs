@@ -38,6 +38,7 @@ namespace AdbTools
                 StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream());
 
                 string Result = sr.ReadToEnd();
+                httpWebResponse.Close();
 
                 return Result;
             }
@@ -65,6 +66,7 @@ namespace AdbTools
                 StreamReader sr = new StreamReader(httpWebResponse.GetResponseStream());
 
                 string Result = sr.ReadToEnd();
+                httpWebResponse.Close();
 
                 return Result;
             }

@@ -6,12 +6,14 @@
 // GET /helper/install/.../id/<id>[/attach_id/<aid>]  ->  <main><class/><name/><type/><down_url/><pic/><size/></main>
 //     (attach_id wins over id, as MainForm.DownloadFile reads it); 404 for an unknown id.
 // GET /file/<class>/<file>, GET /pic/<file>  ->  the file's bytes (a "Range: bytes=N-" request gets the rest from N).
-// Usage: WebStore.exe [root] [port]   (or STORE_ROOT / STORE_PORT; defaults: "store" beside the exe, 18090)
+// Usage: WebStore.exe [root] [port]   (or STORE_ROOT / STORE_PORT; defaults: "store" beside the exe, 18090).
+// It runs until killed or until the root folder is deleted.
 using System;
 using System.IO;
 using System.Net;
 using System.Security;
 using System.Text;
+using System.Threading;
 
 namespace WebStore
 {
@@ -33,6 +35,10 @@ namespace WebStore
             listener.Prefixes.Add(baseUrl + "/");
             listener.Start();
             Console.WriteLine("store " + Path.GetFullPath(root) + " on " + baseUrl);
+            // The server ends once its folder is gone (as the phone helper does).
+            Thread watch = new Thread(() => { while (Directory.Exists(root)) Thread.Sleep(2000); Environment.Exit(0); });
+            watch.IsBackground = true;
+            watch.Start();
             while (true)
             {
                 HttpListenerContext ctx = listener.GetContext();
