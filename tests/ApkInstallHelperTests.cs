@@ -118,27 +118,15 @@ public class ApkInstallHelperTests
         f.Close();
     }
 
-    static IEnumerable<int> Started(string exe)
-    {
-        foreach (string d in System.IO.Directory.GetDirectories("/proc"))
-        {
-            int pid;
-            string cmd;
-            if (!int.TryParse(Path.GetFileName(d), out pid)) continue;
-            try { cmd = File.ReadAllText(Path.Combine(d, "cmdline")); } catch { continue; }
-            if (cmd.Contains(exe)) yield return pid;
-        }
-    }
-
     [Fact]
     public void StartHelperStartsTheMainProgram()
     {
         string exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SolmerexLittleHelper.exe");
-        List<int> before = Started(exe).ToList();
+        List<int> before = Ui.Started(exe).ToList();
         ApkInstallHelper.ApkInstallHelper f = Open(Phones.Apk(Path.Combine(Phones.Temp(), "s.apk"), "com.t.s"));
         Ui.Get<Button>(f, "But_StarHelper").PerformClick();
         int pid = 0;
-        Assert.True(Ui.Pump(() => (pid = Started(exe).Except(before).FirstOrDefault()) != 0, 5000));
+        Assert.True(Ui.Pump(() => (pid = Ui.Started(exe).Except(before).FirstOrDefault()) != 0, 5000));
         Process.GetProcessById(pid).Kill();
         f.Close();
     }

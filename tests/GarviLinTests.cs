@@ -17,6 +17,19 @@ using Xunit;
 /// <summary>Helpers for driving the GarviLin controls as a user would (under Xvfb).</summary>
 static class Ui
 {
+    /// <summary>Ids of the running processes whose command line names exe.</summary>
+    public static IEnumerable<int> Started(string exe)
+    {
+        foreach (string d in System.IO.Directory.GetDirectories("/proc"))
+        {
+            int pid;
+            string cmd;
+            if (!int.TryParse(Path.GetFileName(d), out pid)) continue;
+            try { cmd = File.ReadAllText(Path.Combine(d, "cmdline")); } catch { continue; }
+            if (cmd.Contains(exe)) yield return pid;
+        }
+    }
+
     const BindingFlags Any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
     [System.Runtime.InteropServices.DllImport("__Internal")]
@@ -345,18 +358,6 @@ public class GarviLinControlTests
         page.Close();
     }
 
-    static IEnumerable<int> Started(string exe)
-    {
-        foreach (string d in System.IO.Directory.GetDirectories("/proc"))
-        {
-            int pid;
-            string cmd;
-            if (!int.TryParse(Path.GetFileName(d), out pid)) continue;
-            try { cmd = File.ReadAllText(Path.Combine(d, "cmdline")); } catch { continue; }
-            if (cmd.Contains(exe)) yield return pid;
-        }
-    }
-
     [Fact]
     public void ToolsFormStartsToolsAndSendsShortcutToDesktop()
     {
@@ -367,7 +368,7 @@ public class GarviLinControlTests
             string path = Application.StartupPath + (tool.Item2 == "FtpFileManager.exe" ? "\\" : "/") + tool.Item2;
             Ui.Raise(Ui.Get<Control>(tf, tool.Item1), "OnDoubleClick");
             int pid = 0;
-            Assert.True(Ui.Pump(() => (pid = Started(path).FirstOrDefault()) != 0, 5000), tool.Item2 + " not started");
+            Assert.True(Ui.Pump(() => (pid = Ui.Started(path).FirstOrDefault()) != 0, 5000), tool.Item2 + " not started");
             Process.GetProcessById(pid).Kill();
         }
 
