@@ -10,7 +10,7 @@ using AdbTools;
 using Xunit;
 
 [Collection("Phones")]
-public class AdbToolsTests
+public class AdbToolsTests : PhoneTest
 {
     static AnDroidClient Client(string serial)
     {

@@ -11,7 +11,7 @@ using ApkInstallHelper;
 using Xunit;
 
 [Collection("Phones")]
-public class ApkInstallHelperTests
+public class ApkInstallHelperTests : PhoneTest
 {
     static ApkInstallHelper.ApkInstallHelper Open(string apk)
     {

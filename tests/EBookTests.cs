@@ -14,7 +14,7 @@ using Xunit;
 
 /// <summary>The e-book page (006 EBookManager) opened from MainForm's tab, on the stand-in phone.</summary>
 [Collection("Phones")]
-public class EBookTests
+public class EBookTests : PhoneTest
 {
     static string Book(string file, string text, int daysOld = 0)
     {
@@ -103,7 +103,6 @@ public class EBookTests
         Ui.Click(eb, "TB_EbookAll");
         Loaded(eb);
         Assert.Equal(new[] { "a", "b", "c" }, Names(eb));
-        f.Dispose();
     }
 
     [Fact]
@@ -118,7 +117,6 @@ public class EBookTests
         Loaded(eb);
         Assert.Equal(new[] { "a", "c", "e" }, Names(eb));
         Assert.Equal("全部 (3)", Count(eb, "TB_EbookAll"));
-        f.Dispose();
     }
 
     /// <summary>Add through the dialog and by dropping files; each book shows up once its push completes.</summary>
@@ -147,7 +145,6 @@ public class EBookTests
         EBookManager eb = Open("eb3", out f, out card);
         AddAndDrop(eb, card);
         Assert.Equal("全部 (5)", Count(eb, "TB_EbookAll"));
-        f.Dispose();
     }
 
     static void Delete(EBookManager eb)
@@ -173,7 +170,6 @@ public class EBookTests
         Assert.False(File.Exists(Path.Combine(card, "Ebook/a.txt")));
         Assert.False(File.Exists(Path.Combine(card, "EbookImage/a.png")));
         Assert.Equal(new[] { "b", "c" }, Names(eb));
-        f.Dispose();
     }
 
     [Fact]
@@ -200,7 +196,6 @@ public class EBookTests
         Assert.True(Ui.Pump(() => File.Exists(Path.Combine(dest, "a.txt")) && File.Exists(Path.Combine(dest, "b.pdf")), 30000));
         Assert.Equal("book bb", File.ReadAllText(Path.Combine(dest, "b.pdf")));
         Assert.False(File.Exists(Path.Combine(dest, "c.epub")));
-        f.Dispose();
     }
 
     /// <summary>Renames the selected row as an in-place label edit does; returns the message shown, if any.</summary>
@@ -210,12 +205,7 @@ public class EBookTests
         ListViewItem item = List(eb).Items.Cast<ListViewItem>().First(i => i.Text == name);
         LabelEditEventArgs e = new LabelEditEventArgs(item.Index, label);
         Call(eb, "ListV_Ebook_AfterLabelEdit", List(eb), e);
-        if (!e.CancelEdit) return null;
-        Form box = null;
-        Ui.Pump(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.GetType().Name == "MessageBoxForm")) != null, 5000);
-        string text = Ui.Get<string>(box, "msgbox_text");
-        box.Invoke(new MethodInvoker(box.Close));
-        return text;
+        return e.CancelEdit ? Ui.AnswerMessageBox(() => { }) : null;
     }
 
     [Fact]
@@ -236,7 +226,6 @@ public class EBookTests
         Loaded(eb);
         Assert.Null(Rename(eb, "a", "ay"));
         DoubleClick(eb, 0, Path.Combine(SettingTools.Configration.Savepath, "Ebook", "eb6", "ay.txt"), 6);
-        f.Dispose();
     }
 
     /// <summary>Double-clicks row i and waits for the book to be fetched into its cached copy.</summary>
@@ -257,7 +246,6 @@ public class EBookTests
         string cached = Path.Combine(SettingTools.Configration.Savepath, "Ebook", "eb7", "b.pdf");
         Assert.True(File.Exists(cached));
         DoubleClick(eb, 1, cached, 7);
-        f.Dispose();
     }
 
     [Fact]
@@ -278,7 +266,6 @@ public class EBookTests
         Assert.Empty(Names(eb));
         Assert.True(info.Visible);
         Assert.Equal("没有与搜索条件匹配的文件", info.Text);
-        f.Dispose();
     }
 
     [Fact]
@@ -307,6 +294,5 @@ public class EBookTests
         Assert.True(File.Exists(Path.Combine(card, "Ebook/bee.pdf")));
         Assert.Contains(List(eb).Items.Cast<ListViewItem>(), i => i.Name.EndsWith("bee.pdf"));
         Assert.Contains("g", Names(eb));
-        f.Dispose();
     }
 }

@@ -73,6 +73,25 @@ static class Ui
         return true;
     }
 
+    /// <summary>Disposes f once the threads its controls keep (their fields of type Thread) have ended; they report
+    /// back through Invoke, so this thread pumps meanwhile.</summary>
+    public static void Close(Form f)
+    {
+        foreach (Thread t in Threads(f).ToList()) Assert.True(Pump(() => !t.IsAlive, 60000), f.Name + ": a thread is still running");
+        f.Dispose();
+    }
+
+    public static void CloseAll()
+    {
+        foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) Close(f);
+    }
+
+    static IEnumerable<Thread> Threads(Control c)
+    {
+        return c.GetType().GetFields(Any).Where(x => x.FieldType == typeof(Thread)).Select(x => (Thread)x.GetValue(c)).Where(t => t != null)
+            .Concat(c.Controls.Cast<Control>().SelectMany(Threads));
+    }
+
     public static Form Host(Control c, Size size)
     {
         Form f = new Form();
@@ -100,7 +119,7 @@ static class Ui
         t.Start();
     }
 
-    /// <summary>Runs action, answering the MessageBox it shows; returns the message text.</summary>
+    /// <summary>Runs action, answering the MessageBox it shows (then or later); returns the message text.</summary>
     public static string AnswerMessageBox(Action action)
     {
         string text = null;
@@ -116,6 +135,7 @@ static class Ui
         };
         t.Start();
         action();
+        Pump(() => text != null);
         t.Stop();
         return text;
     }
@@ -388,7 +408,7 @@ public class GarviLinControlTests
 }
 
 [Collection("Phones")]
-public class GarviLinPhoneTests
+public class GarviLinPhoneTests : PhoneTest
 {
     [Fact]
     public void SelectPhoneSimpleListsAdbPhones()

@@ -21,18 +21,9 @@ public class MainProgramCollection { }
 
 /// <summary>The main program (006 BraneTor): MainForm driven in the test host under Xvfb.</summary>
 [Collection("MainProgram")]
-public class MainProgramTests
+public class MainProgramTests : PhoneTest
 {
-    static MainForm Open()
-    {
-        MainForm.ft = FormType.BasePage;
-        AdbHelper.iffindClient = false;
-        AdbHelper.selectedadc = null;
-        MainForm f = new MainForm();
-        f.Show();
-        Ui.Pump(() => false, 500);
-        return f;
-    }
+    static MainForm Open() { return WebDownloadTests.Open(null); }
 
     static T Get<T>(object o, string field) { return Ui.Get<T>(o, field); }
 
@@ -103,68 +94,55 @@ public class MainProgramTests
         Assert.StartsWith("GET /helper/actived", request);
 
         DateTime written = File.GetLastWriteTimeUtc(md5);
-        f.Dispose();
-        Open().Dispose();
+        Ui.Close(f);
+        Ui.Close(Open());
         Assert.Equal(written, File.GetLastWriteTimeUtc(md5));
     }
 
     [Fact]
     public void PickingAPhoneEnablesDeviceTabsAndLosingItResetsTheWindow()
     {
-        string root = Phones.Temp();
         foreach (string serial in new[] { "main1", "main2" })
         {
             Phones.Make(serial, "Acme", serial == "main1" ? "A1" : "B2");
             Phones.Install(serial, "com.jalleto.helper");
-            System.IO.Directory.Move(Path.Combine(Phones.Root, serial), Path.Combine(root, serial));
         }
-        File.AppendAllText(Path.Combine(root, "main2", "phone.txt"), "sdsize=1048576\n");
-        File.WriteAllBytes(Path.Combine(root, "main2", "sdcard", "a.mp3"), new byte[262144]);
-        Environment.SetEnvironmentVariable("ADB_STUB_PHONES", root);
+        Phones.Set("main2", "sdsize", "1048576");
+        File.WriteAllBytes(Phones.Card("main2", "a.mp3"), new byte[262144]);
         AdbHelper.PORT = Phones.FreePort();
-        MainForm f = null;
-        try
-        {
-            f = Open();
-            BasePage bp = Get<BasePage>(f, "bp");
-            SelectPhone sp = Get<SelectPhone>(bp, "selectPhone");
-            Assert.True(Ui.Pump(() => sp.PList.Count == 2, 60000));
-            Assert.Equal(new[] { "Acme A1", "Acme B2" }, sp.PList.Select(p => p.devicename));
+        MainForm f = Open();
+        BasePage bp = Get<BasePage>(f, "bp");
+        SelectPhone sp = Get<SelectPhone>(bp, "selectPhone");
+        Assert.Equal(new[] { "Acme A1", "Acme B2" }, sp.PList.Select(p => p.devicename));
 
-            Ui.Raise(Get<PictureBox>(sp, "pb_2"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
-            Assert.True(Enabled(f, "TB_ImageManager") && Enabled(f, "TB_SoundManager") && Enabled(f, "TB_EbookManager"));
-            Assert.Equal("main2", AdbHelper.selectedadc.AdbId);
-            Assert.Equal("768.00KB", AdbHelper.ClientPrememorry.strsdfree);
-            Assert.Equal("512.00MB", AdbHelper.ClientPrememorry.strmfree);
+        Ui.Raise(Get<PictureBox>(sp, "pb_2"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
+        Assert.True(Enabled(f, "TB_ImageManager") && Enabled(f, "TB_SoundManager") && Enabled(f, "TB_EbookManager"));
+        Assert.Equal("main2", AdbHelper.selectedadc.AdbId);
+        Assert.Equal("768.00KB", AdbHelper.ClientPrememorry.strsdfree);
+        Assert.Equal("512.00MB", AdbHelper.ClientPrememorry.strmfree);
 
-            Ui.Click(f, "TB_ImageManager");
-            Assert.Equal(FormType.ImageManager, MainForm.ft);
-            Assert.True(Get<Panel>(f, "Pan_ShowMemory").Visible);
-            Ui.Click(f, "TB_BasePage");
-            Assert.Equal(FormType.BasePage, MainForm.ft);
-            Assert.False(Get<Panel>(f, "Pan_ShowMemory").Visible);
+        Ui.Click(f, "TB_ImageManager");
+        Assert.Equal(FormType.ImageManager, MainForm.ft);
+        Assert.True(Get<Panel>(f, "Pan_ShowMemory").Visible);
+        Ui.Click(f, "TB_BasePage");
+        Assert.Equal(FormType.BasePage, MainForm.ft);
+        Assert.False(Get<Panel>(f, "Pan_ShowMemory").Visible);
 
-            System.IO.Directory.Delete(Path.Combine(root, "main2"), true);
-            Ui.Click(sp, "TB_FindClient");
-            Assert.True(Ui.Pump(() => !Enabled(f, "Tb_SoftManager"), 60000));
-            Assert.Null(AdbHelper.selectedadc);
-            Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
-            Assert.True(Ui.Pump(() => sp.PList.Count == 1, 60000));
+        System.IO.Directory.Delete(Path.Combine(Phones.Root, "main2"), true);
+        Ui.Click(sp, "TB_FindClient");
+        Assert.True(Ui.Pump(() => !Enabled(f, "Tb_SoftManager"), 60000));
+        Assert.Null(AdbHelper.selectedadc);
+        Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
+        Assert.True(Ui.Pump(() => sp.PList.Count == 1, 60000));
 
-            Ui.Raise(Get<PictureBox>(sp, "pb_1"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-            Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
-            Assert.NotEqual(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
-            Ui.Click(f, "TB_SoundManager");
-            Ui.Click(f, "Tb_ClientSelect");
-            Assert.Equal(FormType.BasePage, MainForm.ft);
-            Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
-        }
-        finally
-        {
-            Environment.SetEnvironmentVariable("ADB_STUB_PHONES", Phones.Root);
-            if (f != null) f.Dispose();
-        }
+        Ui.Raise(Get<PictureBox>(sp, "pb_1"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
+        Assert.NotEqual(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
+        Ui.Click(f, "TB_SoundManager");
+        Ui.Click(f, "Tb_ClientSelect");
+        Assert.Equal(FormType.BasePage, MainForm.ft);
+        Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
     }
 
     [Fact]
@@ -201,7 +179,6 @@ public class MainProgramTests
         Ui.Click(f, "Tb_Menu");
         Get<ToolStripMenuItem>(f, "意见反馈ToolStripMenuItem1").PerformClick();
         Assert.False(Get<ContextMenuStrip>(f, "Cms_Mune").Visible);
-        f.Dispose();
     }
 
     [Fact]
@@ -224,7 +201,7 @@ public class MainProgramTests
             f.taskManagerEx1.FileDownload(oi);
             Assert.StartsWith("任务管理器中还有未完成任务", Ui.AnswerMessageBox(() => Ui.Click(f, "Tb_Close")));
             Assert.True(f.Visible);
-            f.Dispose();
+            Ui.Close(f);
 
             SettingTools.Configration.CloseToClose = CloseType.Ask;
             f = Open();

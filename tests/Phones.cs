@@ -11,6 +11,7 @@
 //                               (selectedadc, SelectID, PORT, hostName, iffindClient, SdCard) as the program does
 //   Phones.FreePort()           a free local TCP port
 //   Phones.Temp()               a new empty temp folder (under Root)
+//   Phones.Clear()              no phones and nothing connected (PhoneTest calls it before each test)
 // Touching Phones also gives the test AppDomain's BaseDirectory the trailing '/' it has on Windows.
 // AdbHelper's state is static: test classes that connect a phone share [Collection("Phones")] so they do not run at once.
 using System;
@@ -24,6 +25,15 @@ using System.Reflection;
 using System.Text;
 using AdbTools;
 using ICSharpCode.SharpZipLib.Zip;
+
+/// <summary>Base of the test classes that drive phones or the main window: each test begins with no phones and nothing
+/// connected, and ends with its windows closed once the threads they keep have ended.</summary>
+public abstract class PhoneTest : IDisposable
+{
+    protected PhoneTest() { Phones.Clear(); }
+
+    public void Dispose() { Ui.CloseAll(); }
+}
 
 public static class Phones
 {
@@ -53,6 +63,17 @@ public static class Phones
         EventHandler end = (s, e) => { try { System.IO.Directory.Delete(Root, true); } catch { } };
         AppDomain.CurrentDomain.DomainUnload += end;
         AppDomain.CurrentDomain.ProcessExit += end;
+    }
+
+    /// <summary>Deletes the phone folders (their helper servers end) and clears AdbHelper's connection.</summary>
+    public static void Clear()
+    {
+        foreach (string d in System.IO.Directory.GetDirectories(Root))
+            if (!Path.GetFileName(d).StartsWith(".")) System.IO.Directory.Delete(d, true);
+        AdbHelper.iffindClient = AdbHelper.iffindCard = false;
+        AdbHelper.selectedadc = null;
+        AdbHelper.SelectID = AdbHelper.ClientDiskName = null;
+        AdbHelper.SdCard = null;
     }
 
     public static string Make(string serial, string brand = "Acme", string model = "A1", int sdk = 10, string release = "2.3.4")

@@ -13,7 +13,7 @@ using Xunit;
 
 // The task list (TaskManagerEx) as MainForm uses it, against the adb / phone-helper, ffmpeg and HTTP stand-ins.
 [Collection("Phones")]
-public class TaskManagerTests
+public class TaskManagerTests : PhoneTest
 {
     static List<OperateInfo> completed = new List<OperateInfo>();
 

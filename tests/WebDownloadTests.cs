@@ -6,6 +6,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using AdbTools;
 using BraneTor;
@@ -15,7 +16,7 @@ using Xunit;
 /// <summary>The download page's store links (MainForm.webBrowser1_Navigating / DownloadFile) against the store stand-in
 /// (bin/WebStore.exe) and the stand-in phone.</summary>
 [Collection("Phones")]
-public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
+public class WebDownloadTests : PhoneTest, IClassFixture<WebDownloadTests.StoreEnd>
 {
     static string store;
     static Process storeProcess;
@@ -52,22 +53,20 @@ public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
     }
 
     /// <summary>MainForm, once its home page has listed the phones, with the phone serial (made by the caller) connected
-    /// as BasePage connects it; serial null: none connected (phone web0 listed).</summary>
+    /// as BasePage connects it; serial null: none connected.</summary>
     public static MainForm Open(string serial)
     {
-        AdbHelper.iffindClient = false;
-        AdbHelper.selectedadc = null;
         MainForm.ft = FormType.BasePage;
         MainForm f = new MainForm();
         f.Show();
-        SelectPhone sp = Ui.Get<SelectPhone>(Ui.Get<BasePage>(f, "bp"), "selectPhone");
-        Assert.True(Ui.Pump(() => sp.PList.Exists(p => p.sid == (serial ?? "web0")), 20000));
+        BasePage bp = Ui.Get<BasePage>(f, "bp");
+        Assert.True(Ui.Pump(() => { Thread t = Ui.Get<Thread>(bp, "scanThread"); return t != null && !t.IsAlive; }, 60000));
         if (serial != null)
         {
+            Assert.Contains(Ui.Get<SelectPhone>(bp, "selectPhone").PList, p => p.sid == serial);
             Phones.Connect(serial);
             f.ChangeConnectState();
         }
-        Ui.Pump(() => false, 300);
         return f;
     }
 
@@ -102,7 +101,6 @@ public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
             && File.Exists(Phones.Card("web1", "WallPaper/Sky.png")) && File.Exists(Phones.Card("web1", "Music/Tune.mp3"))
             && File.Exists(Phones.Card("web1", "Video/Clip.mp4")) && new FileInfo(Phones.Card("web1", "Video/Clip.mp4")).Length == 2, 60000));
         Assert.True(File.Exists(Download("Tune-Tune.mp3")));
-        f.Dispose();
     }
 
     [Fact]
@@ -116,7 +114,6 @@ public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
         Assert.True(Ui.Pump(() => list.Items.Cast<ListViewItem>().Any(i => i.Text == "Tale"), 60000));
         Assert.Equal("once upon a time", File.ReadAllText(Phones.Card("web2", "Ebook/Tale.txt")));
         Assert.True(File.Exists(Phones.Card("web2", "EbookImage/Tale.png")));
-        f.Dispose();
     }
 
     /// <summary>Navigates with no phone, answering the ShowMessageBox with the given button.</summary>
@@ -149,7 +146,6 @@ public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
         NavigateAnswering(f, store + "/helper/install/id/Sky", "Tb_DownLoad");
         Assert.True(Ui.Pump(() => File.Exists(Download("Sky-Sky.png")), 30000));
         Assert.Equal(1, Tasks(f));
-        f.Dispose();
     }
 
     [Fact]
@@ -163,6 +159,5 @@ public class WebDownloadTests : IClassFixture<WebDownloadTests.StoreEnd>
         wb.Tm_ShowTip.Enabled = false;
         Assert.True(Navigate(f, store + "/helper/soft/index"));
         Assert.True(wb.Tm_ShowTip.Enabled);
-        f.Dispose();
     }
 }

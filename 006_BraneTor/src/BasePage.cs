@@ -29,6 +29,7 @@ namespace BraneTor
         /// </summary>
         private List<AnDroidClient> clientList = new List<AnDroidClient>();
         private object scanLock = new object();
+        private Thread scanThread;
         private Thread connectThread;
 
         public BasePage()
@@ -120,16 +121,14 @@ namespace BraneTor
             selectPhone.SetDefaultImage();
             Panel_OffLine.BringToFront();
             //启动时查找已连接的手机
-            Thread th = new Thread(GetClientFromUsb);
-            th.IsBackground = true;
-            th.Start();
+            selectPhone_refreshEvent(sender, e);
         }
 
         private void selectPhone_refreshEvent(object sender, EventArgs e)
         {
-            Thread th = new Thread(GetClientFromUsb);
-            th.IsBackground = true;
-            th.Start();
+            scanThread = new Thread(GetClientFromUsb);
+            scanThread.IsBackground = true;
+            scanThread.Start();
         }
 
         /// <summary>

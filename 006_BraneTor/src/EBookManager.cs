@@ -1244,8 +1244,8 @@ namespace BraneTor
                 e.Label.Contains(@"<") || e.Label.Contains(@">") || e.Label.Contains(@"|"))
             {
                 e.CancelEdit = true;
-                // The message box is shown from a separate thread so this handler returns and the
-                // edit is cancelled without waiting for the box to close.
+                // The message box is shown after this handler returns, so the edit is cancelled
+                // without waiting for the box to close.
                 Thread th = new Thread(ShowMessage);
                 th.IsBackground = true;
                 string message = "文件名不能包含下列任何字符:\n             \\ / : * ? \" < > |,重命名";
@@ -1373,7 +1373,8 @@ namespace BraneTor
         {
             string mes = (string)o;
             string[] m = mes.Split(',');
-            MessageBox.Show(m[0], m[1]);
+            // Shown on the page's own thread: Mono's forms are not safe on a second UI thread.
+            this.BeginInvoke(new MethodInvoker(() => MessageBox.Show(m[0], m[1])));
         }
 
         /// <summary>
