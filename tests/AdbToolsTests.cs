@@ -145,23 +145,33 @@ public class AdbToolsTests : PhoneTest
     }
 
     [Fact]
-    public void SavedSettingIsReadByANewLoad()
+    public void SavedSettingsAreInForceAtStart()
     {
         SettingTools st = (SettingTools)SettingTools.Configration.Clone();
-        string old = st.ProxyUser;
-        st.ProxyUser = "u" + Guid.NewGuid().ToString("N");
         st.CloseToClose = CloseType.ClostToHiden;
+        st.SetProxy = true;
+        st.ProxyServer = "127.0.0.1";
+        st.ProxyPort = "3128";
+        st.Savepath = Phones.Temp();
         st.SaveSetting();
         try
         {
-            SettingTools loaded = new SettingTools();
-            Assert.Equal(st.ProxyUser, loaded.ProxyUser);
-            Assert.Equal(CloseType.MinToNotify, loaded.CloseToClose);
+            // A new domain starts SettingTools as the program's start does.
+            AppDomain d = AppDomain.CreateDomain("start", null, AppDomain.CurrentDomain.SetupInformation);
+            d.DoCallBack(ReadSettings);
+            Assert.Equal((int)CloseType.MinToNotify + " http://127.0.0.1:3128/ " + st.Savepath, d.GetData("read"));
+            AppDomain.Unload(d);
         }
         finally
         {
             SettingTools.Configration.SaveSetting();
         }
+    }
+
+    static void ReadSettings()
+    {
+        SettingTools c = SettingTools.Configration;
+        AppDomain.CurrentDomain.SetData("read", (int)c.CloseToClose + " " + Proxy.GetProxy().Address + " " + c.Savepath);
     }
 
     [Fact]

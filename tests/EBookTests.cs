@@ -182,17 +182,7 @@ public class EBookTests : PhoneTest
         FolderBrowserDialog fbd = Ui.Get<FolderBrowserDialog>(eb, "folderBrowserDialog1");
         fbd.SelectedPath = dest;
         foreach (ListViewItem i in List(eb).Items) i.Selected = i.Text != "c";
-        System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
-        t.Interval = 100;
-        t.Tick += (s, e) =>
-        {
-            Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name == "DialogForm");
-            if (d == null) return;
-            t.Stop();
-            ((Button)d.AcceptButton).PerformClick();
-        };
-        t.Start();
-        Ui.Click(eb, "TB_DownLoadFile");
+        Ui.Accept(() => Ui.Click(eb, "TB_DownLoadFile"));
         Assert.True(Ui.Pump(() => File.Exists(Path.Combine(dest, "a.txt")) && File.Exists(Path.Combine(dest, "b.pdf")), 30000));
         Assert.Equal("book bb", File.ReadAllText(Path.Combine(dest, "b.pdf")));
         Assert.False(File.Exists(Path.Combine(dest, "c.epub")));

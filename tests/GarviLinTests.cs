@@ -44,6 +44,8 @@ static class Ui
     internal static void StartInBin()
     {
         mono_runtime_set_main_args(1, new[] { System.Runtime.InteropServices.Marshal.StringToHGlobalAnsi(System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Tests.dll")) });
+        // The settings file (under the user's application data) stays in this run's folder.
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Phones.Root, ".config"));
     }
 
     public static T Get<T>(object o, string field)
@@ -117,6 +119,21 @@ static class Ui
             action();
         };
         t.Start();
+    }
+
+    /// <summary>Runs action, accepting (default button) each folder dialog and message box it brings up.</summary>
+    public static void Accept(Action action)
+    {
+        System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
+        t.Interval = 100;
+        t.Tick += (s, e) =>
+        {
+            Form d = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && (x.GetType().Name == "DialogForm" || x.GetType().Name == "MessageBoxForm"));
+            if (d != null) ((Button)d.AcceptButton).PerformClick();
+        };
+        t.Start();
+        action();
+        t.Stop();
     }
 
     /// <summary>Runs action, answering the MessageBox it shows (then or later); returns the message text.</summary>
@@ -196,6 +213,30 @@ public class GarviLinSettingTests
             Assert.Equal("Ebook", Ui.Get<TextBox>(s2, "Tb_EBookPath").Text);
             Assert.Equal("Music", Ui.Get<TextBox>(s2, "Tb_AudioPath").Text);
             s2.Close();
+        });
+    }
+
+    [Fact]
+    public void MovingTheSavePathCarriesDownloadAndBackupThenRemovesTheOldFolder()
+    {
+        KeepSettings(() =>
+        {
+            string old = Path.Combine(Phones.Temp(), "old"), to = Phones.Temp(), moved = Path.Combine(to, "MaxthonlittleHelper");
+            foreach (string file in new[] { "Download/x.txt", "Download/apps/y.apk", "备份/z.bak" })
+            {
+                System.IO.Directory.CreateDirectory(Path.GetDirectoryName(Path.Combine(old, file)));
+                File.WriteAllText(Path.Combine(old, file), file);
+            }
+            SettingTools.Configration.Savepath = old;
+            Setting s = new Setting();
+            s.Show();
+            Ui.Get<FolderBrowserDialog>(s, "folderBrowserDialog1").SelectedPath = to;
+            Ui.Accept(() => Ui.Click(s, "Tb_Brow"));
+            Assert.True(Ui.Pump(() => !Ui.Get<bool>(s, "MoveSavePath") && !System.IO.Directory.Exists(old), 30000));
+            foreach (string file in new[] { "Download/x.txt", "Download/apps/y.apk", "备份/z.bak" })
+                Assert.Equal(file, File.ReadAllText(Path.Combine(moved, file)));
+            Ui.Click(s, "Tb_Ok");
+            Assert.Equal(moved, SettingTools.Configration.Savepath.Replace('\\', '/'));
         });
     }
 

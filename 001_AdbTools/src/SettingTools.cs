@@ -11,12 +11,12 @@ namespace AdbTools
     /// </summary>
     public class SettingTools : ICloneable
     {
+        private static string SettingFile = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MaxthonlittleHelper"), "Setting.xml");
+
         /// <summary>
-        /// 当前使用的设置
+        /// 当前使用的设置（在 SettingFile 之后初始化，才能读到保存的设置）
         /// </summary>
         public static SettingTools Configration = new SettingTools();
-
-        private static string SettingFile = Path.Combine(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "MaxthonlittleHelper"), "Setting.xml");
 
         public bool OpenStarHelper;
         public CloseType CloseToClose = CloseType.Ask;

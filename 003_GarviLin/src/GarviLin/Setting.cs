@@ -1295,13 +1295,13 @@ namespace GarviLin
         }
 
         /// <summary>
-        /// Runs on a worker thread. Only the DownLoad and 备份 subfolders are carried over, and then
+        /// Runs on a worker thread. Only the Download and 备份 subfolders are carried over, and then
         /// the whole old folder is removed. A failed delete is ignored, leaving the old files in
         /// place.
         /// </summary>
         private void NewThreadMoveSavePath()
         {
-            CopyDirectory(st.Savepath +"\\DownLoad", Tb_SavePath.Text);
+            CopyDirectory(st.Savepath +"\\Download", Tb_SavePath.Text);
             CopyDirectory(st.Savepath + "\\备份", Tb_SavePath.Text);
 
             try
@@ -1333,7 +1333,7 @@ namespace GarviLin
         private void CopyDirectory(string srcdir, string desdir)
         {
             //获取目的目录中产生的最终的文件名
-            string folderName = srcdir.Substring(srcdir.LastIndexOf("\\") + 1);
+            string folderName = Path.GetFileName(srcdir);
             string newpath = desdir + "\\" + folderName;
             // Avoids a doubled separator when desdir already ends in a backslash.
             if (desdir.LastIndexOf("\\") == (desdir.Length - 1))
@@ -1351,7 +1351,7 @@ namespace GarviLin
             {
                 if (System.IO.Directory.Exists(file))//如果是文件夹,进行递归 
                 {
-                    string currentdir = newpath + "\\" + file.Substring(file.LastIndexOf("\\") + 1);
+                    string currentdir = newpath + "\\" + Path.GetFileName(file);
                     if (!System.IO.Directory.Exists(currentdir))
                     {
                         System.IO.Directory.CreateDirectory(currentdir);
@@ -1363,7 +1363,7 @@ namespace GarviLin
                 }
                 else//不是文件夹,直接COPY 
                 {
-                    string srcfileName = file.Substring(file.LastIndexOf("\\") + 1);
+                    string srcfileName = Path.GetFileName(file);
                     srcfileName = newpath + "\\" + srcfileName;//转成目的文件名 
                     if (!System.IO.Directory.Exists(newpath))//目的目录如果不存在则创建 
                     {
