@@ -77,6 +77,9 @@ public class ApkInstallHelperTests : PhoneTest
         Assert.Equal("Android 2.2", Ui.Get<Label>(f, "Lab_Sdkvi").Text);
         Assert.Equal(AdbHelper.GetSizeByString(new FileInfo(apk).Length.ToString()), Ui.Get<Label>(f, "Lab_Size").Text);
         Assert.Equal(new Size(8, 8), Ui.Get<PictureBox>(f, "pictureBox1").Image.Size);
+        // the text is seen: dark pixels on screen where the name is (the form's black ForeColor)
+        Bitmap shown = GarviLin.MyOpaqueLayer.GetWindow(Ui.Get<Label>(f, "Lab_Softname").Handle);
+        Assert.Contains(Enumerable.Range(0, shown.Width * shown.Height), i => shown.GetPixel(i % shown.Width, i / shown.Width).GetBrightness() < 0.3f);
 
         // level 1 rows first, as found; then the level 0 rows, which carry the warning mark
         Panel p = Ui.Get<Panel>(f, "Pan_Permission");
