@@ -83,9 +83,12 @@ static class Ui
         f.Dispose();
     }
 
+    /// <summary>Closes every open form, then handles the messages left queued (such as the quit message that
+    /// Application.Exit posts, which would end the next modal dialog at once).</summary>
     public static void CloseAll()
     {
         foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) Close(f);
+        Application.DoEvents();
     }
 
     static IEnumerable<Thread> Threads(Control c)
@@ -228,6 +231,7 @@ public class GarviLinSettingTests
                 File.WriteAllText(Path.Combine(old, file), file);
             }
             SettingTools.Configration.Savepath = old;
+            SettingTools.Configration.SaveSetting();
             Setting s = new Setting();
             s.Show();
             Ui.Get<FolderBrowserDialog>(s, "folderBrowserDialog1").SelectedPath = to;
