@@ -188,14 +188,20 @@ public class EBookTests : PhoneTest
         Assert.False(File.Exists(Path.Combine(dest, "c.epub")));
     }
 
-    /// <summary>Renames the selected row as an in-place label edit does; returns the message shown, if any.</summary>
+    /// <summary>Renames the row as a user does: its label edited, the new name typed and Enter; returns the message
+    /// shown, if any.</summary>
     static string Rename(EBookManager eb, string name, string label)
     {
         Select(eb, name);
         ListViewItem item = List(eb).Items.Cast<ListViewItem>().First(i => i.Text == name);
-        LabelEditEventArgs e = new LabelEditEventArgs(item.Index, label);
-        Call(eb, "ListV_Ebook_AfterLabelEdit", List(eb), e);
-        return e.CancelEdit ? Ui.AnswerMessageBox(() => { }) : null;
+        LabelEditEventArgs ended = null;
+        LabelEditEventHandler seen = (s, e) => ended = e;
+        List(eb).AfterLabelEdit += seen;
+        item.BeginEdit();
+        Point at = List(eb).PointToScreen(new Point(item.Bounds.X + item.Bounds.Width / 2, item.Bounds.Bottom - 5));
+        string shown = Ui.AnswerMessageBox(() => { Ui.TypeAt(at, label); Assert.True(Ui.Pump(() => ended != null)); }, () => ended.CancelEdit);
+        List(eb).AfterLabelEdit -= seen;
+        return shown;
     }
 
     [Fact]

@@ -139,8 +139,26 @@ static class Ui
         t.Stop();
     }
 
-    /// <summary>Runs action, answering the MessageBox it shows (then or later); returns the message text.</summary>
-    public static string AnswerMessageBox(Action action)
+    /// <summary>Real X input, as a user gives it (xdotool): the pointer to screen point p, then text typed and Enter.</summary>
+    public static void TypeAt(Point p, string text)
+    {
+        foreach (string command in new[] { "mousemove " + p.X + " " + p.Y, "type --delay 20 --file -", "key Return" })
+        {
+            ProcessStartInfo i = new ProcessStartInfo("xdotool", command);
+            i.UseShellExecute = false;
+            i.RedirectStandardInput = true;
+            using (Process x = Process.Start(i))
+            {
+                if (command.StartsWith("type")) x.StandardInput.Write(text);
+                x.StandardInput.Close();
+                x.WaitForExit();
+            }
+        }
+    }
+
+    /// <summary>Runs action, answering the MessageBox it shows (then or later, unless shown says none comes);
+    /// returns the message text.</summary>
+    public static string AnswerMessageBox(Action action, Func<bool> shown = null)
     {
         string text = null;
         System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
@@ -155,7 +173,8 @@ static class Ui
         };
         t.Start();
         action();
-        Pump(() => text != null);
+        if (shown == null || shown())
+            Pump(() => text != null);
         t.Stop();
         return text;
     }

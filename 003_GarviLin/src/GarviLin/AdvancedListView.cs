@@ -26,6 +26,24 @@ namespace GarviLin
         }
 
         /// <summary>
+        /// Mono's label edit box keeps the Enter that ends the edit as a line break: the label typed is
+        /// handed on without it, and becomes the row's text unless the handlers cancel.
+        /// </summary>
+        protected override void OnAfterLabelEdit(LabelEditEventArgs e)
+        {
+            if (e.Label == null || !e.Label.Contains("\n"))
+            {
+                base.OnAfterLabelEdit(e);
+                return;
+            }
+            LabelEditEventArgs typed = new LabelEditEventArgs(e.Item, e.Label.Replace("\r", "").Replace("\n", ""));
+            base.OnAfterLabelEdit(typed);
+            e.CancelEdit = true;
+            if (!typed.CancelEdit)
+                Items[e.Item].Text = typed.Label;
+        }
+
+        /// <summary>
         /// Hides the list's own scroll bars.
         /// </summary>
         public void HideScrollBar()
