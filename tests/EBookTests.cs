@@ -36,7 +36,7 @@ public class EBookTests : PhoneTest
     }
 
     /// <summary>A phone with a.txt (red cover), b.pdf, c.epub (30 days old) in its e-book folder, connected, and
-    /// MainForm's e-book tab opened. disk: the card is mounted as the local folder returned in card.</summary>
+    /// MainForm's e-book tab opened. disk: the card is mounted on the PC and the phone is picked on the home page.</summary>
     static EBookManager Open(string serial, out MainForm f, out string card, bool disk = false)
     {
         Phones.Make(serial);
@@ -44,9 +44,8 @@ public class EBookTests : PhoneTest
         if (disk)
         {
             Phones.Set(serial, "sdcard", "disk");
-            card = Phones.Temp() + "/";
+            Phones.Install(serial, "com.jalleto.helper");
         }
-        AdbHelper.ClientDiskName = disk ? card : null;
         Book(Path.Combine(card, "Ebook/a.txt"), "book a");
         Png(Path.Combine(card, "EbookImage/a.png"), Color.Red);
         Book(Path.Combine(card, "Ebook/b.pdf"), "book bb");
@@ -54,7 +53,9 @@ public class EBookTests : PhoneTest
         Book(Path.Combine(card, "Ebook/d.exe"), "no book");
         SettingTools.Configration.Savepath = Phones.Temp();
         SettingTools.Configration.EBookSaveDir = "Ebook";
-        f = WebDownloadTests.Open(serial);
+        f = WebDownloadTests.Open(disk ? null : serial);
+        if (disk)
+            MainProgramTests.Pick(f, "pb_1");
         Ui.Click(f, "TB_EbookManager");
         EBookManager eb = Ui.Get<EBookManager>(f, "ebook");
         Loaded(eb);
@@ -161,7 +162,7 @@ public class EBookTests : PhoneTest
     }
 
     [Fact]
-    public void DeleteRemovesTheSelectedBookAndCoverAndWarnsWhenNoneIsSelected()
+    public void DeleteRemovesTheSelectedBookAndCoverAndLaterCountsFollowTheCard()
     {
         MainForm f;
         string card;
@@ -170,6 +171,13 @@ public class EBookTests : PhoneTest
         Assert.False(File.Exists(Path.Combine(card, "Ebook/a.txt")));
         Assert.False(File.Exists(Path.Combine(card, "EbookImage/a.png")));
         Assert.Equal(new[] { "b", "c" }, Names(eb));
+        Assert.Equal("全部 (2) 最近添加 (1)", Count(eb, "TB_EbookAll") + " " + Count(eb, "TB_EbookLast"));
+        // later adds and refreshes keep the list and the counts as the card has them
+        AddAndDrop(eb, card);
+        Ui.Click(eb, "TB_Rest");
+        Loaded(eb);
+        Assert.Equal(new[] { "b", "c", "f", "g" }, Names(eb).OrderBy(n => n));
+        Assert.Equal("全部 (4) 最近添加 (3)", Count(eb, "TB_EbookAll") + " " + Count(eb, "TB_EbookLast"));
     }
 
     [Fact]

@@ -29,6 +29,15 @@ public class MainProgramTests : PhoneTest
 
     static bool Enabled(MainForm f, string tab) { return Get<TitileButton>(f, tab).Enabled; }
 
+    /// <summary>Picks a phone on the home page (its picture, pb_1 ... pb_4) and waits until it is connected.</summary>
+    public static void Pick(MainForm f, string picture)
+    {
+        SelectPhone sp = Get<SelectPhone>(Get<BasePage>(f, "bp"), "selectPhone");
+        AdbHelper.PORT = Phones.FreePort();
+        Ui.Raise(Get<PictureBox>(sp, picture), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
+        Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
+    }
+
     static void Call(object o, string method, params object[] args)
     {
         o.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(o, args);
@@ -109,14 +118,12 @@ public class MainProgramTests : PhoneTest
         }
         Phones.Set("main2", "sdsize", "1048576");
         File.WriteAllBytes(Phones.Card("main2", "a.mp3"), new byte[262144]);
-        AdbHelper.PORT = Phones.FreePort();
         MainForm f = Open();
         BasePage bp = Get<BasePage>(f, "bp");
         SelectPhone sp = Get<SelectPhone>(bp, "selectPhone");
         Assert.Equal(new[] { "Acme A1", "Acme B2" }, sp.PList.Select(p => p.devicename));
 
-        Ui.Raise(Get<PictureBox>(sp, "pb_2"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-        Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
+        Pick(f, "pb_2");
         Assert.True(Enabled(f, "TB_ImageManager") && Enabled(f, "TB_SoundManager") && Enabled(f, "TB_EbookManager"));
         Assert.Equal("main2", AdbHelper.selectedadc.AdbId);
         Assert.Equal("768.00KB", AdbHelper.ClientPrememorry.strsdfree);
@@ -136,8 +143,7 @@ public class MainProgramTests : PhoneTest
         Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
         Assert.True(Ui.Pump(() => sp.PList.Count == 1, 60000));
 
-        Ui.Raise(Get<PictureBox>(sp, "pb_1"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
-        Assert.True(Ui.Pump(() => Enabled(f, "Tb_SoftManager"), 60000));
+        Pick(f, "pb_1");
         Assert.NotEqual(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
         Ui.Click(f, "TB_SoundManager");
         Ui.Click(f, "Tb_ClientSelect");

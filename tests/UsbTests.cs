@@ -22,14 +22,22 @@ public class UsbTests
         Registry.LocalMachine.CreateSubKey(Enum + @"USB\VID_18D1&PID_4EE3\X1");
         Registry.LocalMachine.CreateSubKey(Enum + @"USB\VID_046D&PID_C077\5&2&0&1").CreateSubKey("Control");
         Registry.LocalMachine.CreateSubKey(Enum + @"HID\VID_046D&PID_C077\7&1&0&0").CreateSubKey("Control");
-        RegistryKey m = Registry.LocalMachine.CreateSubKey(@"SYSTEM\MountedDevices");
-        m.SetValue(@"\DosDevices\E:", Encoding.Unicode.GetBytes(@"\??\USBSTOR#Disk&Ven_Google&Prod_Nexus&Rev_0100#0123ABCD&0#{53f56307-b6bf-11d0-94f2-00a0c91efb8b}"), RegistryValueKind.Binary);
+        // MountedDevices is shared with the adb stand-in's processes: written through at once and not kept open.
+        using (RegistryKey m = Registry.LocalMachine.CreateSubKey(@"SYSTEM\MountedDevices"))
+        {
+            m.SetValue(@"\DosDevices\E:", Encoding.Unicode.GetBytes(@"\??\USBSTOR#Disk&Ven_Google&Prod_Nexus&Rev_0100#0123ABCD&0#{53f56307-b6bf-11d0-94f2-00a0c91efb8b}"), RegistryValueKind.Binary);
+            m.Flush();
+        }
         try { test(); }
         finally
         {
             foreach (string d in new[] { @"USB\VID_18D1&PID_4EE2", @"USB\VID_18D1&PID_4EE3", @"USB\VID_046D&PID_C077", @"HID\VID_046D&PID_C077" })
                 Registry.LocalMachine.DeleteSubKeyTree(Enum + d, false);
-            m.DeleteValue(@"\DosDevices\E:", false);
+            using (RegistryKey m = Registry.LocalMachine.CreateSubKey(@"SYSTEM\MountedDevices"))
+            {
+                m.DeleteValue(@"\DosDevices\E:", false);
+                m.Flush();
+            }
         }
     }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using AdbTools;
@@ -139,6 +140,8 @@ namespace BraneTor
             lock (scanLock)
             {
                 List<AnDroidClient> list = AdbHelper.GetClient();
+                //存储卡作为磁盘挂载时的盘符，按序列号取自USB设备列表
+                IList<USBClassLibrary.USBClass.DeviceProperties> usb = MainForm.USBPort.LoadUSBDevice();
                 clientList = list;
                 foreach (SelectPhone.picDeviceInfo pdi in selectPhone.PList.ToArray())
                 {
@@ -154,7 +157,8 @@ namespace BraneTor
                     dp.DeviceProduct = (adc.Brand + " " + adc.Model).Trim();
                     dp.InstanceID = adc.AdbId;
                     dp.HardID = string.Empty;
-                    dp.DiskName = string.Empty;
+                    USBClassLibrary.USBClass.DeviceProperties device = usb.FirstOrDefault(d => string.Equals(d.DeviceSerialNumber, adc.AdbId, StringComparison.OrdinalIgnoreCase));
+                    dp.DiskName = device.DiskName ?? string.Empty;
                     selectPhone.AddClient(dp, adc.Ct);
                 }
                 this.Invoke(new EventHandler(ShowClientList));

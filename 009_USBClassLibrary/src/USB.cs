@@ -41,33 +41,50 @@ namespace USBClassLibrary
         private static ReadOnlyCollection<string> GetInstanceIDs(string enumerator)
         {
             List<string> list = new List<string>();
-            RegistryKey root = Registry.LocalMachine.OpenSubKey(EnumKey + enumerator);
-            if (root != null)
+            using (RegistryKey root = Registry.LocalMachine.OpenSubKey(EnumKey + enumerator))
             {
-                foreach (string device in root.GetSubKeyNames())
+                if (root != null)
                 {
-                    RegistryKey key = root.OpenSubKey(device);
-                    foreach (string instance in key.GetSubKeyNames())
+                    foreach (string device in root.GetSubKeyNames())
                     {
-                        RegistryKey inst = key.OpenSubKey(instance);
-                        if (inst.OpenSubKey("Control") != null)
-                            list.Add((enumerator + "\\" + device + "\\" + instance).ToUpper());
+                        foreach (string instance in SubKeyNames(root, device))
+                        {
+                            if (Exists(root, device + "\\" + instance + "\\Control"))
+                                list.Add((enumerator + "\\" + device + "\\" + instance).ToUpper());
+                        }
                     }
                 }
             }
             return list.AsReadOnly();
         }
 
+        // Keys are closed after reading: Mono's registry reads a key from disk again only once no handle to it is
+        // open, and the adb stand-in (another process) writes the phones' entries.
+        private static string[] SubKeyNames(RegistryKey parent, string name)
+        {
+            using (RegistryKey key = parent.OpenSubKey(name))
+                return key == null ? new string[0] : key.GetSubKeyNames();
+        }
+
+        private static bool Exists(RegistryKey parent, string name)
+        {
+            using (RegistryKey key = parent.OpenSubKey(name))
+                return key != null;
+        }
+
         /// <summary>
-        /// "E:\" → the USB device that holds the disk mounted there, from MountedDevices
+        /// "E:\" (or a folder a disk is mounted on) → the USB device that holds the disk mounted there, from MountedDevices
         /// ("\??\USBSTOR#Disk&amp;...#&lt;serial&gt;&amp;0#{...}") back to Enum\USB; "" if none.
         /// </summary>
         public static string FindInstanceIDByDriveLetter(string driveLetter)
         {
-            RegistryKey mounted = Registry.LocalMachine.OpenSubKey(@"SYSTEM\MountedDevices");
-            if (mounted == null)
-                return "";
-            byte[] data = mounted.GetValue(@"\DosDevices\" + driveLetter.Substring(0, 2).ToUpper()) as byte[];
+            byte[] data;
+            using (RegistryKey mounted = Registry.LocalMachine.OpenSubKey(@"SYSTEM\MountedDevices"))
+            {
+                if (mounted == null)
+                    return "";
+                data = mounted.GetValue(@"\DosDevices\" + driveLetter.TrimEnd('\\')) as byte[];
+            }
             if (data == null)
                 return "";
             string[] parts = Encoding.Unicode.GetString(data).Split('#');
@@ -76,18 +93,21 @@ namespace USBClassLibrary
             // The USBSTOR instance is the USB instance (its serial, or its ParentIdPrefix) followed by "&<lun>".
             string storInstance = parts[2];
             string serial = storInstance.Substring(0, Math.Max(storInstance.LastIndexOf('&'), 0));
-            RegistryKey usb = Registry.LocalMachine.OpenSubKey(EnumKey + "USB");
-            if (usb == null)
-                return "";
-            foreach (string device in usb.GetSubKeyNames())
+            using (RegistryKey usb = Registry.LocalMachine.OpenSubKey(EnumKey + "USB"))
             {
-                RegistryKey key = usb.OpenSubKey(device);
-                foreach (string instance in key.GetSubKeyNames())
+                if (usb == null)
+                    return "";
+                foreach (string device in usb.GetSubKeyNames())
                 {
-                    string prefix = key.OpenSubKey(instance).GetValue("ParentIdPrefix") as string;
-                    if (instance.Equals(serial, StringComparison.OrdinalIgnoreCase)
-                        || (!string.IsNullOrEmpty(prefix) && storInstance.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)))
-                        return (@"USB\" + device + "\\" + instance).ToUpper();
+                    foreach (string instance in SubKeyNames(usb, device))
+                    {
+                        string prefix;
+                        using (RegistryKey key = usb.OpenSubKey(device + "\\" + instance))
+                            prefix = key.GetValue("ParentIdPrefix") as string;
+                        if (instance.Equals(serial, StringComparison.OrdinalIgnoreCase)
+                            || (!string.IsNullOrEmpty(prefix) && storInstance.StartsWith(prefix, StringComparison.OrdinalIgnoreCase)))
+                            return (@"USB\" + device + "\\" + instance).ToUpper();
+                    }
                 }
             }
             return "";
@@ -99,10 +119,14 @@ namespace USBClassLibrary
         public static Hashtable FindDriveLetter()
         {
             Hashtable ht = new Hashtable();
-            RegistryKey mounted = Registry.LocalMachine.OpenSubKey(@"SYSTEM\MountedDevices");
-            if (mounted == null)
-                return ht;
-            foreach (string name in mounted.GetValueNames())
+            string[] names;
+            using (RegistryKey mounted = Registry.LocalMachine.OpenSubKey(@"SYSTEM\MountedDevices"))
+            {
+                if (mounted == null)
+                    return ht;
+                names = mounted.GetValueNames();
+            }
+            foreach (string name in names)
             {
                 if (!name.StartsWith(@"\DosDevices\"))
                     continue;
@@ -120,13 +144,15 @@ namespace USBClassLibrary
         /// </summary>
         public static USBDevice FindDeviceByInstanceID(string instanceID, string unknown)
         {
-            RegistryKey key = Registry.LocalMachine.OpenSubKey(EnumKey + instanceID);
-            if (key == null)
-                return null;
             USBDevice dev = new USBDevice();
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(EnumKey + instanceID))
+            {
+                if (key == null)
+                    return null;
+                dev.Manufacturer = RegistryText(key.GetValue("Mfg"));
+                dev.Product = RegistryText(key.GetValue("DeviceDesc"));
+            }
             dev.InstanceID = instanceID;
-            dev.Manufacturer = RegistryText(key.GetValue("Mfg"));
-            dev.Product = RegistryText(key.GetValue("DeviceDesc"));
             string instance = instanceID.Substring(instanceID.LastIndexOf('\\') + 1);
             dev.SerialNumber = instance.Contains("&") ? "" : instance;
             return dev;

@@ -9,7 +9,8 @@
 // that serves the phone helper app's TCP protocol for that phone on 127.0.0.1:P (HelperServer.cs);
 // its pid is kept in <temp>/adb-stub-servers/P.pid (one set per machine, as adb has one server) and it
 // runs as long as that file names it and the phone folder exists. "kill-server" deletes those files,
-// which ends the servers; a new forward on P replaces the server on P.
+// which ends the servers; a new forward on P replaces the server on P. "devices" also keeps Windows' USB
+// entries of the phones whose card is mounted on the PC in the registry (UsbRegistry.cs).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
@@ -37,6 +38,7 @@ namespace Stubs
             switch (a[0])
             {
                 case "devices":
+                    UsbRegistry.Update();
                     Console.Write("List of devices attached \r\n");
                     foreach (Phone ph in Phone.All()) Console.Write(ph.Serial + "\t" + ph.State + "\r\n");
                     Console.Write("\r\n");
