@@ -493,7 +493,7 @@ public class GarviLinPhoneTests : PhoneTest
     }
 
     [Fact]
-    public void SoftListListsSearchesTicksDeletesAndReadsPermissions()
+    public void SoftListListsSearchesTicksAndReadsPermissions()
     {
         Phones.Make("soft1");
         Phones.Install("soft1", "com.t.alpha");
@@ -503,6 +503,7 @@ public class GarviLinPhoneTests : PhoneTest
         Phones.Connect("soft1");
         System.IO.File.Copy(apk, Path.Combine(Phones.Root, "soft1", "apps", "com.t.perm.apk"));
 
+        SettingTools.Configration.Savepath = Phones.Temp();
         SoftListControl sl = new SoftListControl();
         Form f = Ui.Host(sl, new Size(719, 467));
         sl.DefaultIco = new Bitmap(45, 45); // set by the hosting page
@@ -520,15 +521,6 @@ public class GarviLinPhoneTests : PhoneTest
         Rectangle r = sl.listViewPr1.Items[0].Bounds;
         Ui.Raise(sl.listViewPr1, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, r.X + 20, r.Y + r.Height / 2, 0));
         Assert.Equal(new[] { "com.t.beta" }, sl.SelectedItems.Select(a => a.Apkname).ToArray());
-
-        // the row's delete button reaches the page's handler
-        object deleted = null;
-        sl.TbClick = (s, e) => deleted = s;
-        sl.listViewPr1.ShowDeleteImage = true;
-        Point p = new Point(r.Right - 80 + 10, r.Top + r.Height / 2);
-        Message m = Message.Create(sl.listViewPr1.Handle, 0x201, IntPtr.Zero, (IntPtr)((p.Y << 16) | p.X));
-        typeof(ListViewPr).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(sl.listViewPr1, new object[] { m });
-        Assert.Same(sl.listViewPr1.Items[0], deleted);
 
         // permissions of one app
         SoftItem perm = sl.SoftList.First(a => a.Apkname == "com.t.perm");

@@ -151,6 +151,73 @@ public class MainProgramTests : PhoneTest
         Assert.Equal(0, bp.Controls.GetChildIndex(bp.Panel_OffLine));
     }
 
+    /// <summary>The colour on screen at (x, y) of the page area (FormPanel), as the X server shows it.</summary>
+    static int Shown(MainForm f, int x, int y)
+    {
+        using (System.Drawing.Bitmap b = MyOpaqueLayer.GetWindow(Get<Panel>(f, "FormPanel").Handle))
+            return b.GetPixel(x, y).ToArgb();
+    }
+
+    [Fact]
+    public void EachTabShowsItsOwnPageOnTop()
+    {
+        Phones.Make("tab1");
+        Phones.Install("tab1", "com.jalleto.helper");
+        MainForm f = Open();
+        Pick(f, "pb_1");
+        int white = System.Drawing.Color.White.ToArgb(), tools = System.Drawing.SystemColors.Control.ToArgb();
+        Ui.Click(f, "Tb_SoftManager");
+        Assert.True(Ui.Pump(() => System.Drawing.Color.FromArgb(Shown(f, 500, 50)).GetBrightness() < 0.3f), "apps page");
+        Ui.Click(f, "TB_ToolsManager");
+        Assert.True(Ui.Pump(() => Shown(f, 500, 300) == tools), "tools page");
+        Ui.Click(f, "TB_BasePage");
+        Assert.True(Ui.Pump(() => Shown(f, 500, 300) == white), "home page");
+        Ui.Click(f, "TB_ToolsManager");
+        Assert.True(Ui.Pump(() => Shown(f, 500, 300) == tools), "tools page again");
+    }
+
+    [Fact]
+    public void AppsPageShowsIconsSearchesAndUninstallsByTheRowsDeleteButton()
+    {
+        Phones.Make("apps1");
+        foreach (string package in new[] { "com.jalleto.helper", "com.t.alpha", "com.t.beta" })
+            Phones.Install("apps1", package);
+        SettingTools.Configration.Savepath = Phones.Temp();
+        MainForm f = Open();
+        Pick(f, "pb_1");
+        Ui.Click(f, "Tb_SoftManager");
+        SoftManager sm = Get<SoftManager>(f, "sm");
+        SoftListControl sl = Get<SoftListControl>(sm, "softListControl1");
+        ListViewPr list = sl.listViewPr1;
+        Func<string[]> packages = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
+        Assert.True(Ui.Pump(() => packages().Length == 3));
+        // each row shows its app's icon on screen
+        foreach (ListViewItem item in list.Items.Cast<ListViewItem>().ToList())
+            Assert.True(Ui.Pump(() =>
+            {
+                using (System.Drawing.Bitmap shown = MyOpaqueLayer.GetWindow(list.Handle))
+                    return Enumerable.Range(0, 100).Any(x => shown.GetPixel(x, item.Bounds.Y + 22).ToArgb() == Phones.Icon.ToArgb());
+            }), item.SubItems[3].Text + " icon");
+
+        SearchBox search = Get<SearchBox>(sm, "searchBox");
+        Ui.Click(search, "Lab_search");
+        RichTextBox text = Get<RichTextBox>(search, "AT_Text");
+        text.Text = "beta";
+        Assert.True(Ui.Pump(() => packages().SequenceEqual(new[] { "com.t.beta" })));
+        text.Text = "zzz";
+        Assert.True(Ui.Pump(() => Get<Label>(sl, "Lab_SerachInfo").Visible));
+        Assert.Empty(packages());
+        text.Text = "";
+        Assert.True(Ui.Pump(() => packages().Length == 3));
+
+        // the row is picked, then its delete button pressed: the app is uninstalled and its row goes
+        System.Drawing.Rectangle row = list.Items.Cast<ListViewItem>().First(i => i.SubItems[3].Text == "com.t.beta").Bounds;
+        Ui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, row.X + 300, row.Y + row.Height / 2, 0));
+        Ui.Raise(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, row.Right - 70, row.Y + row.Height / 2, 0));
+        Assert.True(Ui.Pump(() => packages().Length == 2 && !packages().Contains("com.t.beta")));
+        Assert.False(File.Exists(Path.Combine(Phones.Root, "apps1", "apps", "com.t.beta.apk")));
+    }
+
     [Fact]
     public void WindowButtonsDragTrayAndMenu()
     {

@@ -5,7 +5,7 @@
 //   Phones.Set(serial, key, value)  a phone.txt value: state, imei, android_id, sdcard (path|none|disk), sdsize, romsize
 //   Phones.Card(serial, path = "")  local file or folder for a path on the card (path relative to /mnt/sdcard)
 //   Phones.Apk(file, package, label = "App", version = "1.0", minSdk = 4, params permissions)
-//                               a test APK: zip of a text AndroidManifest.xml + res/drawable/icon.png; returns file
+//                               a test APK: zip of a text AndroidManifest.xml + res/drawable/icon.png (8x8, Phones.Icon); returns file
 //   Phones.Install(serial, package, system = false)  puts an APK of that package on the phone (no adb)
 //   Phones.Connect(serial)      forwards a free port, starts the helper and sets AdbHelper's state
 //                               (selectedadc, SelectID, PORT, hostName, iffindClient, SdCard) as the program does
@@ -37,6 +37,9 @@ public abstract class PhoneTest : IDisposable
 
 public static class Phones
 {
+    /// <summary>The colour of the test APKs' icons.</summary>
+    public static readonly Color Icon = Color.FromArgb(200, 40, 40);
+
     public static readonly string Root = Path.Combine(Path.GetTempPath(), "phones-" + Process.GetCurrentProcess().Id);
 
     static Phones()
@@ -103,7 +106,11 @@ public static class Phones
         foreach (string p in permissions) m.Append("<uses-permission android:name=\"" + p + "\"/>\n");
         m.Append("<application android:label=\"" + label + "\" android:icon=\"res/drawable/icon.png\"/>\n</manifest>\n");
         MemoryStream png = new MemoryStream();
-        using (Bitmap b = new Bitmap(8, 8)) b.Save(png, ImageFormat.Png);
+        using (Bitmap b = new Bitmap(8, 8))
+        {
+            using (Graphics g = Graphics.FromImage(b)) g.Clear(Icon);
+            b.Save(png, ImageFormat.Png);
+        }
         using (ZipOutputStream z = new ZipOutputStream(File.Create(file)))
         {
             foreach (var e in new[] { Tuple.Create("AndroidManifest.xml", Encoding.UTF8.GetBytes(m.ToString())), Tuple.Create("res/drawable/icon.png", png.ToArray()) })

@@ -594,6 +594,9 @@ namespace BraneTor
             
                
                 nowForm.WindowState=WindowState;
+                // Mono restacks a page only when its place in FormPanel changes, and the case above put it
+                // in front while it was still hidden: it is sent back first so that it really comes forward.
+                nowForm.SendToBack();
                 nowForm.BringToFront();
                 if (nowForm.mop != null && nowForm.mop.Visible)
                 {

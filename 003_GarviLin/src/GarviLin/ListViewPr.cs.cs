@@ -1560,11 +1560,14 @@ namespace GarviLin
 				this.Refresh();
 			}
 		}//鼠标移动事件
-		protected override void WndProc(ref Message m)
+		// The delete button is pressed by the left button going down: the ListView raises this for
+		// WM_LBUTTONDOWN, and under Mono clicks on the rows reach only these mouse events.
+		protected override void OnMouseDown(System.Windows.Forms.MouseEventArgs e)
 		{
-			switch (m.Msg)
+			base.OnMouseDown(e);
+			switch (e.Button)
 			{
-				case WM_LBUTTONDOWN:
+				case MouseButtons.Left:
 				{
 					if(ShowDeleteImage)
 					{
@@ -1573,12 +1576,7 @@ namespace GarviLin
 							//修改按钮显示
 							tDeleteImage = tDeleteImageNormal;
 						}
-						IntPtr ptr = m.LParam;
-							
-						// LParam packs the client point as two 16-bit words, and new Point(int)
-						// takes the low word as X and the high word as Y. For example, 0x00140032
-						// gives X 50 and Y 20.
-						Point point = new Point(ptr.ToInt32());
+						Point point = e.Location;
 						ListViewItem lvi = this.GetItemAt(point.X, point.Y);
 						
 						if(lvi != null)
@@ -1611,6 +1609,12 @@ namespace GarviLin
 					}
 					break;
 				}
+			}
+		}
+		protected override void WndProc(ref Message m)
+		{
+			switch (m.Msg)
+			{
 				case WM_LBUTTONUP:
 				{
 					if(ShowDeleteImage)

@@ -393,10 +393,16 @@ namespace GarviLin
             string icopath = AdbTools.AdbHelper.GetIconForApk(si.Apkname, totalpath);
             try
             {
-                Bitmap bp = new Bitmap(icopath);
+                Bitmap bp = new Bitmap(icopath.Replace(@"\", "/"));
                 si.Ico = new Bitmap(bp, 45, 45);
+                // Put in and shown on the list's own thread: Mono's ImageList loses images set from
+                // several threads, and the list does not repaint for a replaced image.
+                this.Invoke(new MethodInvoker(delegate
+                {
                 listViewPr1.LargeImageList.ColorDepth = ColorDepth.Depth32Bit;
                 listViewPr1.LargeImageList.Images[si.Index] = si.Ico;
+                listViewPr1.Invalidate();
+                }));
             }
             catch
             {
