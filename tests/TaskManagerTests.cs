@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Threading;
@@ -214,5 +216,31 @@ public class TaskManagerTests : PhoneTest
         MethodInfo wndProc = typeof(ListViewEx).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
         foreach (int msg in new int[] { 0x0201, 0x0202 })
             wndProc.Invoke(lv, new object[] { Message.Create(lv.Handle, msg, IntPtr.Zero, (IntPtr)((y << 16) | x)) });
+    }
+
+    // Whether the window shows a pixel darker than brightness in r (its client coordinates).
+    static bool Dark(Control c, Rectangle r, float brightness)
+    {
+        Bitmap shown = MyOpaqueLayer.GetWindow(c.Handle);
+        return Enumerable.Range(r.Left, r.Width).Any(x => Enumerable.Range(r.Top, r.Height).Any(y => shown.GetPixel(x, y).GetBrightness() < brightness));
+    }
+
+    [Fact]
+    public void StripShowsItsTextWhereMainFormPutsIt()
+    {
+        // As on MainForm: transparent, on its skin image, away from the form's corner.
+        TaskManagerEx tm = new TaskManagerEx();
+        tm.BackColor = Color.Transparent;
+        tm.TMBackGroundImage = StaticImageTools.TaskmanagerTaskBk;
+        tm.Bounds = new Rectangle(150, 100, 191, 31);
+        Form f = new Form();
+        f.StartPosition = FormStartPosition.Manual;
+        f.Location = Point.Empty;
+        f.ClientSize = new Size(400, 200);
+        f.Controls.Add(tm);
+        f.Show();
+        // Once the skin is seen, "任务管理" is seen on it: grey on the lighter skin, in the progress area.
+        Assert.True(Ui.Pump(() => MyOpaqueLayer.GetWindow(tm.Handle).GetPixel(1, 1).GetBrightness() > 0.8f));
+        Assert.True(Dark(tm, new Rectangle(34, 4, 133, 23), 0.6f));
     }
 }

@@ -617,6 +617,10 @@ namespace TaskManager
         protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
         {
             e.Graphics.SmoothingMode = SmoothingMode.None;
+            // Under Mono, painting the parent behind the transparent BackColor leaves the visible
+            // clip bounds moved by Location, and the renderer skips what lies outside them;
+            // setting the (identity) transform again puts them back.
+            e.Graphics.ResetTransform();
 
             // The button is drawn last, on top of the count and progress. base.OnPaint is not
             // called, so handlers of the Paint event are not raised.
