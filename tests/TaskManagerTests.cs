@@ -210,12 +210,12 @@ public class TaskManagerTests : PhoneTest
         Assert.Equal(0, typeof(TaskManagerEx).GetField("TMProgress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tm));
     }
 
-    // A left click as the list receives it: WM_LBUTTONDOWN, then WM_LBUTTONUP.
+    // A left click as Mono's ListView passes it on from its item area: OnMouseDown, then OnMouseUp.
     static void Click(ListViewEx lv, int x, int y)
     {
-        MethodInfo wndProc = typeof(ListViewEx).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
-        foreach (int msg in new int[] { 0x0201, 0x0202 })
-            wndProc.Invoke(lv, new object[] { Message.Create(lv.Handle, msg, IntPtr.Zero, (IntPtr)((y << 16) | x)) });
+        MouseEventArgs e = new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
+        Ui.Raise(lv, "OnMouseDown", e);
+        Ui.Raise(lv, "OnMouseUp", e);
     }
 
     // Whether the window shows a pixel darker than brightness in r (its client coordinates).
@@ -223,6 +223,25 @@ public class TaskManagerTests : PhoneTest
     {
         Bitmap shown = MyOpaqueLayer.GetWindow(c.Handle);
         return Enumerable.Range(r.Left, r.Width).Any(x => Enumerable.Range(r.Top, r.Height).Any(y => shown.GetPixel(x, y).GetBrightness() < brightness));
+    }
+
+    [Fact]
+    public void RowsAreAsHighAsAskedAndShowNameAndProgressInPlace()
+    {
+        TaskManagerEx tm = Tm("tml");
+        tm.FilePush(Local("a.txt", "a"), "/mnt/sdcard/a.txt", FileType.File);
+        tm.FilePush(Local("b.txt", "b"), "/mnt/sdcard/b.txt", FileType.File);
+        Wait(() => Row(tm, 0).isFinished && Row(tm, 1).isFinished);
+        ListViewEx lv = tm.TP.listViewEx;
+        tm.TP.Show();
+        tm.TP.Location = Point.Empty;
+        lv.Refresh();
+        // Drawing the rows puts each row's progress bar in its row.
+        Assert.True(Ui.Pump(() => lv.Items.Cast<ListViewItem>().All(i => i.Bounds.Contains(((OperateInfo)i.Tag).pWord.Bounds))));
+        Assert.Equal(64, lv.Items[1].Bounds.Height);
+        // The file names are seen (black text above the bar).
+        foreach (ListViewItem i in lv.Items)
+            Assert.True(Dark(lv, new Rectangle(i.SubItems[1].Bounds.X + 5, i.Bounds.Y + 5, 100, lv.Font.Height), 0.3f), i.Index + "");
     }
 
     [Fact]

@@ -251,8 +251,9 @@ namespace TaskManager
 			int[] order = GetColumnOrder();
 			if(order == null)
 			{
-				// no order. happens if no handle created.
-				return subItemRect;
+				// no order: no handle created yet (empty bounds), or Mono, whose ListView does not
+				// answer LVM_GETCOLUMNORDERARRAY but gives the subitem's bounds itself.
+				return Item.SubItems[SubItem].Bounds;
 			}
 
 			if(SubItem >= order.Length)
@@ -425,9 +426,14 @@ namespace TaskManager
 
 		public void SetItemHeight( int nHeight )
 		{
-			// The value is only stored. It takes effect at the next measure message, and
-			// RestCtrlPos uses it on its next run.
+			// Windows takes the value at the next measure message. Mono's ListView sends none and
+			// makes its rows as high as the images of SmallImageList, which are never drawn. They
+			// are seven, as Windows reads an item's ImageIndex (its mouse state, up to 6) back no
+			// higher than the last image. RestCtrlPos uses the value on its next run.
 			m_nItemHeight = nHeight;
+			SmallImageList = new ImageList();
+			SmallImageList.ImageSize = new Size(1, nHeight);
+			SmallImageList.Images.AddStrip(new Bitmap(7, nHeight));
 			
 		}
 		#endregion
@@ -469,6 +475,10 @@ namespace TaskManager
 			{
 				return;
 			}
+			// Details rows are drawn here alone: on Windows LVS_OWNERDRAWFIXED leaves the default
+			// drawing empty, while Mono's would fill the cells over this drawing.
+			e.DrawDefault = false;
+			PlaceEmbeddedControls();
 
             // Each row needs SubItems 1 and 2: subitem 1 holds the title and status line, and
             // subitem 2 holds the remove button. Tag must be an OperateInfo.
@@ -739,6 +749,30 @@ namespace TaskManager
 			}
 		}
 
+		// Mono's ListView takes presses and releases in the item area in an inner control and
+		// raises these instead of passing WM_LBUTTONDOWN/WM_LBUTTONUP to WndProc; Windows, where
+		// WndProc keeps left clicks, raises them for the left button only on a double click. A
+		// double click's second press is left alone, as WndProc never sees it (WM_LBUTTONDBLCLK).
+		protected override void OnMouseDown(MouseEventArgs e)
+		{
+			base.OnMouseDown(e);
+			if (e.Button == MouseButtons.Left && e.Clicks == 1)
+			{
+				Message m = Message.Create(Handle, WM_LBUTTONDOWN, IntPtr.Zero, (IntPtr)((e.Y << 16) | e.X));
+				WndProc(ref m);
+			}
+		}
+
+		protected override void OnMouseUp(MouseEventArgs e)
+		{
+			base.OnMouseUp(e);
+			if (e.Button == MouseButtons.Left)
+			{
+				Message m = Message.Create(Handle, WM_LBUTTONUP, IntPtr.Zero, IntPtr.Zero);
+				WndProc(ref m);
+			}
+		}
+
 		protected override void WndProc(ref Message m)
 		{
             switch (m.Msg)
@@ -809,8 +843,20 @@ namespace TaskManager
                     Refresh();
                     return;
                
-				case WM_PAINT:
-				{
+				case WM_MEASUREITEM_REFLECT:
+					WmReflectMeasureItem(ref m);
+					break;
+            }
+            // Everything except left presses and releases reaches the base handler.
+            base.WndProc(ref m);
+        }
+
+		/// <summary>
+		/// Places the embedded controls on their cells. It runs for each row drawn (OnDrawItem), so
+		/// rows that moved without being drawn again (scrolled) get their controls back too.
+		/// </summary>
+		private void PlaceEmbeddedControls()
+		{
 					
 					if(View == System.Windows.Forms.View.Details)
 					{
@@ -865,16 +911,7 @@ namespace TaskManager
 							}
 						}
 					}
-				}
-					break;
-				case WM_MEASUREITEM_REFLECT:
-					WmReflectMeasureItem(ref m);
-					break;
-            }
-            // Everything except left presses and releases reaches the base handler, including
-            // WM_PAINT after the controls are placed.
-            base.WndProc(ref m);
-        }
+		}
 
 		/// <summary>
 		/// Retransmit all clicks on embedded controls on to the listview.
