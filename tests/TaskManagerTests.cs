@@ -262,4 +262,20 @@ public class TaskManagerTests : PhoneTest
         Assert.True(Ui.Pump(() => MyOpaqueLayer.GetWindow(tm.Handle).GetPixel(1, 1).GetBrightness() > 0.8f));
         Assert.True(Dark(tm, new Rectangle(34, 4, 133, 23), 0.6f));
     }
+
+    [Fact]
+    public void StripOfTheMainWindowFollowsALargePush()
+    {
+        // The transfer's thread reports its progress while the window paints: the strip shows it moving.
+        Phones.Make("tmbig");
+        BraneTor.MainForm f = WebDownloadTests.Open("tmbig");
+        string big = Path.Combine(Phones.Temp(), "big.txt");
+        File.WriteAllBytes(big, new byte[40000000]);
+        f.taskManagerEx1.FilePush(big, "/mnt/sdcard/big.txt", FileType.File);
+        HashSet<int> seen = new HashSet<int>();
+        OperateInfo row = Row(f.taskManagerEx1, 0);
+        Assert.True(Ui.Pump(() => { seen.Add(Ui.Get<int>(f.taskManagerEx1, "TMProgress")); return row.isFinished; }, 60000));
+        Assert.True(seen.Any(p => p > 0 && p < 100), string.Join(",", seen));
+        Assert.Equal(40000000, new FileInfo(Phones.Card("tmbig", "big.txt")).Length);
+    }
 }

@@ -122,7 +122,11 @@ namespace TaskManager{
                             this.TaskComplete(this, e);
                         }
                     }
-                    this.Invalidate();
+                    // Set on the transfer's thread: the repaint goes to the bar's own thread (see TaskManagerEx.Refresh).
+                    if (this.InvokeRequired)
+                        this.BeginInvoke(new MethodInvoker(this.Invalidate));
+                    else
+                        this.Invalidate();
                 }
             }
         }

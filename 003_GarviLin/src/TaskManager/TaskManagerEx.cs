@@ -208,6 +208,19 @@ namespace TaskManager
             Refresh();
         }
 
+        /// <summary>
+        /// Progress and completions arrive on the transfers' threads, and under Mono a control that another
+        /// thread invalidates breaks its own painting (GDI+ error in its double buffer): the repaint is
+        /// passed to the control's thread.
+        /// </summary>
+        public override void Refresh()
+        {
+            if (InvokeRequired)
+                BeginInvoke(new MethodInvoker(Refresh));
+            else
+                base.Refresh();
+        }
+
         void CurrentProgress_TaskProgress( object sender, EventArgs e )
         {
             // This property is static, so it turns off the cross-thread check for every control in

@@ -753,6 +753,16 @@ namespace TaskManager
 		// raises these instead of passing WM_LBUTTONDOWN/WM_LBUTTONUP to WndProc; Windows, where
 		// WndProc keeps left clicks, raises them for the left button only on a double click. A
 		// double click's second press is left alone, as WndProc never sees it (WM_LBUTTONDBLCLK).
+		// The transfers' threads refresh the list; under Mono a control that another thread
+		// invalidates breaks its own painting, so the repaint is passed to the list's thread.
+		public override void Refresh()
+		{
+			if (InvokeRequired)
+				BeginInvoke(new MethodInvoker(Refresh));
+			else
+				base.Refresh();
+		}
+
 		protected override void OnMouseDown(MouseEventArgs e)
 		{
 			base.OnMouseDown(e);
