@@ -112,10 +112,14 @@ public class EBookTests : PhoneTest
         MainForm f;
         string card;
         EBookManager eb = Open("eb2", out f, out card);
-        Book(Path.Combine(card, "Ebook/e.txt"), "new");
+        Book(Path.Combine(card, "Ebook/e.rtf"), "new");
         File.Delete(Path.Combine(card, "Ebook/b.pdf"));
+        // the load changes the page's controls on the page's thread (under Mono, changes from another thread broke painting)
+        Thread page = Thread.CurrentThread, elsewhere = null;
+        Ui.Get<PanelEx>(eb, "Pan_Top").EnabledChanged += (s, e) => { if (Thread.CurrentThread != page) elsewhere = Thread.CurrentThread; };
         Ui.Click(eb, "TB_Rest");
         Loaded(eb);
+        Assert.Null(elsewhere);
         Assert.Equal(new[] { "a", "c", "e" }, Names(eb));
         Assert.Equal("全部 (3)", Count(eb, "TB_EbookAll"));
     }
@@ -230,6 +234,11 @@ public class EBookTests : PhoneTest
         Loaded(eb);
         Assert.Null(Rename(eb, "a", "ay"));
         DoubleClick(eb, 0, Path.Combine(SettingTools.Configration.Savepath, "Ebook", "eb6", "ay.txt"), 6);
+        // its cover went with it
+        Ui.Click(eb, "TB_EbookAll");
+        Loaded(eb);
+        ListViewItem ay = List(eb).Items.Cast<ListViewItem>().First(i => i.Text == "ay");
+        Assert.Equal(Color.Red.ToArgb(), ((Bitmap)Ui.Get<ImageList>(eb, "ImageList").Images[ay.ImageIndex]).GetPixel(35, 45).ToArgb());
     }
 
     /// <summary>Double-clicks row i and waits for the book to be fetched into its cached copy.</summary>

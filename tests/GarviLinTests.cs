@@ -87,8 +87,38 @@ static class Ui
     /// Application.Exit posts, which would end the next modal dialog at once).</summary>
     public static void CloseAll()
     {
+        EndTransfers();
         foreach (Form f in Application.OpenForms.Cast<Form>().ToList()) Close(f);
         Application.DoEvents();
+    }
+
+    /// <summary>Waits until every task row has finished or failed and no transfer holds TaskPanel's semaphores or its
+    /// install mutex, so that a test leaves no transfer running into the next one (or into its closed window).</summary>
+    static void EndTransfers()
+    {
+        Func<Control, IEnumerable<Control>> all = null;
+        all = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(all));
+        Assert.True(Pump(() => Application.OpenForms.Cast<Form>().SelectMany(all).OfType<TaskManager.TaskManagerEx>()
+            .All(t => t.TP == null || t.TP.listViewEx.Items.Cast<ListViewItem>().All(i => ((TaskManager.OperateInfo)i.Tag).isFinished || ((TaskManager.OperateInfo)i.Tag).isFailed)), 60000), "a task is still running");
+        foreach (var sp in new[] { Tuple.Create("spDownLoad", 3), Tuple.Create("spPush", 1), Tuple.Create("spPull", 3), Tuple.Create("spConverter", 3) })
+        {
+            Semaphore s = (Semaphore)typeof(TaskManager.TaskPanel).GetField(sp.Item1, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            Assert.True(Pump(() =>
+            {
+                int taken = 0;
+                while (taken < sp.Item2 && s.WaitOne(0)) taken++;
+                if (taken > 0) s.Release(taken);
+                return taken == sp.Item2;
+            }, 60000), "a transfer holds " + sp.Item1);
+        }
+        Mutex install = (Mutex)typeof(TaskManager.TaskPanel).GetField("spInstall", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        Assert.True(Pump(() =>
+        {
+            try { if (!install.WaitOne(0)) return false; }
+            catch (AbandonedMutexException) { }
+            install.ReleaseMutex();
+            return true;
+        }, 60000), "an install is still running");
     }
 
     static IEnumerable<Thread> Threads(Control c)

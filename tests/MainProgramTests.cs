@@ -182,6 +182,7 @@ public class MainProgramTests : PhoneTest
         Phones.Make("apps1");
         foreach (string package in new[] { "com.jalleto.helper", "com.t.alpha", "com.t.beta" })
             Phones.Install("apps1", package);
+        Phones.Apk(Path.Combine(Phones.Root, "apps1", "apps", "com.acme.wx.apk"), "com.acme.wx", "Weather");
         SettingTools.Configration.Savepath = Phones.Temp();
         MainForm f = Open();
         Pick(f, "pb_1");
@@ -190,7 +191,7 @@ public class MainProgramTests : PhoneTest
         SoftListControl sl = Get<SoftListControl>(sm, "softListControl1");
         ListViewPr list = sl.listViewPr1;
         Func<string[]> packages = () => list.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray();
-        Assert.True(Ui.Pump(() => packages().Length == 3));
+        Assert.True(Ui.Pump(() => packages().Length == 4));
         // each row shows its app's icon on screen
         foreach (ListViewItem item in list.Items.Cast<ListViewItem>().ToList())
             Assert.True(Ui.Pump(() =>
@@ -204,17 +205,19 @@ public class MainProgramTests : PhoneTest
         RichTextBox text = Get<RichTextBox>(search, "AT_Text");
         text.Text = "beta";
         Assert.True(Ui.Pump(() => packages().SequenceEqual(new[] { "com.t.beta" })));
+        text.Text = "Weather";
+        Assert.True(Ui.Pump(() => packages().SequenceEqual(new[] { "com.acme.wx" })));
         text.Text = "zzz";
         Assert.True(Ui.Pump(() => Get<Label>(sl, "Lab_SerachInfo").Visible));
         Assert.Empty(packages());
         text.Text = "";
-        Assert.True(Ui.Pump(() => packages().Length == 3));
+        Assert.True(Ui.Pump(() => packages().Length == 4));
 
         // the row is picked, then its delete button pressed: the app is uninstalled and its row goes
         System.Drawing.Rectangle row = list.Items.Cast<ListViewItem>().First(i => i.SubItems[3].Text == "com.t.beta").Bounds;
         Ui.Raise(list, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, row.X + 300, row.Y + row.Height / 2, 0));
         Ui.Raise(list, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, row.Right - 70, row.Y + row.Height / 2, 0));
-        Assert.True(Ui.Pump(() => packages().Length == 2 && !packages().Contains("com.t.beta")));
+        Assert.True(Ui.Pump(() => packages().Length == 3 && !packages().Contains("com.t.beta")));
         Assert.False(File.Exists(Path.Combine(Phones.Root, "apps1", "apps", "com.t.beta.apk")));
     }
 

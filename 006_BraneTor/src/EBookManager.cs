@@ -239,6 +239,28 @@ namespace BraneTor
         }
 
         /// <summary>
+        /// Runs a change of the page's controls on the page's thread. The loaders (threadToGetEbook) and the e-book
+        /// push's completion (the transfer's thread) change them from other threads, where under Mono a control
+        /// paints while the window's thread paints too and GDI+ fails; their requests to the phone stay on those
+        /// threads. The change of a load whose thread a view switch or refresh has aborted meanwhile is dropped.
+        /// </summary>
+        private void OnPage(MethodInvoker change)
+        {
+            if (!InvokeRequired)
+            {
+                change();
+                return;
+            }
+            Thread caller = Thread.CurrentThread;
+            Invoke(new MethodInvoker(delegate
+            {
+                System.Threading.ThreadState gone = System.Threading.ThreadState.AbortRequested | System.Threading.ThreadState.Aborted | System.Threading.ThreadState.Stopped;
+                if ((caller.ThreadState & gone) == 0)
+                    change();
+            }));
+        }
+
+        /// <summary>
         /// Loads the "all books" view from a phone that uses a memory card. It runs on
         /// threadToGetEbook, sends the command held in GetEbook, and merges the reply into edirAll
         /// and the list incrementally.
@@ -252,8 +274,10 @@ namespace BraneTor
             try
             {
                 list_viewItemForSearch.Clear();
+                OnPage(delegate {
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
+                });
                 string msg = GetEbook;
                 // msg carries the request in and the phone's reply out. "电子书为空" means there are no
                 // books; any other reply is expected to be XML.
@@ -269,17 +293,21 @@ namespace BraneTor
                     }
                     catch
                     {
+                        OnPage(delegate {
                         sdm.Hide();
                         mop.Hide();
                         searchBox.Enabled = true;
                         Pan_Top.Enabled = true;
+                        });
                         return;
                     }
                     XmlNode xn = xd.SelectSingleNode("response/body/EbookCount/AllCount");
                     XmlNode xn1 = xd.SelectSingleNode("response/body/EbookCount/LastCount");
 
+                    OnPage(delegate {
                     TB_EbookAll.DrawText = "全部" + " (" + xn.InnerText.ToString() + ")";
                     TB_EbookLast.DrawText = "最近添加" + " (" + xn1.InnerText.ToString() + ")";
+                    });
                     // int.Parse throws on a non-numeric count, and the outer catch then abandons
                     // the load.
                     ebookAllCount = int.Parse(xn.InnerText);
@@ -326,17 +354,18 @@ namespace BraneTor
                             {
                                 AdbHelper.PullFile(si.ImageSdPath, si.ImageLocalPath);
                             }
-                            ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
+                            OnPage(delegate { ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/"))); });
                         }
                         else
                         {
                             si.ImageSdPath = "";
                             si.ImageLocalPath = "";
-                            ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult));
+                            OnPage(delegate { ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult)); });
                         }
 
                         // Each branch above adds exactly one image, so Count-1 is the cover that
                         // was just added. The row's ImageIndex relies on this alignment.
+                        OnPage(delegate {
                         si.Index = ImageList.Images.Count - 1;
 
                         edirAll.EbookList.Add(si);
@@ -352,9 +381,11 @@ namespace BraneTor
                         lvi.ToolTipText = si.Information;
                         ListV_Ebook.Items.Add(lvi);
                         list_viewItemForSearch.Add(lvi);
+                        });
                     }
                     // Reconciliation runs only when at least one book is listed. With an empty
                     // list, stale map entries are left as they are.
+                    OnPage(delegate {
                     if (edirAll.EbookList.Count > 0)
                     {
                         List<int> list = new List<int>();
@@ -388,18 +419,23 @@ namespace BraneTor
                     edirAll.EbookCount = edirAll.EbookList.Count;
                     TB_EbookAll.DrawText = "全部" + " (" + ebookAllCount.ToString() + ")";
                     TB_EbookLast.DrawText = "最近添加" + " (" + ebookLastCount.ToString() + ")";
+                    });
                 }
                 else
                 {
                     ebookAllCount = 0;
                     ebookLastCount = 0;
+                    OnPage(delegate {
                     TB_EbookAll.DrawText = "全部" +" (0)";
                     TB_EbookLast.DrawText = "最近添加" + " (0)";
+                    });
                 }
+                OnPage(delegate {
                 searchBox.Enabled = true;
                 Pan_Top.Enabled = true;
                 sdm.Hide();
                 mop.Hide();
+                });
             }
             catch { }
         }
@@ -417,8 +453,10 @@ namespace BraneTor
             try
             {
                 list_viewItemForSearch.Clear();
+                OnPage(delegate {
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
+                });
                 string msg = GetEbook;
                 AdbHelper.Connect(AdbHelper.hostName, ref msg, 10000);
                 if (msg != "电子书为空")
@@ -430,17 +468,21 @@ namespace BraneTor
                     }
                     catch
                     {
+                        OnPage(delegate {
                         sdm.Hide();
                         mop.Hide();
                         searchBox.Enabled = true;
                         Pan_Top.Enabled = true;
+                        });
                         return;
                     }
                     XmlNode xn = xd.SelectSingleNode("response/body/EbookCount/AllCount");
                     XmlNode xn1 = xd.SelectSingleNode("response/body/EbookCount/LastCount");
 
+                    OnPage(delegate {
                     TB_EbookAll.DrawText = "全部" + " (" + xn.InnerText.ToString() + ")";
                     TB_EbookLast.DrawText = "最近添加" + " (" + xn1.InnerText.ToString() + ")";
+                    });
                     ebookAllCount = int.Parse(xn.InnerText);
                     ebookLastCount = int.Parse(xn1.InnerText);
                     XmlNodeList nodelist = xd.SelectNodes("response/body/Ebook");
@@ -476,15 +518,16 @@ namespace BraneTor
                             {
                                 AdbHelper.PullFile(si.ImageSdPath, si.ImageLocalPath);
                             }
-                            ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
+                            OnPage(delegate { ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/"))); });
                         }
                         else
                         {
                             si.ImageSdPath = "";
                             si.ImageLocalPath = "";
-                            ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult));
+                            OnPage(delegate { ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult)); });
                         }
 
+                        OnPage(delegate {
                         si.Index = ImageList.Images.Count - 1;
 
                         edirLast.EbookList.Add(si);
@@ -500,7 +543,9 @@ namespace BraneTor
                         lvi.ToolTipText = si.Information;
                         ListV_Ebook.Items.Add(lvi);
                         list_viewItemForSearch.Add(lvi);
+                        });
                     }
+                    OnPage(delegate {
                     if (edirLast.EbookList.Count > 0)
                     {
                         List<int> list = new List<int>();
@@ -526,18 +571,23 @@ namespace BraneTor
                     edirLast.EbookCount = edirLast.EbookList.Count;
                     TB_EbookAll.DrawText = "全部" + " (" + ebookAllCount.ToString() + ")";
                     TB_EbookLast.DrawText = "最近添加" + " (" + ebookLastCount.ToString() + ")";
+                    });
                 }
                 else
                 {
                     ebookAllCount = 0;
                     ebookLastCount = 0;
+                    OnPage(delegate {
                     TB_EbookAll.DrawText = "全部" + " (0)";
                     TB_EbookLast.DrawText = "最近添加" + " (0)";
+                    });
                 }
+                OnPage(delegate {
                 searchBox.Enabled = true;
                 Pan_Top.Enabled = true;
                 sdm.Hide();
                 mop.Hide();
+                });
             }
             catch { }
         }
@@ -559,8 +609,10 @@ namespace BraneTor
                 ebookAllCount = 0;
                 ebookLastCount = 0;
                 list_viewItemForSearch.Clear();
+                OnPage(delegate {
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
+                });
                 string strtargetebook = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "\\" + AdbHelper.selectedadc.Id;
                 string strebookimage = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "Image\\" + AdbHelper.selectedadc.Id;
                 if (!System.IO.Directory.Exists(strtargetebook))
@@ -625,15 +677,16 @@ namespace BraneTor
                                     {
                                         File.Copy(si.ImageSdPath, si.ImageLocalPath);
                                     }
-                                    ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
+                                    OnPage(delegate { ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/"))); });
                                 }
                                 else
                                 {
                                     si.ImageSdPath = "";
                                     si.ImageLocalPath = "";
-                                    ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult));
+                                    OnPage(delegate { ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult)); });
                                 }
 
+                                OnPage(delegate {
                                 si.Index = ImageList.Images.Count - 1;
 
                                 edirAll.EbookList.Add(si);
@@ -649,11 +702,13 @@ namespace BraneTor
                                 lvi.ToolTipText = si.Information;
                                 ListV_Ebook.Items.Add(lvi);
                                 list_viewItemForSearch.Add(lvi);
+                                });
                             }
                         }
                     }
                 }
 
+                OnPage(delegate {
                 if (edirAll.EbookList.Count > 0)
                 {
                     List<int> list = new List<int>();
@@ -684,6 +739,7 @@ namespace BraneTor
                 Pan_Top.Enabled = true;
                 sdm.Hide();
                 mop.Hide();
+                });
             }
             catch { }
         }
@@ -703,8 +759,10 @@ namespace BraneTor
                 ebookAllCount = 0;
                 ebookLastCount = 0;
                 list_viewItemForSearch.Clear();
+                OnPage(delegate {
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
+                });
                 string strtargetebook = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "\\" + AdbHelper.selectedadc.Id;
                 string strebookimage = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "Image\\" + AdbHelper.selectedadc.Id;
                 if (!System.IO.Directory.Exists(strtargetebook))
@@ -759,15 +817,16 @@ namespace BraneTor
                                         {
                                             File.Copy(si.ImageSdPath, si.ImageLocalPath);
                                         }
-                                        ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
+                                        OnPage(delegate { ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/"))); });
                                     }
                                     else
                                     {
                                         si.ImageSdPath = "";
                                         si.ImageLocalPath = "";
-                                        ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult));
+                                        OnPage(delegate { ImageList.Images.Add(new Bitmap(StaticImageTools.Ebookdefult)); });
                                     }
 
+                                    OnPage(delegate {
                                     si.Index = ImageList.Images.Count - 1;
 
                                     edirLast.EbookList.Add(si);
@@ -783,12 +842,14 @@ namespace BraneTor
                                     lvi.ToolTipText = si.Information;
                                     ListV_Ebook.Items.Add(lvi);
                                     list_viewItemForSearch.Add(lvi);
+                                    });
                                 }
                             }
                         }
                     }
                 }
 
+                OnPage(delegate {
                 if (edirLast.EbookList.Count > 0)
                 {
                     List<int> list = new List<int>();
@@ -820,6 +881,7 @@ namespace BraneTor
 
                 sdm.Hide();
                 mop.Hide();
+                });
             }
             catch { }
         }
@@ -935,6 +997,7 @@ namespace BraneTor
                 Trace.WriteLine("完成电子书下载");
                 // A cover that failed to arrive falls back to the default image, so one image is
                 // still added per book.
+                OnPage(delegate {
                 if (File.Exists(si.ImageLocalPath))
                 {
                     ImageList.Images.Add(new Bitmap(si.ImageLocalPath.Replace(@"\", "/")));
@@ -971,6 +1034,7 @@ namespace BraneTor
                 lvi.ToolTipText = si.Information;
                 ListV_Ebook.Items.Add(lvi);
                 list_viewItemForSearch.Add(lvi);
+                });
 			}
 		}
 

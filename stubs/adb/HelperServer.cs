@@ -25,7 +25,9 @@ namespace Stubs
     {
         static Phone phone;
 
-        static readonly string[] Books = { ".txt", ".umd", ".epub", ".pdf" };
+        // The types the program offers and lists (EBookManager's strfilter).
+        static readonly string[] Books = { ".txt", ".chm", ".umd", ".ndz", ".jar", ".epub", ".fb2", ".lit", ".lrf", ".mob", ".pdb",
+            ".pdf", ".pmlz", ".rb", ".rtf", ".tcr", ".doc", ".docx", ".ceb", ".pdg", ".stk" };
         static readonly string[] Videos = { ".mp4", ".3gp", ".avi", ".rmvb", ".flv", ".mkv", ".wmv", ".mov" };
         static readonly string[] Pictures = { ".jpg", ".jpeg", ".png", ".gif", ".bmp" };
         static readonly string[] Music = { ".mp3", ".wma", ".wav", ".aac", ".ogg", ".amr", ".m4a" };
@@ -205,6 +207,13 @@ namespace Stubs
             if (!File.Exists(src)) return "文件不存在";
             if (File.Exists(dest)) return "文件已存在";
             File.Move(src, dest);
+            // The book's cover (<dir>Image/<book name>.png) takes the new name too.
+            Func<string, string> cover = b => phone.Map(b.Substring(0, b.LastIndexOf('/')) + "Image/" + Path.GetFileNameWithoutExtension(b) + ".png");
+            if (File.Exists(cover(p[0])))
+            {
+                File.Delete(cover(p[1]));
+                File.Move(cover(p[0]), cover(p[1]));
+            }
             return "重命名成功";
         }
 

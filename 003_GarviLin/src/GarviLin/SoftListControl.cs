@@ -614,7 +614,7 @@ namespace GarviLin
             }
             foreach (AdbTools.SoftItem si in SoftList)
             {
-                if (si.Name.Contains(softname) || si.Apkname.Contains(softname))
+                if (si.Name.ToLower().Contains(softname) || si.Apkname.ToLower().Contains(softname))
                 {
                     this.AddItemToListview(si);
                 }

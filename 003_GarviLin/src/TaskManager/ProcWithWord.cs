@@ -123,10 +123,10 @@ namespace TaskManager{
                         }
                     }
                     // Set on the transfer's thread: the repaint goes to the bar's own thread (see TaskManagerEx.Refresh).
-                    if (this.InvokeRequired)
-                        this.BeginInvoke(new MethodInvoker(this.Invalidate));
-                    else
+                    if (!this.InvokeRequired)
                         this.Invalidate();
+                    else try { this.BeginInvoke(new MethodInvoker(this.Invalidate)); }
+                    catch (InvalidOperationException) { }
                 }
             }
         }

@@ -211,14 +211,14 @@ namespace TaskManager
         /// <summary>
         /// Progress and completions arrive on the transfers' threads, and under Mono a control that another
         /// thread invalidates breaks its own painting (GDI+ error in its double buffer): the repaint is
-        /// passed to the control's thread.
+        /// passed to the control's thread. A control whose window is gone is not repainted.
         /// </summary>
         public override void Refresh()
         {
-            if (InvokeRequired)
-                BeginInvoke(new MethodInvoker(Refresh));
-            else
+            if (!InvokeRequired)
                 base.Refresh();
+            else try { BeginInvoke(new MethodInvoker(Refresh)); }
+            catch (InvalidOperationException) { }
         }
 
         void CurrentProgress_TaskProgress( object sender, EventArgs e )

@@ -754,13 +754,14 @@ namespace TaskManager
 		// WndProc keeps left clicks, raises them for the left button only on a double click. A
 		// double click's second press is left alone, as WndProc never sees it (WM_LBUTTONDBLCLK).
 		// The transfers' threads refresh the list; under Mono a control that another thread
-		// invalidates breaks its own painting, so the repaint is passed to the list's thread.
+		// invalidates breaks its own painting, so the repaint is passed to the list's thread
+		// (none once the list's window is gone).
 		public override void Refresh()
 		{
-			if (InvokeRequired)
-				BeginInvoke(new MethodInvoker(Refresh));
-			else
+			if (!InvokeRequired)
 				base.Refresh();
+			else try { BeginInvoke(new MethodInvoker(Refresh)); }
+			catch (InvalidOperationException) { }
 		}
 
 		protected override void OnMouseDown(MouseEventArgs e)
