@@ -274,7 +274,9 @@ public class TaskManagerTests : PhoneTest
         f.taskManagerEx1.FilePush(big, "/mnt/sdcard/big.txt", FileType.File);
         HashSet<int> seen = new HashSet<int>();
         OperateInfo row = Row(f.taskManagerEx1, 0);
-        Assert.True(Ui.Pump(() => { seen.Add(Ui.Get<int>(f.taskManagerEx1, "TMProgress")); return row.isFinished; }, 60000));
+        // the strip's value as each report arrives (the window's thread, busy with the queued repaints, may look only at the end)
+        row.pWord.TaskProgress += (s, e) => seen.Add(Ui.Get<int>(f.taskManagerEx1, "TMProgress"));
+        Assert.True(Ui.Pump(() => row.isFinished, 60000));
         Assert.True(seen.Any(p => p > 0 && p < 100), string.Join(",", seen));
         Assert.Equal(40000000, new FileInfo(Phones.Card("tmbig", "big.txt")).Length);
     }
