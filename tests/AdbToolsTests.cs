@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using AdbTools;
@@ -52,6 +53,8 @@ public class AdbToolsTests : PhoneTest
         Phones.Install("unin1", "com.t.u");
         Assert.Equal(ErrorType.Noting, c.Uninstall("com.t.u"));
         Assert.Equal(ErrorType.卸载失败, c.Uninstall("com.t.u"));
+        c.AdbId = "gone1";   // adb: "error: device not found" on stderr only
+        Assert.Equal(ErrorType.卸载失败, c.Uninstall("com.t.u"));
     }
 
     [Fact]
@@ -63,6 +66,19 @@ public class AdbToolsTests : PhoneTest
         string msg = "GetSDCardState";
         c.Connect("localhost", ref msg, 5000);
         Assert.Equal("/mnt/sdcard", msg);
+
+        // A forwarded port whose phone app is not listening accepts and closes at once: Connect gives up after outtime.
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        new Thread(() => { try { while (true) l.AcceptTcpClient().Close(); } catch (SocketException) { } }) { IsBackground = true }.Start();
+        c.PORT = AdbHelper.PORT = ((IPEndPoint)l.LocalEndpoint).Port;
+        string a = "GetSDCardState", b = a;
+        Thread t = new Thread(() => { c.Connect("localhost", ref a, 1000); AdbHelper.Connect("localhost", ref b, 1000); }) { IsBackground = true };
+        t.Start();
+        Assert.True(t.Join(15000));
+        l.Stop();
+        Assert.Contains("TimeoutException", a);
+        Assert.Contains("TimeoutException", b);
     }
 
     [Fact]
@@ -183,12 +199,17 @@ public class AdbToolsTests : PhoneTest
         l.Start();
         ThreadPool.QueueUserWorkItem(_ =>
         {
-            HttpListenerContext ctx = l.GetContext();
-            byte[] b = Encoding.UTF8.GetBytes("hello " + ctx.Request.UserAgent.Contains("MSIE 6.0"));
-            ctx.Response.OutputStream.Write(b, 0, b.Length);
-            ctx.Response.Close();
+            for (int i = 0; i < 3; i++)
+            {
+                HttpListenerContext ctx = l.GetContext();
+                byte[] b = Encoding.UTF8.GetBytes("hello " + ctx.Request.UserAgent.Contains("MSIE 6.0"));
+                ctx.Response.OutputStream.Write(b, 0, b.Length);
+                ctx.Response.Close();
+            }
         });
-        Assert.Equal("hello True", Proxy.WebRequest("http://127.0.0.1:" + port + "/x"));
+        // Each response is closed: a third request to the same host does not wait for a free connection.
+        for (int i = 0; i < 3; i++)
+            Assert.Equal("hello True", Proxy.WebRequest("http://127.0.0.1:" + port + "/x"));
         l.Stop();
         Assert.Equal("false", Proxy.WebRequest("http://127.0.0.1:" + Phones.FreePort() + "/x"));
     }

@@ -68,7 +68,7 @@ public class ApkInstallHelperTests : PhoneTest
     public void ShowsDetailsAndPermissions()
     {
         string apk = Phones.Apk(Path.Combine(Phones.Temp(), "myqq_demo_application.apk"), "com.t.myqq", "myqq", "2.5.1", 8,
-            "android.permission.INTERNET", "android.permission.READ_CONTACTS", "android.permission.SEND_SMS");
+            "com.t.myqq.permission.OWN", "android.permission.INTERNET", "android.permission.READ_CONTACTS", "android.permission.SEND_SMS");
         ApkInstallHelper.ApkInstallHelper f = Open(apk);
         Assert.Equal("myqq_demo_appli...", Ui.Get<Label>(f, "Lab_FileName").Text);
         Assert.Equal("myqq", Ui.Get<Label>(f, "Lab_Softname").Text);
@@ -81,12 +81,12 @@ public class ApkInstallHelperTests : PhoneTest
         Bitmap shown = GarviLin.MyOpaqueLayer.GetWindow(Ui.Get<Label>(f, "Lab_Softname").Handle);
         Assert.Contains(Enumerable.Range(0, shown.Width * shown.Height), i => shown.GetPixel(i % shown.Width, i / shown.Width).GetBrightness() < 0.3f);
 
-        // level 1 rows first, as found; then the level 0 rows, which carry the warning mark
+        // a permission permInfo.xml lacks is skipped; level 1 rows first, as found, with the warning mark; then the level 0 rows
         Panel p = Ui.Get<Panel>(f, "Pan_Permission");
         Label[] rows = p.Controls.OfType<Label>().Where(l => l.Text != "").ToArray();
         Assert.Equal(new[] { "读取联系人数据", "允许程序读取手机中保存的所有联系人，可能把您的数据发送给他人。", "发送短信", "允许程序发送短信，可能产生意外费用。",
             "访问网络", "允许程序打开网络连接，可能产生流量费用。" }, rows.Select(l => l.Text.Replace("\r\n", "")));
-        Assert.Equal(rows[4].Top - 8, p.Controls.OfType<PictureBox>().Single().Top);
+        Assert.Equal(new[] { rows[0].Top - 8, rows[2].Top - 8 }, p.Controls.OfType<PictureBox>().Select(b => b.Top));
         f.Close();
     }
 
@@ -134,8 +134,25 @@ public class ApkInstallHelperTests : PhoneTest
         f.Close();
     }
 
+    [Fact]
+    public void RegistersAndRemovesAFileTypeThatHasSubkeys()
+    {
+        Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(".tapk").CreateSubKey("OpenWithProgids");
+        ApkInstallHelper.ApkInstallHelper.SaveReg("/opt/ApkInstallHelper.exe", ".tapk");
+        Assert.Equal("Exec", Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(".tapk").GetValue(""));
+        Assert.Null(Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(".tapk\\OpenWithProgids"));
+        Assert.Equal("\"/opt/ApkInstallHelper.exe\" \"%1\"", Microsoft.Win32.Registry.ClassesRoot.OpenSubKey("Exec\\shell\\open\\command").GetValue(""));
+        Microsoft.Win32.Registry.ClassesRoot.CreateSubKey(".tapk\\OpenWithProgids");
+        ApkInstallHelper.ApkInstallHelper.DelReg(".tapk");
+        Assert.Null(Microsoft.Win32.Registry.ClassesRoot.OpenSubKey(".tapk"));
+    }
+
     static void AnswerMessageBox()
     {
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        Console.SetError(output);
+        AppDomain.CurrentDomain.SetData("output", output);
         System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
         t.Interval = 100;
         t.Tick += (s, e) =>
@@ -163,6 +180,7 @@ public class ApkInstallHelperTests : PhoneTest
         t.Start();
         Assert.True(t.Join(30000));
         Assert.Equal(apk + "文件无法打开！", d.GetData("message"));
+        Assert.Equal("", d.GetData("output").ToString());   // the window closed without an error
         AppDomain.Unload(d);
     }
 }

@@ -106,6 +106,7 @@ namespace AdbTools
             try
             {
                 byte[] data;
+                DateTime end = DateTime.Now.AddMilliseconds(outtime);
                 while (true)
                 {
                     tcpclnt = new TcpClient(server, PORT);
@@ -119,6 +120,9 @@ namespace AdbTools
                     if (i != 0)
                         break;
                     tcpclnt.Close();
+                    if (DateTime.Now > end)
+                        throw new TimeoutException("The phone app closed the connection without answering.");
+                    System.Threading.Thread.Sleep(200);
                 }
                 Array.Reverse(data);
                 int len = BitConverter.ToInt32(data, 0);

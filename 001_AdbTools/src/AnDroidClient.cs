@@ -365,15 +365,15 @@ namespace AdbTools
             p.StartInfo.CreateNoWindow = true;
             p.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
             p.Start();
-            // Noting is returned both on success and when neither marker appears, including empty
-            // output. Only a "Failure" line yields 卸载失败.
-            ErrorType result = ErrorType.Noting;
+            // Only a "Success" line yields Noting; a "Failure" line or output with neither marker
+            // (adb's error on stderr, empty stdout) yields 卸载失败.
+            ErrorType result = ErrorType.卸载失败;
             string strRst = null;
             strRst = p.StandardOutput.ReadLine();
             while (strRst != null)
             {
-                // "succee" is matched case-insensitively, but "Failure" only in that exact case.
-                if (strRst.ToLower().Contains("succee"))
+                // "succe" is matched case-insensitively, but "Failure" only in that exact case.
+                if (strRst.ToLower().Contains("succe"))
                 {
                     result = ErrorType.Noting;
                     break;
@@ -719,8 +719,9 @@ namespace AdbTools
             try
             {
                 byte[] data;
-                // Reconnects and resends whenever the first receive returns 0 bytes, with no delay
-                // and no retry limit. It stops only on data or an exception such as a timeout.
+                // Reconnects and resends whenever the first receive returns 0 bytes (the phone app is
+                // not listening yet), pausing between tries, until outtime has passed.
+                DateTime end = DateTime.Now.AddMilliseconds(outtime);
                 while (true)
                 {
                     tcpclnt = new TcpClient(server, PORT);
@@ -735,6 +736,9 @@ namespace AdbTools
                     if (i != 0)
                         break;
                     tcpclnt.Close();
+                    if (DateTime.Now > end)
+                        throw new TimeoutException("The phone app closed the connection without answering.");
+                    System.Threading.Thread.Sleep(200);
                 }
                 // Reverses the network byte order for BitConverter, which reads little-endian on
                 // Windows. For example, bytes 00 00 01 2C give 300.

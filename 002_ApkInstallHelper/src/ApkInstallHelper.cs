@@ -136,7 +136,9 @@ namespace ApkInstallHelper
         }
         private void Form1_Load(object sender, EventArgs e)
         {
-            if (filepath != null)
+            // A missing file was reported by the constructor, whose Application.Exit does not stop the
+            // message loop that starts after it: the window closes here instead.
+            if (File.Exists(filepath))
             {
                 // f must be set before GetAPKInfor, because GetIco reads f.FullName.
                 f = new FileInfo(filepath);
@@ -149,6 +151,8 @@ namespace ApkInstallHelper
                 { 
                 }
             }
+            else
+                Close();
         }
 
         private void GetAPKInfor()
@@ -224,6 +228,8 @@ namespace ApkInstallHelper
                 p = PerMissionDictionary[info1];
             }
             else {
+                // A permission that permInfo.xml does not list is skipped; the scan goes on.
+                GetPermission(info.Substring(v1 + 1));
                 return;
             }
             if (p.Level == WoringType.还行)
@@ -244,7 +250,7 @@ namespace ApkInstallHelper
         /// </summary>
         private void DrawPreItem(Permission p)
         {
-            if (p.Level == WoringType.还行)
+            if (p.Level == WoringType.危险)
             {
                 PictureBox pictureBox3 = new PictureBox();
                 pictureBox3.Image = woringIco;
@@ -399,10 +405,12 @@ namespace ApkInstallHelper
                             }
                             if (fileName != string.Empty)
                             {
-                                // The bitmap reads the current entry's data straight from the zip
-                                // stream. The break stops the loop before GetNextEntry moves the
-                                // stream on.
-                                Bitmap bitmap = new Bitmap(s,false);
+                                // The bitmap keeps a copy of the entry's data: GDI+ reads from its
+                                // stream for as long as the bitmap lives, and the zip stream is closed
+                                // at the end of the using block.
+                                MemoryStream icon = new MemoryStream();
+                                s.CopyTo(icon);
+                                Bitmap bitmap = new Bitmap(icon,false);
                                 pictureBox1.Image = bitmap;
                                 break;
                             }
@@ -478,11 +486,13 @@ namespace ApkInstallHelper
         public static void SaveReg(string p_Filename, string p_FileTypeName)
         {
 
-            RegistryKey root = Registry.ClassesRoot.OpenSubKey("", true);
-            RegistryKey FileKye = root.OpenSubKey(p_FileTypeName);
-            if (FileKye != null) root.DeleteSubKey(p_FileTypeName, true);//删除旧注册表项
+            RegistryKey root;
+            RegistryKey FileKye;
                 try
                 {
+                    root = Registry.ClassesRoot.OpenSubKey("", true);
+                    FileKye = root.OpenSubKey(p_FileTypeName);
+                    if (FileKye != null) root.DeleteSubKeyTree(p_FileTypeName);//删除旧注册表项
                     root.CreateSubKey(p_FileTypeName);
                 }
                 catch
@@ -511,7 +521,7 @@ namespace ApkInstallHelper
         public static void DelReg(string p_FileTypeName) {
             RegistryKey root = Registry.ClassesRoot.OpenSubKey("", true);
             RegistryKey FileKye = root.OpenSubKey(p_FileTypeName);
-            if (FileKye != null) root.DeleteSubKey(p_FileTypeName, true);//删除旧注册表项
+            if (FileKye != null) root.DeleteSubKeyTree(p_FileTypeName);//删除旧注册表项
             // FileKye was read before the deletion above, so Exec is removed only when the type
             // key existed.
             if (FileKye != null) root.DeleteSubKeyTree("Exec");
