@@ -122,6 +122,11 @@ public class EBookTests : PhoneTest
         Assert.Null(elsewhere);
         Assert.Equal(new[] { "a", "c", "e" }, Names(eb));
         Assert.Equal("全部 (3)", Count(eb, "TB_EbookAll"));
+        // a cover that is no picture ends the load: the page says so and gives its toolbar back
+        Book(Path.Combine(card, "Ebook/x.txt"), "x");
+        Book(Path.Combine(card, "EbookImage/x.png"), "no picture");
+        Assert.Equal("电子书加载失败", Ui.AnswerMessageBox(() => { Ui.Click(eb, "TB_Rest"); Loaded(eb); }));
+        Assert.True(Ui.Get<PanelEx>(eb, "Pan_Top").Enabled);
     }
 
     /// <summary>Add through the dialog and by dropping files; each book shows up once its push completes.</summary>

@@ -84,10 +84,17 @@ public class MainProgramTests : PhoneTest
         th.IsBackground = true;
         th.Start();
 
+        // the save folder's attributes are set up to the save folder itself, not on the folders above it
+        string parent = Phones.Temp() + "\\p";
+        System.IO.Directory.CreateDirectory(parent + "\\save\\Download");
+        File.SetAttributes(parent, FileAttributes.ReadOnly | FileAttributes.Directory);
+        SettingTools.Configration.Savepath = parent + "\\save";
         SplashScreen.ShowSplashScreen();
         MainForm f = Open();
         th.Join(10000);
         server.Stop();
+        Assert.True(File.GetAttributes(parent).HasFlag(FileAttributes.ReadOnly));
+        File.SetAttributes(parent, FileAttributes.Directory);
 
         Assert.Null(typeof(SplashScreen).GetField("splash", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null));
         foreach (string tab in new[] { "TB_BasePage", "Tb_WebDownLoad", "Tb_SoftManager", "TB_ImageManager", "TB_SoundManager",

@@ -261,6 +261,23 @@ namespace BraneTor
         }
 
         /// <summary>
+        /// A load that failed (not one that a view switch or refresh aborted) gives the toolbar and
+        /// the search box back, hides the loading overlay and says so.
+        /// </summary>
+        private void LoadFailed(Exception ex)
+        {
+            if (ex is ThreadAbortException)
+                return;
+            OnPage(delegate {
+            searchBox.Enabled = true;
+            Pan_Top.Enabled = true;
+            sdm.Hide();
+            mop.Hide();
+            });
+            ShowMessage("电子书加载失败,提示");
+        }
+
+        /// <summary>
         /// Loads the "all books" view from a phone that uses a memory card. It runs on
         /// threadToGetEbook, sends the command held in GetEbook, and merges the reply into edirAll
         /// and the list incrementally.
@@ -273,8 +290,8 @@ namespace BraneTor
             }
             try
             {
-                list_viewItemForSearch.Clear();
                 OnPage(delegate {
+                list_viewItemForSearch.Clear();
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
                 });
@@ -320,17 +337,20 @@ namespace BraneTor
                         // A path already in the map is on screen from an earlier load; its row
                         // stays searchable. Taking it out of the map marks it as still present, so
                         // only new books are pulled and added below.
-                        if (OldedirAllList.ContainsKey(path))
+                        bool known = false;
+                        OnPage(delegate {
+                        if (known = OldedirAllList.ContainsKey(path))
                         {
                             list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(path, false));
                             OldedirAllList.Remove(path);
-                            continue;
                         }
+                        });
+                        if (known)
+                            continue;
                         string imagepath = xn2.SelectSingleNode("imagepath").InnerText.ToString();
                         string length = xn2.SelectSingleNode("length").InnerText.ToString();
                         // Only the first 10 characters of uploadtime are kept. A shorter value
-                        // throws, and the outer catch then ends the whole load with the top panel
-                        // and search box still disabled.
+                        // throws, and the outer catch then ends the whole load (LoadFailed).
                         string writetime = xn2.SelectSingleNode("uploadtime").InnerText.ToString().Substring(0, 10).ToString();
                         string type = xn2.SelectSingleNode("type").InnerText.ToString();
                         Ebookitem si = new Ebookitem();
@@ -437,7 +457,7 @@ namespace BraneTor
                 mop.Hide();
                 });
             }
-            catch { }
+            catch (Exception ex) { LoadFailed(ex); }
         }
 
         /// <summary>
@@ -452,8 +472,8 @@ namespace BraneTor
             }
             try
             {
-                list_viewItemForSearch.Clear();
                 OnPage(delegate {
+                list_viewItemForSearch.Clear();
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
                 });
@@ -490,12 +510,16 @@ namespace BraneTor
                     {
                         string name = xn2.SelectSingleNode("name").InnerText.ToString();
                         string path = xn2.SelectSingleNode("ebookpath").InnerText.ToString();
-                        if (OldedirLastList.ContainsKey(path))
+                        bool known = false;
+                        OnPage(delegate {
+                        if (known = OldedirLastList.ContainsKey(path))
                         {
                             list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(path, false));
                             OldedirLastList.Remove(path);
-                            continue;
                         }
+                        });
+                        if (known)
+                            continue;
                         string imagepath = xn2.SelectSingleNode("imagepath").InnerText.ToString();
                         string length = xn2.SelectSingleNode("length").InnerText.ToString();
                         string writetime = xn2.SelectSingleNode("uploadtime").InnerText.ToString().Substring(0, 10).ToString();
@@ -589,7 +613,7 @@ namespace BraneTor
                 mop.Hide();
                 });
             }
-            catch { }
+            catch (Exception ex) { LoadFailed(ex); }
         }
 
         /// <summary>
@@ -608,8 +632,8 @@ namespace BraneTor
                 // path where the phone reports them.
                 ebookAllCount = 0;
                 ebookLastCount = 0;
-                list_viewItemForSearch.Clear();
                 OnPage(delegate {
+                list_viewItemForSearch.Clear();
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
                 });
@@ -648,12 +672,16 @@ namespace BraneTor
                                 {
                                     ebookLastCount++;
                                 }
-                                if (OldedirAllList.ContainsKey(filePath))
+                                bool known = false;
+                                OnPage(delegate {
+                                if (known = OldedirAllList.ContainsKey(filePath))
                                 {
                                     list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(filePath, false));
                                     OldedirAllList.Remove(filePath);
-                                    continue;
                                 }
+                                });
+                                if (known)
+                                    continue;
                                 Ebookitem si = new Ebookitem();
                                 si.EbookSdPath = filePath;
                                 si.Size = new FileInfo(filePath).Length.ToString();
@@ -668,7 +696,7 @@ namespace BraneTor
                                 }
                                 // On the disk, a cover is looked up by the book's base name with
                                 // ".png" in the "Image" folder next to the book folder.
-                                string ImagePath = AdbHelper.SdCard.Path + SettingTools.Configration.EBookSaveDir + @"Image\" + Path.GetFileNameWithoutExtension(si.EbookSdPath) + ".png";
+                                string ImagePath = AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir + @"Image\" + Path.GetFileNameWithoutExtension(si.EbookSdPath) + ".png";
                                 if (File.Exists(ImagePath))
                                 {
                                     si.ImageSdPath = ImagePath;
@@ -741,7 +769,7 @@ namespace BraneTor
                 mop.Hide();
                 });
             }
-            catch { }
+            catch (Exception ex) { LoadFailed(ex); }
         }
 
         /// <summary>
@@ -758,8 +786,8 @@ namespace BraneTor
             {
                 ebookAllCount = 0;
                 ebookLastCount = 0;
-                list_viewItemForSearch.Clear();
                 OnPage(delegate {
+                list_viewItemForSearch.Clear();
                 Pan_Top.Enabled = false;
                 searchBox.Enabled = false;
                 });
@@ -792,12 +820,16 @@ namespace BraneTor
                                     // In the recent-only scan, only recent files go through the
                                     // map and onto the list, while ebookAllCount still counts
                                     // every matching file.
-                                    if (OldedirLastList.ContainsKey(filePath))
+                                    bool known = false;
+                                    OnPage(delegate {
+                                    if (known = OldedirLastList.ContainsKey(filePath))
                                     {
                                         list_viewItemForSearch.AddRange(ListV_Ebook.Items.Find(filePath, false));
                                         OldedirLastList.Remove(filePath);
-                                        continue;
                                     }
+                                    });
+                                    if (known)
+                                        continue;
                                     Ebookitem si = new Ebookitem();
                                     si.EbookSdPath = filePath;
                                     si.Size = new FileInfo(filePath).Length.ToString();
@@ -808,7 +840,7 @@ namespace BraneTor
                                     {
                                         File.Copy(si.EbookSdPath, si.EbookLocalPath);
                                     }
-                                    string ImagePath = AdbHelper.SdCard.Path + SettingTools.Configration.EBookSaveDir + @"Image\" + Path.GetFileNameWithoutExtension(si.EbookSdPath) + ".png";
+                                    string ImagePath = AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir + @"Image\" + Path.GetFileNameWithoutExtension(si.EbookSdPath) + ".png";
                                     if (File.Exists(ImagePath))
                                     {
                                         si.ImageSdPath = ImagePath;
@@ -883,7 +915,7 @@ namespace BraneTor
                 mop.Hide();
                 });
             }
-            catch { }
+            catch (Exception ex) { LoadFailed(ex); }
         }
 
         /// <summary>

@@ -210,7 +210,9 @@ namespace BraneTor
                 else
                     return;
                 string path_up = path.Remove(path.LastIndexOf('\\'));
-                SetSavePathAttributes(path_up,fa);
+                // Up to the save folder itself; the folders above it keep their attributes.
+                if (path != Configration.Savepath)
+                    SetSavePathAttributes(path_up,fa);
                
         }
         private void AddForm(object sender, EventArgs e)
@@ -811,6 +813,7 @@ namespace BraneTor
                 im.Close();
                 FormPanel.Controls.Remove(im);
                 AdbHelper.ClientPrememorry = new Prememorry();
+                AddForm(this, new EventArgs());
 
                 Tb_SoftManager.Enabled = false;
                 TB_ImageManager.Enabled = false;
