@@ -17,7 +17,18 @@ static class TestVideo
         string file = Path.Combine(dir, name);
         lock (typeof(TestVideo))
             if (!File.Exists(file))
-                Run("/usr/bin/ffmpeg", "-v error -y -f lavfi -i testsrc=duration=" + seconds + ":size=320x240:rate=25 -f lavfi -i sine=duration=" + seconds + " -shortest -vcodec mpeg4 -acodec aac \"" + file + "\"");
+                Run("/usr/bin/ffmpeg", "-v error -y -f lavfi -i testsrc=duration=" + seconds + ":size=320x240:rate=25 -f lavfi -i sine=duration=" + seconds + " -shortest -vcodec mpeg4 -acodec aac " + (name.EndsWith(".m4v") ? "-f m4v " : "") + "\"" + file + "\"");
+        return file;
+    }
+
+    // A file ffmpeg cannot read.
+    public static string Corrupt()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "convtests", "corrupt.mp4");
+        Directory.CreateDirectory(Path.GetDirectoryName(file));
+        lock (typeof(TestVideo))
+            if (!File.Exists(file))
+                File.WriteAllBytes(file, new byte[100000]);
         return file;
     }
 
@@ -63,6 +74,17 @@ public class Mp4ConverterTests
         var dll = new ConvertDLL();
         Assert.Equal("00:00:03", dll.GetTotalTime(input));
         Assert.Equal((new FileInfo(input).Length / 1048576.0).ToString("0.00") + "M", dll.GetFileSize(input));
+        // A raw stream's header reads "Duration: N/A": no length.
+        Assert.Equal("", dll.GetTotalTime(TestVideo.Make("raw.m4v", 3)));
+    }
+
+    [Fact]
+    public void CorruptInputFails()
+    {
+        var progress = new List<int>();
+        var r = Convert(TestVideo.Corrupt(), Path.Combine(Path.GetTempPath(), "convtests", "mp4corrupt.mp4"), 160, 120, progress);
+        Assert.Equal("转换操作失败！", r.Result);
+        Assert.DoesNotContain(100, progress);
     }
 
     [Fact]

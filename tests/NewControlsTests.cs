@@ -53,4 +53,40 @@ public class NewControlsTests
         Assert.False(h.Visible);
         f.Close();
     }
+
+    class Tree : TreeViewWithPaint
+    {
+        public void Draw(Graphics g, TreeNode n) { OnDrawNode(new DrawTreeNodeEventArgs(g, n, n.Bounds, TreeNodeStates.Hot)); }
+    }
+
+    [Fact]
+    public void TreeWithoutSkinImagesLevelIndexesAndResize()
+    {
+        var t = new Tree { Size = new Size(200, 100) };
+        t.Nodes.Add("root").Nodes.Add("child").Nodes.Add("grandchild").Nodes.Add("leaf");
+        t.ExpandAll();
+        int resized = 0;
+        t.Resize += (s, e) => resized++;
+        t.CreateControl();
+        try
+        {
+            // Resize handlers are told of a new size.
+            t.Width = 250;
+            Assert.True(resized > 0);
+            // SetNodeImageIndex(2) reaches the nodes of level 2 and deeper through level 1.
+            t.SetNodeImageIndex(2, 3);
+            TreeNode child = t.Nodes[0].Nodes[0];
+            Assert.Equal(3, child.Nodes[0].ImageIndex);
+            Assert.Equal(3, child.Nodes[0].Nodes[0].SelectedImageIndex);
+            Assert.NotEqual(3, child.ImageIndex);
+            // Rows draw with no skin images set: only their text.
+            using (var b = new Bitmap(300, 100))
+            using (var g = Graphics.FromImage(b))
+            {
+                t.Draw(g, child);
+                t.Draw(g, t.Nodes[0]);
+            }
+        }
+        finally { t.Dispose(); }
+    }
 }

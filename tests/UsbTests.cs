@@ -62,9 +62,12 @@ public class UsbTests
             Message m = VolumeMessage(0x8000, 0x10);
             usb.ProcessWindowsMessage(ref m);
             Assert.Equal("AC", events);
+            // A repeated arrival for the mapped drive (media arrival) raises the events again.
+            usb.ProcessWindowsMessage(ref m);
+            Assert.Equal("ACAC", events);
             m = VolumeMessage(0x8004, 0x10);
             usb.ProcessWindowsMessage(ref m);
-            Assert.Equal("ACR", events);
+            Assert.Equal("ACACR", events);
         });
     }
 
@@ -99,6 +102,8 @@ public class UsbTests
             Assert.Equal("0123ABCD", phone.DeviceSerialNumber);
             Assert.Equal(@"E:\", phone.DiskName);
             Assert.StartsWith("VID=18D1&PID=4EE2&SysID=", phone.InstanceID);
+            // The hardware ID in that form finds the phone's installed driver.
+            Assert.True(USBClass.CheckIfDriverInstalled(phone.InstanceID, phone.DeviceSerialNumber));
             Assert.DoesNotContain(list, d => d.HardID.Contains("C077"));
         });
     }

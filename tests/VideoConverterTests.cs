@@ -65,6 +65,33 @@ public class VideoConverterTests
     }
 
     [Fact]
+    public void CorruptInputFails()
+    {
+        var f = Run(TestVideo.Corrupt(), Path.Combine(Dir, "vccorrupt.mp4"), 176, 144, 0);
+        Assert.Equal("转换操作失败！", f.Controls["lblState"].Text);
+        Assert.True(((ProgressBar)f.Controls["progressBar1"]).Value < 100);
+        f.Close();
+    }
+
+    [Fact]
+    public void PauseEndsRunWithoutError()
+    {
+        SynchronizationContext.SetSynchronizationContext(null);   // the worker's events come on pool threads
+        var convert = new MP4_Converter.NewConvertDLL();
+        var worker = new System.ComponentModel.BackgroundWorker { WorkerReportsProgress = true };
+        var done = new ManualResetEvent(false);
+        System.ComponentModel.RunWorkerCompletedEventArgs r = null;
+        bool paused = false;
+        worker.DoWork += (s, e) => convert.Convert(TestVideo.Make("long.mp4", 60), Path.Combine(Dir, "vcpause.avi"), 1280, 960, 0, worker, e);
+        worker.ProgressChanged += (s, e) => { if (!paused) { paused = true; convert.PauseConvert(); } };
+        worker.RunWorkerCompleted += (s, e) => { r = e; done.Set(); };
+        worker.RunWorkerAsync();
+        Assert.True(done.WaitOne(120000));
+        Assert.Null(r.Error);
+        Assert.Equal("转换操作失败！", r.Result);
+    }
+
+    [Fact]
     public void MissingInputAndEmptyOutput()
     {
         var f = Run(Path.Combine(Dir, "none.mp4"), Path.Combine(Dir, "x.mp4"), 176, 144, 0);

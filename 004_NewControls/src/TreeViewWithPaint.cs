@@ -263,9 +263,8 @@ namespace NewControls
         }
 
         /// <summary>
-        /// Only nodes at depth level or deeper get the index. The recursion stops at the first
-        /// child shallower than level, so that child's descendants are skipped even if they are
-        /// deep enough. Root nodes themselves are never changed.
+        /// Only nodes at depth level or deeper get the index. Shallower nodes are not changed, but
+        /// their descendants are still visited. Root nodes themselves are never changed.
         /// </summary>
         public void SetNodeImageIndex(int level, int imageIndex)
         {
@@ -397,6 +396,7 @@ namespace NewControls
 
         protected override void OnResize(System.EventArgs e)
         {
+            base.OnResize(e);
             //Bitmap 사이즈가 바뀐 경우라면 기존 Bitmap을 버리고 새로운 Bitmap 생성
             if ((internalBitmap == null) || (internalBitmap.Width != this.Width) || (internalBitmap.Height != this.Height))
             {
@@ -504,10 +504,12 @@ namespace NewControls
                 {
                     System.Drawing.TextureBrush wbrush = new System.Drawing.TextureBrush(this.tBackGroundImage, System.Drawing.Drawing2D.WrapMode.Tile);
                     internalGraphics.FillRectangle(wbrush, new System.Drawing.Rectangle(0, 0, this.Width, this.Height));
+                    wbrush.Dispose();
                 }
                 // Order matters: background first, then the rows on top. Drawn the other way
                 // round, the tiled background would cover the nodes.
                 internalGraphics.DrawImage(newImage, 0, 0, newImage.Width, newImage.Height);
+                newImage.Dispose();
                 // Only after the buffer is fully composed is it copied to the window DC in one
                 // step, so the screen never shows a half-drawn frame.
                 g.DrawImage(internalBitmap, 0, 0);
@@ -529,35 +531,35 @@ namespace NewControls
                 // This centres the minus icon vertically in the row. For example, a 20 px row with
                 // a 9 px icon gives (20-9)/2 = 5. The plus icon reuses this offset and the minus
                 // width, so both icons are assumed to be the same size.
-                int _tValueminus = System.Math.Abs(tn.Bounds.Height - this.tMinusImage.Height) / 2;
-                int _tValueplus = System.Math.Abs(this.tMinusImage.Width);
-                int _tValuef = System.Math.Abs(tn.Bounds.Height - this.tFolderImage.Height) / 2;
+                int _tValueminus = this.tMinusImage == null ? 0 : System.Math.Abs(tn.Bounds.Height - this.tMinusImage.Height) / 2;
+                int _tValueplus = this.tMinusImage == null ? 0 : System.Math.Abs(this.tMinusImage.Width);
+                int _tValuef = this.tFolderImage == null ? 0 : System.Math.Abs(tn.Bounds.Height - this.tFolderImage.Height) / 2;
                 // The horizontal step from the expander to the text includes a 5 px gap after the
                 // folder icon.
-                int _tValuefplus = System.Math.Abs(this.tFolderImage.Width + 5);
+                int _tValuefplus = this.tFolderImage == null ? 0 : System.Math.Abs(this.tFolderImage.Width + 5);
                 int _tValues = System.Math.Abs(tn.Bounds.Height - this.Font.Height) / 2;
 
-                // Every skin image is read here without a null check. The plus, minus, folder and
-                // all nine row images must be set before any node is drawn.
-                this.ptemp = new Bitmap(this.tPlusImage, this.tPlusImage.Size);
-                this.mtemp = new Bitmap(this.tMinusImage, this.tMinusImage.Size);
-                this.ftemp = new Bitmap(this.tFolderImage, this.tFolderImage.Size);
-                this.sltemp = new Bitmap(this.tLeftSelectedImage, this.tLeftSelectedImage.Size);
-                this.oltemp = new Bitmap(this.tLeftOverImage, this.tLeftOverImage.Size);
-                this.dltemp = new Bitmap(this.tLeftDownImage, this.tLeftDownImage.Size);
-                this.smtemp = new Bitmap(this.tMidSelectedImage, this.tMidSelectedImage.Size);
-                this.omtemp = new Bitmap(this.tMidOverImage, this.tMidOverImage.Size);
-                this.dmtemp = new Bitmap(this.tMidDownImage, this.tMidDownImage.Size);
-                this.srtemp = new Bitmap(this.tRightSelectedImage, this.tRightSelectedImage.Size);
-                this.ortemp = new Bitmap(this.tRightOverImage, this.tRightOverImage.Size);
-                this.drtemp = new Bitmap(this.tRightDownImage, this.tRightDownImage.Size);
+                // Only the skin images that are set are copied (an unset one leaves its copy null
+                // and its size 0); the null checks below then skip the images that are missing.
+                this.ptemp = this.tPlusImage == null ? null : new Bitmap(this.tPlusImage, this.tPlusImage.Size);
+                this.mtemp = this.tMinusImage == null ? null : new Bitmap(this.tMinusImage, this.tMinusImage.Size);
+                this.ftemp = this.tFolderImage == null ? null : new Bitmap(this.tFolderImage, this.tFolderImage.Size);
+                this.sltemp = this.tLeftSelectedImage == null ? null : new Bitmap(this.tLeftSelectedImage, this.tLeftSelectedImage.Size);
+                this.oltemp = this.tLeftOverImage == null ? null : new Bitmap(this.tLeftOverImage, this.tLeftOverImage.Size);
+                this.dltemp = this.tLeftDownImage == null ? null : new Bitmap(this.tLeftDownImage, this.tLeftDownImage.Size);
+                this.smtemp = this.tMidSelectedImage == null ? null : new Bitmap(this.tMidSelectedImage, this.tMidSelectedImage.Size);
+                this.omtemp = this.tMidOverImage == null ? null : new Bitmap(this.tMidOverImage, this.tMidOverImage.Size);
+                this.dmtemp = this.tMidDownImage == null ? null : new Bitmap(this.tMidDownImage, this.tMidDownImage.Size);
+                this.srtemp = this.tRightSelectedImage == null ? null : new Bitmap(this.tRightSelectedImage, this.tRightSelectedImage.Size);
+                this.ortemp = this.tRightOverImage == null ? null : new Bitmap(this.tRightOverImage, this.tRightOverImage.Size);
+                this.drtemp = this.tRightDownImage == null ? null : new Bitmap(this.tRightDownImage, this.tRightDownImage.Size);
                 this.bh = new SolidBrush(this.FontColor);
                 this.selectbh = new SolidBrush(Color.FromArgb(255, 255, 254));
                 // Only the expander and folder icons get white keyed out. The row background
                 // pieces are drawn opaque.
-                this.ptemp.MakeTransparent(Color.White);
-                this.mtemp.MakeTransparent(Color.White);
-                this.ftemp.MakeTransparent(Color.White);
+                if (this.ptemp != null) this.ptemp.MakeTransparent(Color.White);
+                if (this.mtemp != null) this.mtemp.MakeTransparent(Color.White);
+                if (this.ftemp != null) this.ftemp.MakeTransparent(Color.White);
                 Font f = this.Font;
                 int rectLeft;
                 int rectLeft_Folder;
@@ -621,7 +623,7 @@ namespace NewControls
                                     mtemp.Width, mtemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, selectbh, rectFolder, _stringFormat);
                                 }
@@ -654,7 +656,7 @@ namespace NewControls
                                     ptemp.Width, ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, selectbh, rectFolder, _stringFormat);
                                 }
@@ -685,7 +687,7 @@ namespace NewControls
                         }
                         if (tn.Level > 0)
                         {
-                            g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                            if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
                                 ftemp.Width, ftemp.Height);
                             g.DrawString(tn.Text, f, selectbh, rectFolder, _stringFormat);
                         }
@@ -744,7 +746,7 @@ namespace NewControls
                                     this.mtemp.Width, this.mtemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, bh, rectFolder, _stringFormat);
                                 }
@@ -795,7 +797,7 @@ namespace NewControls
                                     ptemp.Width, ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, bh, rectFolder, _stringFormat);
                                 }
@@ -843,7 +845,7 @@ namespace NewControls
                         }
                         if (tn.Level > 0)
                         {
-                            g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                            if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
                                 ftemp.Width, ftemp.Height);
                             g.DrawString(tn.Text, f, bh, rectFolder, _stringFormat);
                         }
@@ -854,6 +856,9 @@ namespace NewControls
                     }
                 }
                 #endregion
+                // The per-row copies and brushes are released once the row is drawn.
+                foreach (IDisposable d in new IDisposable[] { ptemp, mtemp, ftemp, sltemp, oltemp, dltemp, smtemp, omtemp, dmtemp, srtemp, ortemp, drtemp, bh, selectbh })
+                    if (d != null) d.Dispose();
             }
         }
 
@@ -875,7 +880,7 @@ namespace NewControls
                 // 0x0114 is WM_HSCROLL, and the low word 5 is SB_THUMBTRACK at position 0. Posting
                 // it makes the tree redraw at the left edge after the scroll info was reset to
                 // position 0.
-                Win32.PostMessage(this.Handle, 0x0114, Win32.MakeLong(5, 0), 0);
+                Win32.PostMessage(this.Handle, 0x0114, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
             }
             catch (Exception) { }
         }
@@ -1064,8 +1069,8 @@ namespace NewControls
                 {
                     tn.ImageIndex = imageIndex;
                     tn.SelectedImageIndex = imageIndex;
-                    SetNodeImageIndexRecursive(level, imageIndex, tn);
                 }
+                SetNodeImageIndexRecursive(level, imageIndex, tn);
 
             }
         }
@@ -1106,7 +1111,7 @@ namespace NewControls
                 // The horizontal info is written to both bars, so the vertical position resets to
                 // 0 as well. It also takes the horizontal range and page values.
                 Win32.SetScrollInfo(this.Handle, (int)Win32.enumBarType.SB_BOTH, ref nativeScrollInfo, true);
-                Win32.PostMessage(this.Handle, 0x0114, Win32.MakeLong(5, 0), 0);
+                Win32.PostMessage(this.Handle, 0x0114, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
             }
         }
     }

@@ -103,8 +103,12 @@ namespace MP4_Converter
             }
             catch(Exception e)
             {
-                pt.Close();
-                pt.Dispose();
+                // pt is already null when the header could not be read (e.g. "Duration: N/A").
+                if (pt != null)
+                {
+                    pt.Close();
+                    pt.Dispose();
+                }
                 pt = null;
                 return "";
             }
@@ -203,8 +207,13 @@ namespace MP4_Converter
                     }
                 }
                 isOver = true;
-                // After a cancel, the final 100 is not reported.
-                if (!Worker.CancellationPending)
+                // A run that ffmpeg ends with an error (e.g. a corrupt input) is reported as failed;
+                // after a cancel, the final 100 is not reported.
+                if (p.ExitCode != 0)
+                {
+                    Et.Result = "转换操作失败！";
+                }
+                else if (!Worker.CancellationPending)
                 {
                     Worker.ReportProgress(100);
                 }
@@ -264,11 +273,18 @@ namespace MP4_Converter
                         strOutPut.Contains("start"))
                     {
                         // Only the first line containing "Duration" or "start" sets the total
-                        // length, and later matches fall through to the progress checks.
+                        // length, and later matches fall through to the progress checks. A line
+                        // without a readable length ("Duration: N/A", or no comma) leaves it 0.
                         if (Duration == 0)
                         {
                             //解析视频持续长度
-                            Duration = ParseDuration(strOutPut);
+                            try
+                            {
+                                Duration = ParseDuration(strOutPut);
+                            }
+                            catch (Exception)
+                            {
+                            }
                             return;
                         }
                     }

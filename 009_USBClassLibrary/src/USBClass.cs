@@ -89,11 +89,10 @@ namespace USBClassLibrary
                             if (!string.IsNullOrEmpty(cid))
                             {
                                 // Keyed by drive root such as "E:\" and valued by the 17
-                                // characters after "USB\", e.g. "VID_1234&PID_5678". Hashtable.Add
-                                // throws if the letter is already mapped, so a second arrival for
-                                // the same letter needs a removal in between. An instance ID
-                                // shorter than 21 characters also throws here.
-                                htInstanceDrive.Add(driveLetter, cid.Substring(4, 17));
+                                // characters after "USB\", e.g. "VID_1234&PID_5678". A second
+                                // arrival for a letter already mapped replaces its entry. An
+                                // instance ID shorter than 21 characters throws here.
+                                htInstanceDrive[driveLetter] = cid.Substring(4, 17);
                             }
                         }
 
@@ -244,12 +243,15 @@ namespace USBClassLibrary
             bool found = false;
 
             RegistryKey USBDevicesKey = Registry.LocalMachine.OpenSubKey(@"SYSTEM\CurrentControlSet\Enum\USB");
-            // The result is true only if at least one subkey name contains hardID, ignoring case,
+            // The keys are named "VID_1234&PID_5678", so "VID=1234&PID=5678&SysID=..." is matched
+            // without its SysID part and with '_' for '='; the underscore form passes unchanged.
+            string keyID = hardID.Split(new string[] { "&SysID=" }, StringSplitOptions.None)[0].Replace("=", "_");
+            // The result is true only if at least one subkey name contains keyID, ignoring case,
             // and every instance under each such key has a non-empty Driver value. The first
             // instance without one returns false at once.
             foreach (string keyName in USBDevicesKey.GetSubKeyNames())
             {
-                if (keyName.ToUpper().Contains(hardID.ToUpper()))
+                if (keyName.ToUpper().Contains(keyID.ToUpper()))
                 {
                     RegistryKey key1 = USBDevicesKey.OpenSubKey(keyName);
                     string[] keys = key1.GetSubKeyNames();

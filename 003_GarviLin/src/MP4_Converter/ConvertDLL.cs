@@ -91,8 +91,12 @@ namespace MP4_Converter
             }
             catch (Exception ex)
             {
-                pt.Close();
-                pt.Dispose();
+                // pt is already null when the header could not be read (e.g. "Duration: N/A").
+                if (pt != null)
+                {
+                    pt.Close();
+                    pt.Dispose();
+                }
                 pt = null;
                 return "";
             }
@@ -117,8 +121,9 @@ namespace MP4_Converter
             Worker = worker;
             Et = e;
             // Reset per run, because ReadFFmpegOutput only reports a value above the current
-            // Progress.
+            // Progress and takes Duration only while it is 0.
             Progress = 0;
+            Duration = 0;
             isOver = false;
 
             string tmpInputFile = inputFile;
@@ -194,8 +199,13 @@ namespace MP4_Converter
                 // Set before the final report, so stderr lines that arrive late are ignored and
                 // cannot follow 100 with a smaller value.
                 isOver = true;
-                // A cancelled run does not report completion.
-                if (!Worker.CancellationPending)
+                // A run that ffmpeg ends with an error (e.g. a corrupt input) is reported as failed;
+                // a cancelled run does not report completion.
+                if (p.ExitCode != 0)
+                {
+                    Et.Result = "转换操作失败！";
+                }
+                else if (!Worker.CancellationPending)
                 {
                     Worker.ReportProgress(100);
                 }
@@ -247,10 +257,17 @@ namespace MP4_Converter
             }
 
             strOutPut = outLine.Data;
-            // Duration is taken only from the first matching header line, while it is still 0.
+            // Duration is taken only from the first matching header line, while it is still 0; a
+            // line without a readable length ("Duration: N/A", or no comma) leaves it 0.
             if ((strOutPut.Contains("Duration") || strOutPut.Contains("start")) && (Duration == 0))
             {
-                Duration = ParseDuration(strOutPut);
+                try
+                {
+                    Duration = ParseDuration(strOutPut);
+                }
+                catch (Exception)
+                {
+                }
                 return;
             }
 

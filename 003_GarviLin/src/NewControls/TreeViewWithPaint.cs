@@ -422,6 +422,7 @@ namespace NewControls
         }
         protected override void OnResize(EventArgs e) //控件改变时触发该类
         {
+            base.OnResize(e);
             // The buffer is rebuilt only when none exists or the size has changed, so other resize
             // calls leave the custom bars untouched.
             if (this.internalBitmap == null || this.internalBitmap.Width != this.Width || this.internalBitmap.Height != this.Height)
@@ -515,8 +516,10 @@ namespace NewControls
                     {
                         TextureBrush ImageBrush = new TextureBrush(tBackGroundImage, System.Drawing.Drawing2D.WrapMode.Tile);
                         this.internalGraphics.FillRectangle(ImageBrush, new Rectangle(0, 0, Width, Height));
+                        ImageBrush.Dispose();
                     }
                     this.internalGraphics.DrawImage(bmp_tmp, 0, 0, bmp_tmp.Width, bmp_tmp.Height);
+                    bmp_tmp.Dispose();
                     // The whole buffer is copied to the window, not just the update rectangle
                     // carried by the event args.
                     ng.DrawImage(this.internalBitmap, 0, 0);
@@ -541,30 +544,29 @@ namespace NewControls
                 // Vertical offset that centres the glyph in the row, e.g. row 20 and glyph 9 give
                 // (20-9)/2 = 5. Because of Math.Abs, a glyph taller than the row is also shifted
                 // down, e.g. glyph 24 gives 2.
-                int mintop = (Math.Abs(tn.Bounds.Height - this.ImageMinus.Height)) / 2;  //确定节点图像的高度
-                int minwidth = Math.Abs(this.ImageMinus.Width);                           //确定节点图像的宽度
+                int mintop = this.ImageMinus == null ? 0 : (Math.Abs(tn.Bounds.Height - this.ImageMinus.Height)) / 2;  //确定节点图像的高度
+                int minwidth = this.ImageMinus == null ? 0 : Math.Abs(this.ImageMinus.Width);                           //确定节点图像的宽度
 
-                int foldertop = (Math.Abs(tn.Bounds.Height - this.ImageFolder.Height)) / 2;  //确定节点图像的高度
-                int folderwidth = Math.Abs(this.ImageFolder.Width + 5);                           //确定节点图像的宽度
+                int foldertop = this.ImageFolder == null ? 0 : (Math.Abs(tn.Bounds.Height - this.ImageFolder.Height)) / 2;  //确定节点图像的高度
+                int folderwidth = this.ImageFolder == null ? 0 : Math.Abs(this.ImageFolder.Width + 5);                           //确定节点图像的宽度
 
                 // Same centring for the text, using the font's line height.
                 int texttop = (Math.Abs(tn.Bounds.Height - this.Font.Height)) / 2;//确定文本的顶部位置
 
-                // Every skin image, plus ImagePlus, ImageMinus and ImageFolder, must be set before
-                // any row is drawn. Each one is copied here before any of the null checks below,
-                // and the sizes above already read ImageMinus and ImageFolder.
-                this.ptemp = new Bitmap(ImagePlus, ImagePlus.Size);
-                this.mtemp = new Bitmap(ImageMinus, ImageMinus.Size);
-                this.ftemp = new Bitmap(ImageFolder, ImageFolder.Size);
-                this.sltemp = new Bitmap(LeftImageSelcected, LeftImageSelcected.Size);
-                this.oltemp = new Bitmap(LeftImageOver, LeftImageOver.Size);
-                this.dltemp = new Bitmap(LeftImageDown, LeftImageDown.Size);
-                this.smtemp = new Bitmap(MidImageSelcected, MidImageSelcected.Size);
-                this.omtemp = new Bitmap(MidImageOver, MidImageOver.Size);
-                this.dmtemp = new Bitmap(MidImageDown, MidImageDown.Size);
-                this.srtemp = new Bitmap(RightImageSelcected, RightImageSelcected.Size);
-                this.ortemp = new Bitmap(RightImageOver, RightImageOver.Size);
-                this.drtemp = new Bitmap(RightImageDown, RightImageDown.Size);
+                // Only the skin images that are set are copied (an unset one leaves its copy null
+                // and its size 0); the null checks below then skip the images that are missing.
+                this.ptemp = ImagePlus == null ? null : new Bitmap(ImagePlus, ImagePlus.Size);
+                this.mtemp = ImageMinus == null ? null : new Bitmap(ImageMinus, ImageMinus.Size);
+                this.ftemp = ImageFolder == null ? null : new Bitmap(ImageFolder, ImageFolder.Size);
+                this.sltemp = LeftImageSelcected == null ? null : new Bitmap(LeftImageSelcected, LeftImageSelcected.Size);
+                this.oltemp = LeftImageOver == null ? null : new Bitmap(LeftImageOver, LeftImageOver.Size);
+                this.dltemp = LeftImageDown == null ? null : new Bitmap(LeftImageDown, LeftImageDown.Size);
+                this.smtemp = MidImageSelcected == null ? null : new Bitmap(MidImageSelcected, MidImageSelcected.Size);
+                this.omtemp = MidImageOver == null ? null : new Bitmap(MidImageOver, MidImageOver.Size);
+                this.dmtemp = MidImageDown == null ? null : new Bitmap(MidImageDown, MidImageDown.Size);
+                this.srtemp = RightImageSelcected == null ? null : new Bitmap(RightImageSelcected, RightImageSelcected.Size);
+                this.ortemp = RightImageOver == null ? null : new Bitmap(RightImageOver, RightImageOver.Size);
+                this.drtemp = RightImageDown == null ? null : new Bitmap(RightImageDown, RightImageDown.Size);
                 this.bh = new SolidBrush(this.FontColor);
                 // Near-white rather than pure white, because OnPaint turns every pure white pixel
                 // of the rendered rows transparent; text drawn in pure white would vanish and show
@@ -573,9 +575,9 @@ namespace NewControls
 
                 // White backgrounds of the expander and folder glyphs are made transparent so they
                 // do not cover the row image beneath them.
-                this.ptemp.MakeTransparent(Color.White);
-                this.mtemp.MakeTransparent(Color.White);
-                this.ftemp.MakeTransparent(Color.White);
+                if (this.ptemp != null) this.ptemp.MakeTransparent(Color.White);
+                if (this.mtemp != null) this.mtemp.MakeTransparent(Color.White);
+                if (this.ftemp != null) this.ftemp.MakeTransparent(Color.White);
                 Font font = this.Font;
 
                 int minleft = tn.Bounds.Left - 30;                       //plus和minus图像的位置
@@ -624,7 +626,7 @@ namespace NewControls
                                 // The folder glyph is drawn only below the top level.
                                 if (tn.Level > 0)                   //只有子节点才会绘制folder图像
                                 {
-                                    gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.selectbh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -651,7 +653,7 @@ namespace NewControls
                                 gp.DrawImage(this.ptemp, minleft, tn.Bounds.Top + mintop, this.ptemp.Width, this.ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.selectbh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -677,7 +679,7 @@ namespace NewControls
 
                         if (tn.Level > 0)
                         {
-                            gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                            if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                             gp.DrawString(tn.Text, font, this.selectbh, fontRect, this._stringFormat);
                         }
                         else
@@ -730,7 +732,7 @@ namespace NewControls
                                 gp.DrawImage(this.mtemp, minleft, tn.Bounds.Top + mintop, this.mtemp.Width, this.mtemp.Height);//绘制plus和minus图像
                                 if (tn.Level > 0)
                                 {
-                                    gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.bh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -774,7 +776,7 @@ namespace NewControls
                                 gp.DrawImage(this.ptemp, minleft, tn.Bounds.Top + mintop, this.ptemp.Width, this.ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.bh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -815,7 +817,7 @@ namespace NewControls
                         }
                         if (tn.Level > 0)
                         {
-                            gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                            if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                             gp.DrawString(tn.Text, font, this.bh, fontRect, this._stringFormat);
                         }
                         else
@@ -824,6 +826,9 @@ namespace NewControls
                         }
                     }
                 }
+                // The per-row copies and brushes are released once the row is drawn.
+                foreach (IDisposable d in new IDisposable[] { ptemp, mtemp, ftemp, sltemp, oltemp, dltemp, smtemp, omtemp, dmtemp, srtemp, ortemp, drtemp, bh, selectbh })
+                    if (d != null) d.Dispose();
             }
         }
         /// <summary>
@@ -847,7 +852,7 @@ namespace NewControls
                 // the tree scroll its content to match, and it is handled after this method
                 // returns.
                 Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref a, true);  //隐藏横滚动条
-                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, Win32.MakeLong(5, 0), 0);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
 
             }
             catch (Exception)
@@ -1032,13 +1037,13 @@ namespace NewControls
             if (tnParent == null) return;
             foreach (TreeNode tn in tnParent.Nodes)
             {
-                // A node at a level below level is not changed and is not descended into.
+                // A node at a level below level is not changed, but its children are still visited.
                 if (tn.Level >= level)
                 {
                     tn.ImageIndex = imageIndex;
                     tn.SelectedImageIndex = imageIndex;
-                    this.SetNodeImageIndexRecursive(level, imageIndex, tn);  //设置子节点的值
                 }
+                this.SetNodeImageIndexRecursive(level, imageIndex, tn);  //设置子节点的值
             }
         }
 
@@ -1080,7 +1085,7 @@ namespace NewControls
                 // control becomes visible. The posted message then scrolls the content
                 // horizontally.
                 Win32.SetScrollInfo(this.Handle, Win32.SB_BOTH, ref a, true);
-                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, Win32.MakeLong(5, 0), 0);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
             }
         }
 
@@ -1096,7 +1101,7 @@ namespace NewControls
                 var a = thImageListScrollInfo;   //强制滚动条消失
                 a.nPos = 0;
                 Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref a, true);  //隐藏横滚动条
-                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, Win32.MakeLong(5, 0), 0);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
 
             }
         }

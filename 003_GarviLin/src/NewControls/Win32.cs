@@ -46,7 +46,7 @@ namespace NewControls
         [DllImport("user32.dll")]
         public static extern int SetScrollInfo(System.IntPtr hwnd, int fnBar, [In] ref SCROLLINFO lpsi, bool fRedraw);
         [DllImport("user32.dll", SetLastError = true)]
-        public static extern bool PostMessage(System.IntPtr hWnd, uint Msg, Int64 wParam, int lParam);
+        public static extern bool PostMessage(System.IntPtr hWnd, uint Msg, IntPtr wParam, IntPtr lParam);
         [DllImport("user32.dll")]
         public static extern int GetWindowLong(IntPtr hwnd, int nIndex);
         public enum ListViewMessages
@@ -127,9 +127,9 @@ namespace NewControls
             SIF_RANGE = 0x0001,
            SIF_PAGE = 0x0002,
             SIF_POS = 0x0004,
-            SIF_DISABLENOSCROLL = 0x0010,
-           SIF_TRACKPOS = 0x0008,
-           SIF_ALL = 0,
+            SIF_DISABLENOSCROLL = 0x0008,
+           SIF_TRACKPOS = 0x0010,
+           SIF_ALL = SIF_RANGE | SIF_PAGE | SIF_POS | SIF_TRACKPOS,
         };
 
         /// <summary>

@@ -9,8 +9,8 @@ namespace MP4_Converter
 {
     /// <summary>
     /// Runs the bundled ffmpeg.exe for one conversion at a time per instance, since each call
-    /// overwrites the worker, the event args and the process field. Failures come back as a message
-    /// string in e.Result; Result is set only on failure.
+    /// overwrites the worker, the event args and the process field. Failures (ffmpeg's exit code
+    /// included) come back as a message string in e.Result; Result is set only on failure.
     /// </summary>
     public class NewConvertDLL
     {
@@ -71,6 +71,7 @@ namespace MP4_Converter
                 return;
             }
             Progress = 0;
+            Duration = 0;
 
             //设置转换时间为2个小时
             int nWaitTime = 2 * 1000 * 60 * 60;
@@ -186,7 +187,12 @@ namespace MP4_Converter
                     return;
                 }
                 //进度报告
-                if (!Worker.CancellationPending)
+                // ffmpeg's exit code tells a failed run (e.g. a corrupt input) from a finished one.
+                if (p.ExitCode != 0)
+                {
+                    this.Et.Result = "转换操作失败！";
+                }
+                else if (!Worker.CancellationPending)
                 {
                     Worker.ReportProgress(100);
                 }
@@ -243,6 +249,8 @@ namespace MP4_Converter
                 return;
             }
             strOutputFile = strOutputFile.Replace(System.IO.Path.GetExtension(strOutputFile), ".jpg");
+            Progress = 0;
+            Duration = 0;
             //设置转换时间为2个小时
             int nWaitTime = 2 * 1000 * 60 * 60;
             try
@@ -281,7 +289,12 @@ namespace MP4_Converter
                     return;
                 }
                 //进度报告
-                if (!Worker.CancellationPending)
+                // ffmpeg's exit code tells a failed run (e.g. a corrupt input) from a finished one.
+                if (p.ExitCode != 0)
+                {
+                    this.Et.Result = "转换操作失败！";
+                }
+                else if (!Worker.CancellationPending)
                 {
                     Worker.ReportProgress(100);
                 }
@@ -320,12 +333,11 @@ namespace MP4_Converter
         public void PauseConvert()
         {
             // This stops the process the same way as cancelling, but it leaves Et.Cancel unset, so
-            // the run finishes as completed. No state is kept for a later resume.
+            // the run ends with its failure message. No state is kept for a later resume. Convert
+            // closes and clears p itself once the killed process has exited.
             if (p != null)
             {
                 p.Kill();
-                p.Close();
-                p = null;
             }
         }
         #endregion
@@ -343,9 +355,16 @@ namespace MP4_Converter
                 strOutPut = outLine.Data;
                 // && binds tighter than ||, so any line containing "Duration" is always parsed,
                 // while a line with only "start" is parsed only while Duration is still 0.
+                // A line without a readable length ("Duration: N/A", or no comma) leaves Duration as it is.
                 if (strOutPut.Contains("Duration") || strOutPut.Contains("start") && Duration == 0)
                 {
-                    Duration = ParseDuration(strOutPut);
+                    try
+                    {
+                        Duration = ParseDuration(strOutPut);
+                    }
+                    catch (Exception)
+                    {
+                    }
                     return;
                 }
 
@@ -387,8 +406,8 @@ namespace MP4_Converter
         /// <summary>
         /// Expects the ffmpeg header line, e.g. "  Duration: 00:01:30.50, start: 0.000000, ...".
         /// Cutting at the first comma and removing spaces gives "Duration:00:01:30.50", which
-        /// splits into hours 0, minutes 1 and seconds 30.50, for 0*3600 + 1*60 + 30.5 = 90.5. The
-        /// line must contain a comma, or Remove throws.
+        /// splits into hours 0, minutes 1 and seconds 30.50, for 0*3600 + 1*60 + 30.5 = 90.5. A
+        /// line without a comma or a time throws; ReadFFmpegOutput then keeps the Duration it has.
         /// </summary>
         private double ParseDuration(string strDuration)
         {
