@@ -294,6 +294,43 @@ public class GarviLinSettingTests
     }
 
     [Fact]
+    public void MovingTheSavePathOverAnEarlierCopyIntoItselfAndOntoItselfKeepsTheFiles()
+    {
+        KeepSettings(() =>
+        {
+            string old = Path.Combine(Phones.Temp(), "MaxthonlittleHelper"), to = Phones.Temp(), moved = Path.Combine(to, "MaxthonlittleHelper");
+            System.IO.Directory.CreateDirectory(Path.Combine(old, "Download"));
+            File.WriteAllText(Path.Combine(old, "Download/x.txt"), "now");
+            // an earlier move left its own x.txt in the new folder
+            System.IO.Directory.CreateDirectory(Path.Combine(moved, "Download"));
+            File.WriteAllText(Path.Combine(moved, "Download/x.txt"), "earlier");
+            SettingTools.Configration.Savepath = old;
+            SettingTools.Configration.SaveSetting();
+            Setting s = new Setting();
+            s.Show();
+            Action moveTo = () =>
+            {
+                Ui.Accept(() => Ui.Click(s, "Tb_Brow"));
+                // no second move or reset while this one runs
+                Assert.False(s.Enabled);
+                Assert.True(Ui.Pump(() => !Ui.Get<bool>(s, "MoveSavePath"), 30000));
+                Assert.True(s.Enabled);
+            };
+            Ui.Get<FolderBrowserDialog>(s, "folderBrowserDialog1").SelectedPath = to;
+            moveTo();
+            Assert.Equal("now", File.ReadAllText(Path.Combine(moved, "Download/x.txt")));
+            Assert.False(System.IO.Directory.Exists(old));
+            // into a folder inside the current one, then onto the current one itself
+            Ui.Get<FolderBrowserDialog>(s, "folderBrowserDialog1").SelectedPath = moved;
+            moveTo();
+            Assert.Equal("now", File.ReadAllText(Path.Combine(moved, "MaxthonlittleHelper/Download/x.txt")));
+            moveTo();
+            Assert.Equal("now", File.ReadAllText(Path.Combine(moved, "MaxthonlittleHelper/Download/x.txt")));
+            s.Close();
+        });
+    }
+
+    [Fact]
     public void SettingProxyTestGoesThroughTheProxy()
     {
         int port = Phones.FreePort();
@@ -378,6 +415,10 @@ public class GarviLinControlTests
         nosd.ShowDialog(true);
         Assert.False(clientShown);
         Assert.Equal(DialogResult.No, nosd.Dr);
+        // shown again and closed from the title bar: Cancel, not the earlier choice
+        Ui.WhenShown(nosd, () => nosd.Close());
+        nosd.ShowDialog(false);
+        Assert.Equal(DialogResult.Cancel, nosd.Dr);
     }
 
     [Fact]
@@ -416,6 +457,116 @@ public class GarviLinControlTests
         Ui.Raise(Ui.Get<Control>(sp, "pb_2"), "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 5, 5, 0));
         Assert.Equal(Ui.Get<Label>(sp, "lab2_name").Text, picked.sid);
         Assert.Equal(ClientType.ADB, picked.ct);
+        f.Close();
+    }
+
+    [Fact]
+    public void SelectPhoneFilledByTheDeviceScanThreadShowsItsPagingButtons()
+    {
+        SelectPhone sp = new SelectPhone();
+        sp.SetDefaultImage();
+        Form f = Ui.Host(sp, new Size(552, 450));
+        Exception failed = null;
+        bool check = Control.CheckForIllegalCrossThreadCalls;
+        Control.CheckForIllegalCrossThreadCalls = true;
+        try
+        {
+            // the device monitor adds phones from its own thread, as BasePage's scan does
+            Thread scan = new Thread(() =>
+            {
+                try { foreach (string sid in new[] { "emulator-5554", "emulator-5556", "emulator-5558", "emulator-5560" }) sp.AddClient(sid); }
+                catch (Exception e) { failed = e; }
+            });
+            scan.Start();
+            Assert.True(Ui.Pump(() => !scan.IsAlive));
+        }
+        finally { Control.CheckForIllegalCrossThreadCalls = check; }
+        Assert.Null(failed);
+        Assert.True(Ui.Get<Control>(sp, "btn_next").Visible);
+        f.Close();
+    }
+
+    static ListViewPr RowList(View view, int rows, int images)
+    {
+        ListViewPr lv = new ListViewPr();
+        lv.View = view;
+        for (int c = 0; c < 7; c++) lv.Columns.Add("c" + c, 60);
+        for (int i = 0; i < rows; i++) lv.Items.Add(new ListViewItem(new[] { "", "", "row" + i, "", "", "", "" }));
+        for (int i = 0; i < images; i++)
+        {
+            Bitmap b = new Bitmap(40, 40);
+            using (Graphics g = Graphics.FromImage(b)) g.Clear(Color.FromArgb(10 * (i + 1), 0, 0));
+            lv.LargeImageList.Images.Add(b);
+        }
+        return lv;
+    }
+
+    [Fact]
+    public void ListViewPrRemovesARowWithAllItsControlsButtonAndPicture()
+    {
+        ListViewPr lv = RowList(View.Details, 3, 3);
+        Form f = Ui.Host(lv, new Size(500, 200));
+        Button[] buttons = Enumerable.Range(0, 3).Select(i => new Button()).ToArray();
+        foreach (Button b in buttons) lv.addButtons(b);
+        Label a = new Label(), b2 = new Label(), next = new Label();
+        lv.AddEmbeddedControl(a, 1, 0);
+        lv.AddEmbeddedControl(b2, 2, 0);
+        lv.AddEmbeddedControl(next, 1, 1);
+        // both controls of the row go, the next row's control moves up
+        Assert.True(lv.RemoveItemByIndex(0));
+        Assert.False(lv.Controls.Contains(a) || lv.Controls.Contains(b2));
+        Assert.Same(next, lv.GetEmbeddedControl(0));
+
+        // RemoveItem takes the row's button and picture along
+        lv.RemoveItem(0);
+        Assert.Equal(new[] { buttons[2] }, lv.Buttons.Cast<Button>().ToArray());
+        Assert.False(lv.Controls.Contains(buttons[1]));
+        Assert.Equal(1, lv.LargeImageList.Images.Count);
+        Assert.Equal(30, ((Bitmap)lv.LargeImageList.Images[0]).GetPixel(5, 5).R);
+        Assert.Equal("row2", lv.Items[0].SubItems[2].Text);
+
+        // cleared, the list still has its rename box
+        lv.ItemClear();
+        Assert.Same(lv, lv.EditText.Parent);
+        f.Close();
+    }
+
+    [Fact]
+    public void ListViewPrIconViewDrawsRowsBeyondItsPictures()
+    {
+        ListViewPr lv = RowList(View.LargeIcon, 2, 1);
+        Form f = Ui.Host(lv, new Size(300, 200));
+        // the second row has no picture: it is drawn without one
+        using (Bitmap canvas = new Bitmap(300, 200))
+        using (Graphics g = Graphics.FromImage(canvas))
+            Ui.Raise(lv, "OnDrawItem", new DrawListViewItemEventArgs(g, lv.Items[1], lv.Items[1].Bounds, 1, 0));
+        f.Close();
+    }
+
+    [Fact]
+    public void ProcWithWordFillsWithItsImageAndShowsPercentOfNothing()
+    {
+        ProcWithWord p = new ProcWithWord();
+        Form f = Ui.Host(p, new Size(100, 22));
+        Bitmap image = new Bitmap(8, 8);
+        using (Graphics g = Graphics.FromImage(image)) g.Clear(Color.Blue);
+        p.BitForImageStaly = image;
+        p.Pt = PrcType.Image;
+        p.ShowText = false;
+        p.NowIndex = 50;
+        using (Bitmap canvas = new Bitmap(p.Width, p.Height))
+        {
+            using (Graphics g = Graphics.FromImage(canvas))
+                Ui.Raise(p, "OnPaint", new PaintEventArgs(g, p.ClientRectangle));
+            Assert.Equal(Color.Blue.ToArgb(), canvas.GetPixel(p.Width / 4, p.Height / 2).ToArgb());
+        }
+        // a total of 0 with the percentage shown
+        p.ShowText = true;
+        p.ShowTextStaly = ShowTextStatly.Prc;
+        p.Sum = 0;
+        using (Bitmap canvas = new Bitmap(p.Width, p.Height))
+        using (Graphics g = Graphics.FromImage(canvas))
+            Ui.Raise(p, "OnPaint", new PaintEventArgs(g, p.ClientRectangle));
         f.Close();
     }
 
@@ -473,6 +624,25 @@ public class GarviLinControlTests
     }
 
     [Fact]
+    public void OpaqueLayerSnapshotsGiveTheirBitmapHandlesBack()
+    {
+        Form page = new Form();
+        page.FormBorderStyle = FormBorderStyle.None;
+        page.StartPosition = FormStartPosition.Manual;
+        page.Location = new Point(0, 0);
+        page.Size = new Size(1000, 1000);
+        page.Show();
+        Ui.Pump(() => false, 300);
+        Func<long> used = () => { GC.Collect(); GC.WaitForPendingFinalizers(); return Process.GetCurrentProcess().WorkingSet64; };
+        MyOpaqueLayer.GetWindow(page.Handle).Dispose();
+        long before = used();
+        // each 1000x1000 snapshot is 4 MB
+        for (int i = 0; i < 30; i++) MyOpaqueLayer.GetWindow(page.Handle).Dispose();
+        Assert.True(used() - before < 40 << 20, "snapshots kept " + ((used() - before) >> 20) + " MB");
+        page.Close();
+    }
+
+    [Fact]
     public void ToolsFormStartsToolsAndSendsShortcutToDesktop()
     {
         ToolsForm tf = new ToolsForm();
@@ -520,6 +690,17 @@ public class GarviLinPhoneTests : PhoneTest
         Assert.Contains(texts, t => t.EndsWith("Brandy M2"));
         Assert.Single(s.SelectedAndroidClient);
         f.Close();
+        // a scan that ends after its window was closed
+        typeof(SelectPhoneSimple).GetMethod("NewThreadGetClient", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(s, null);
+    }
+
+    /// <summary>TCP connections to the phone helper that this machine's clients have not closed (ESTABLISHED, CLOSE_WAIT).</summary>
+    static int OpenHelperConnections()
+    {
+        string port = ":" + AdbHelper.PORT.ToString("X4");
+        return new[] { "/proc/net/tcp", "/proc/net/tcp6" }.Where(File.Exists).SelectMany(File.ReadAllLines)
+            .Select(l => l.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries))
+            .Count(x => x.Length > 3 && x[2].EndsWith(port) && (x[3] == "01" || x[3] == "08"));
     }
 
     [Fact]
@@ -540,6 +721,12 @@ public class GarviLinPhoneTests : PhoneTest
         sl.ShowSystemSoft = true;
         sl.StarGetSoftInfo();
         Assert.Equal(new[] { "com.android.sys" }, sl.SoftList.Select(a => a.Apkname).ToArray());
+        // read again once the icon is cached (no icon connection then): each list read closes its connection
+        string icons = Path.Combine(SettingTools.Configration.Savepath, "ICO");
+        Ui.Pump(() => System.IO.Directory.Exists(icons) && System.IO.Directory.GetFiles(icons, "*.ico", SearchOption.AllDirectories).Length == 1 && OpenHelperConnections() == 0);
+        sl.StarGetSoftInfo();
+        Thread.Sleep(100);
+        Assert.Equal(0, OpenHelperConnections());
         sl.ShowSystemSoft = false;
         sl.StarGetSoftInfo();
         Assert.Equal(new[] { "com.t.alpha", "com.t.beta", "com.t.perm" }, sl.SoftList.Select(a => a.Apkname).OrderBy(n => n).ToArray());

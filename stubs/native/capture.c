@@ -1,6 +1,6 @@
 /*
  * Stand-in for the GDI calls with which GarviLin.MyOpaqueLayer.GetWindow snapshots a page:
- * user32 GetWindowDC/PrintWindow and gdi32 CreateCompatibleDC/CreateCompatibleBitmap/SelectObject/DeleteDC.
+ * user32 GetWindowDC/PrintWindow and gdi32 CreateCompatibleDC/CreateCompatibleBitmap/SelectObject/DeleteDC/DeleteObject.
  * Unlike the rest of win32stub.c these do the work, as Windows does when the calls succeed, because
  * the overlay shows nothing but this snapshot: a DC is a small record, a bitmap is a libgdiplus
  * GpBitmap (which is what Mono's Bitmap.FromHbitmap takes as an HBITMAP), and PrintWindow copies the
@@ -67,6 +67,13 @@ intptr_t CreateCompatibleBitmap(intptr_t hdc, int width, int height)
     if (!create || width <= 0 || height <= 0 || create(width, height, 0, PIXEL_FORMAT_32BPP_ARGB, NULL, &bitmap) != 0)
         return 0;
     return (intptr_t)bitmap;
+}
+
+/* the only objects here are the bitmaps of CreateCompatibleBitmap */
+int DeleteObject(intptr_t obj)
+{
+    int (*dispose)(void *) = gdip("GdipDisposeImage");
+    return obj && dispose && dispose((void *)obj) == 0;
 }
 
 intptr_t SelectObject(intptr_t hdc, intptr_t obj)

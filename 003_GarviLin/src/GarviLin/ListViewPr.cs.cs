@@ -627,6 +627,7 @@ namespace GarviLin
 			Buttons.Clear();
 			this._embeddedControls.Clear();
 			this.Controls.Clear();
+			this.Controls.Add(EditText);
 		}//清空items
 		
 		public void addButtons(System.Windows.Forms.Button c,int columnIndex)
@@ -726,9 +727,8 @@ namespace GarviLin
 			//将旧的删除
 			for(int j = 0; j < 2; j ++)
 			{
-				// Each pass detaches the first control found for the row and stops, because the
-				// list shrinks under the index. The enclosing loop makes two passes, so at most
-				// two controls per row are detached here.
+				// Each pass detaches every control found for the row; the index steps back
+				// because the list shrinks under it.
 				for(int i = 0; i < this._embeddedControls.Count; i++)
 				{
 					EmbeddedControl em = (EmbeddedControl)this._embeddedControls[i];
@@ -737,7 +737,7 @@ namespace GarviLin
 						em.Control.Click -= new EventHandler(_embeddedControl_Click);
 						this.Controls.Remove(em.Control);
 						this._embeddedControls.Remove(em);
-						break;
+						i--;
 					}
 				}
 			}
@@ -754,7 +754,14 @@ namespace GarviLin
 					this._embeddedControls[i] = em;
 				}
 			}
-			// Unlike RemoveItemByIndex, this leaves Buttons and the image list as they are.
+			// As in RemoveItemByIndex, the row's button and picture go too, so later rows keep theirs.
+			if(this.Buttons.Count>row&&Buttons[row]!=null)
+			{
+				this.Controls.Remove((System.Windows.Forms.Button)Buttons[row]);
+				Buttons.RemoveAt(row);
+			}
+			if(this.LargeImageList.Images.Count>row)
+				this.LargeImageList.Images.RemoveAt(row);
 			this.Items.RemoveAt(row);
 		}//移除item
 
@@ -1080,7 +1087,8 @@ namespace GarviLin
 							PicHeight
 							);
 					}
-					e.Graphics.DrawImage(this.LargeImageList.Images[e.ItemIndex], bounds);
+					if(this.LargeImageList.Images.Count>e.ItemIndex)
+						e.Graphics.DrawImage(this.LargeImageList.Images[e.ItemIndex], bounds);
 				}
 
 				if (this.TitleColumnIndex< this.Columns.Count)
@@ -2008,6 +2016,7 @@ namespace GarviLin
 					em.Control.Click -= new EventHandler(_embeddedControl_Click);
 					this.Controls.Remove(em.Control);
 					this._embeddedControls.Remove(em);
+					i--;
 				}
 			}
 

@@ -41,6 +41,9 @@ namespace GarviLin
         [DllImport("gdi32.dll")]
         public static extern int DeleteDC(IntPtr hdc);
 
+        [DllImport("gdi32.dll")]
+        public static extern bool DeleteObject(IntPtr hObject);
+
         [DllImport("user32.dll")]
         public static extern bool PrintWindow(IntPtr hwnd,IntPtr hdcBlt,uint nFlags);
 
@@ -200,6 +203,8 @@ namespace GarviLin
 
             DeleteDC(hscrdc);
             DeleteDC(hmemdc);
+            // FromHbitmap made its own copy; the handle goes once no DC holds it.
+            DeleteObject(hbitmap);
             return bmp;
         }
         #endregion

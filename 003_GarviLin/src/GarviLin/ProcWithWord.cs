@@ -142,7 +142,10 @@ namespace GarviLin
                         e.Graphics.FillRectangle(lgb, myRec);
                         break;
                     case PrcType.Image:
+                        // With no image set there is nothing to fill with.
+                        if (bitForImageStaly == null) break;
                         TextureBrush tBrush = new TextureBrush(bitForImageStaly);
+                        e.Graphics.FillRectangle(tBrush, myRec);
                         break;
                 }
             }
@@ -155,8 +158,8 @@ namespace GarviLin
                         e.Graphics.DrawString(nowIndex.ToString() + "/" + sum.ToString(), this.Font, new SolidBrush(this.ForeColor), new PointF((this.Width / 2 - 20), 3));
                         break;
                     case ShowTextStatly.Prc:
-                        // 3 of 10 gives 30. Convert.ToInt32 rounds halves to even.
-                        int x = Convert.ToInt32((nowIndex * 1.0) / (sum * 1.0) * 100);
+                        // 3 of 10 gives 30. Convert.ToInt32 rounds halves to even. A Sum of 0 shows 0.
+                        int x = sum == 0 ? 0 : Convert.ToInt32((nowIndex * 1.0) / (sum * 1.0) * 100);
                         e.Graphics.DrawString(x.ToString() + "%", this.Font, new SolidBrush(this.ForeColor), new PointF((this.Width / 2 - 20), 3));
                         break;
                 }

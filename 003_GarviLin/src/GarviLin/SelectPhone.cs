@@ -132,11 +132,12 @@ namespace GarviLin
                 // Invoke runs DrawItems on the UI thread and blocks until it returns, with
                 // muxaddclient still held. It throws if the control's handle does not exist yet.
                 this.Invoke(new EventHandler(DrawItems));
-                // Paging buttons appear only once more than three devices are listed.
+                // Paging buttons appear only once more than three devices are listed; they are
+                // shown on the UI thread too, since the device scan calls this from its own.
                 if (PList.Count > 3)
                 {
-                    btn_pre.Show();
-                    btn_next.Show();
+                    this.Invoke(new MethodInvoker(btn_pre.Show));
+                    this.Invoke(new MethodInvoker(btn_next.Show));
                 }
             }
         }
@@ -170,8 +171,8 @@ namespace GarviLin
                 this.Invoke(new EventHandler(DrawItems));
                 if (PList.Count > 3)
                 {
-                    btn_pre.Show();
-                    btn_next.Show();
+                    this.Invoke(new MethodInvoker(btn_pre.Show));
+                    this.Invoke(new MethodInvoker(btn_next.Show));
                 }
             }
         }
@@ -197,12 +198,12 @@ namespace GarviLin
             // Paging is needed only above three devices; at zero the whole control hides.
             if (PList.Count <= 3)
             {
-                btn_pre.Hide();
-                btn_next.Hide();
+                this.Invoke(new MethodInvoker(btn_pre.Hide));
+                this.Invoke(new MethodInvoker(btn_next.Hide));
             }
             if (PList.Count == 0)//没有设备
             {
-                this.Hide();
+                this.Invoke(new MethodInvoker(this.Hide));
             }
         }
         /// <summary>
@@ -234,12 +235,12 @@ namespace GarviLin
                 this.Invoke(new EventHandler(DrawItems));
                 if (PList.Count <= 3)
                 {
-                    btn_pre.Hide();
-                    btn_next.Hide();
+                    this.Invoke(new MethodInvoker(btn_pre.Hide));
+                    this.Invoke(new MethodInvoker(btn_next.Hide));
                 }
                 if (PList.Count == 0)//没有设备
                 {
-                    this.Hide();
+                    this.Invoke(new MethodInvoker(this.Hide));
                 }   
             }
             catch (Exception )

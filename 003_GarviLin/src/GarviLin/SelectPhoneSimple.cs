@@ -70,8 +70,10 @@ namespace GarviLin
             // holding the old list from SelectedAndroidClient sees no further changes.
             selectedAndroidClientlist = new List<AnDroidClient>();
             selectedAndroidClientlist.Clear();
-            // Invoke blocks this thread until AddClientItem has run on the UI thread.
-            this.Invoke(new EventHandler(AddClientItem));
+            // Invoke blocks this thread until AddClientItem has run on the UI thread. A window
+            // closed during the scan has nothing left to fill.
+            try { this.Invoke(new EventHandler(AddClientItem)); }
+            catch (InvalidOperationException) { }
         }
 
         private void AddClientItem(object o, EventArgs e)

@@ -1276,9 +1276,10 @@ namespace GarviLin
                 {
 
                     Pb_DriverInfo.Style = ProgressBarStyle.Marquee;
-                    // While set, Setting_FormClosing refuses to close the dialog.
+                    // While set, Setting_FormClosing refuses to close the dialog; the dialog takes no
+                    // input until EndMove, so no second move or reset starts meanwhile.
                     MoveSavePath = true;
-                    this.Enabled = true;
+                    this.Enabled = false;
                     Lab_DriverInfo.Text = "正在转移您的备份信息，请稍等几分钟！";
                     //复制文件夹内容,不传参数，让代码确定srcdir
                     Thread thread = new Thread(new ThreadStart(NewThreadMoveSavePath));
@@ -1296,17 +1297,18 @@ namespace GarviLin
 
         /// <summary>
         /// Runs on a worker thread. Only the Download and 备份 subfolders are carried over, and then
-        /// the whole old folder is removed. A failed delete is ignored, leaving the old files in
-        /// place.
+        /// the whole old folder is removed, unless the new folder is the old one or lies inside it.
+        /// A failed delete is ignored, leaving the old files in place.
         /// </summary>
         private void NewThreadMoveSavePath()
         {
-            CopyDirectory(st.Savepath +"\\Download", Tb_SavePath.Text);
-            CopyDirectory(st.Savepath + "\\备份", Tb_SavePath.Text);
+            string from = Path.GetFullPath(st.Savepath + "\\"), to = Path.GetFullPath(Tb_SavePath.Text + "\\");
+            if (to != from) CopyDirectory(st.Savepath +"\\Download", Tb_SavePath.Text);
+            if (to != from) CopyDirectory(st.Savepath + "\\备份", Tb_SavePath.Text);
 
             try
             {
-                System.IO.Directory.Delete(st.Savepath,true);
+                if (!to.StartsWith(from)) System.IO.Directory.Delete(st.Savepath,true);
             }
             catch { }
 
@@ -1319,6 +1321,7 @@ namespace GarviLin
         {
             // st.Savepath must be updated before GetDriveInfo, which reads it to pick the drive.
             MoveSavePath = false;
+            this.Enabled = true;
             //修改缓存设置并保存
             st.Savepath = Tb_SavePath.Text;
 
@@ -1369,7 +1372,7 @@ namespace GarviLin
                     {
                         System.IO.Directory.CreateDirectory(newpath);
                     }
-                    File.Copy(file, srcfileName);
+                    File.Copy(file, srcfileName, true);
                 }
             }
         }

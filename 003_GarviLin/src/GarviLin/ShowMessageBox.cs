@@ -7,8 +7,8 @@ namespace GarviLin
     public partial class ShowMessageBox : Form
     {
         /// <summary>
-        /// A fresh instance closed from the title bar reports Cancel, because that close leaves
-        /// this value unchanged.
+        /// Each showing starts at Cancel, so closing from the title bar reports Cancel, also for a
+        /// reused instance.
         /// </summary>
         private DialogResult dr = DialogResult.Cancel;
 
@@ -69,6 +69,7 @@ namespace GarviLin
                 this.Tb_Client.Show();
                 this.Lab_Info.Text = "目前云帆手机助手没有连接设备，您可以将网络资源下载到本地\r\n硬盘，或先连接设备。";
             }
+            this.dr = DialogResult.Cancel;
             this.ShowDialog();
         }
     }

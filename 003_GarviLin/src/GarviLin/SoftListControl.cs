@@ -192,6 +192,9 @@ namespace GarviLin
                     tcpClient.Close();
                 }
             }
+            // The connection is closed once the list is read, also when reading fails.
+            try
+            {
             // The length prefix arrives most-significant byte first. Reversing it lets
             // BitConverter read it on a little-endian machine: bytes 00 00 01 2C become 2C 01 00
             // 00, which reads as 300.
@@ -274,6 +277,11 @@ namespace GarviLin
                 AddListItemHandler d = AddItemToListview;
                 this.Invoke(d, new object[] { si });
                 SoftList.Add(si);
+            }
+            }
+            finally
+            {
+                tcpClient.Close();
             }
         }
 

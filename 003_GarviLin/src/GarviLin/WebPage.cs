@@ -569,15 +569,16 @@ namespace GarviLin
             BeginNavigate.Start(url);
         }
         /// <summary>
-        /// Navigate runs on a background thread, and every exception is swallowed. A failed start
-        /// leaves the loading panel up, and only Tm_ShowTip's retry moves things on.
+        /// Runs on a background thread; Navigate is handed to the browser's own thread, and every
+        /// exception is swallowed. A failed start leaves the loading panel up, and only
+        /// Tm_ShowTip's retry moves things on.
         /// </summary>
         private void NewThreadNavigate(object o)
         {
             try
             {
 
-                NowWb.Navigate(o.ToString());
+                this.Invoke(new Action<string>(NowWb.Navigate), o.ToString());
 
             }
             catch { }
@@ -657,8 +658,9 @@ namespace GarviLin
         private void Tm_ShowTip_Tick(object sender, EventArgs e)
         {
             // This runs every 2000 ms from Load onward. While the current browser has no address
-            // or only about:blank, it restarts the start page. Once any address is present, the
-            // timer switches itself off and is never re-enabled.
+            // or only about:blank and is not loading a page, it restarts the start page. Once any
+            // address is present, the timer switches itself off and is never re-enabled.
+            if (NowWb.IsBusy) return;
             if (NowWb.Url == null || NowWb.Url.ToString().Equals("about:blank"))
             {
                 NowWb.Stop();
