@@ -100,7 +100,7 @@ static class Ui
         all = c => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(all));
         Assert.True(Pump(() => Application.OpenForms.Cast<Form>().SelectMany(all).OfType<TaskManager.TaskManagerEx>()
             .All(t => t.TP == null || t.TP.listViewEx.Items.Cast<ListViewItem>().All(i => ((TaskManager.OperateInfo)i.Tag).isFinished || ((TaskManager.OperateInfo)i.Tag).isFailed)), 60000), "a task is still running");
-        foreach (var sp in new[] { Tuple.Create("spDownLoad", 3), Tuple.Create("spPush", 1), Tuple.Create("spPull", 3), Tuple.Create("spConverter", 3) })
+        foreach (var sp in new[] { Tuple.Create("spDownLoad", 3), Tuple.Create("spPush", 1), Tuple.Create("spPull", 3), Tuple.Create("spConverter", 1) })
         {
             Semaphore s = (Semaphore)typeof(TaskManager.TaskPanel).GetField(sp.Item1, BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             Assert.True(Pump(() =>

@@ -12,6 +12,7 @@ using AdbTools;
 using GarviLin;
 using TaskManager;
 using Xunit;
+using ProcWithWord = TaskManager.ProcWithWord;
 
 // The task list (TaskManagerEx) as MainForm uses it, against the adb / phone-helper, ffmpeg and HTTP stand-ins.
 [Collection("Phones")]
@@ -71,6 +72,22 @@ public class TaskManagerTests : PhoneTest
     }
 
     [Fact]
+    public void InstallOfAMissingPackageOrWithoutAnAnswerFails()
+    {
+        TaskManagerEx tm = Tm("tmn");
+        string dir = Phones.Temp();
+        // A package gone by the time it is installed, under a name that is copied first (not ASCII).
+        tm.FileInstall(Path.Combine(dir, "游戏.apk"));
+        Wait(() => Row(tm, 0).isFailed);
+        tm.FileInstall(Phones.Apk(Path.Combine(dir, "a.apk"), "com.tm.n"));
+        Wait(() => Row(tm, 1).isFinished);
+        // adb answers neither result: "error: device not found".
+        Phones.Set("tmn", "state", "offline");
+        tm.FileInstall(Phones.Apk(Path.Combine(dir, "b.apk"), "com.tm.n2"));
+        Wait(() => Row(tm, 2).isFailed);
+    }
+
+    [Fact]
     public void PushLandsOnTheCardAndRaisesTaskComplete()
     {
         TaskManagerEx tm = Tm("tmp");
@@ -79,6 +96,14 @@ public class TaskManagerTests : PhoneTest
         Assert.Equal("song", File.ReadAllText(Phones.Card("tmp", "Music/a.mp3")));
         lock (completed) Assert.Contains(completed, oi => oi == Row(tm, 0) && oi.clientPath == "/mnt/sdcard/Music/a.mp3");
         Assert.Equal(0, tm.GetUnfinishedTaskCount());
+        // A file another program has open for reading is pushed too.
+        string open = Local("b.mp3", "played");
+        using (new FileStream(open, FileMode.Open, FileAccess.Read, FileShare.Read))
+        {
+            tm.FilePush(open, "/mnt/sdcard/Music/b.mp3", FileType.Audio);
+            Wait(() => Row(tm, 1).isFinished || Row(tm, 1).isFailed);
+        }
+        Assert.Equal("played", File.ReadAllText(Phones.Card("tmp", "Music/b.mp3")));
     }
 
     [Fact]
@@ -96,6 +121,41 @@ public class TaskManagerTests : PhoneTest
     }
 
     [Fact]
+    public void CancelledPullKeepsTheLocalFileAndAPhoneGoneMidPullFailsIt()
+    {
+        TaskManagerEx tm = Tm("tmx");
+        File.WriteAllBytes(Phones.Card("tmx", "big.bin"), new byte[40000000]);
+        string local = Local("big.bin", "old");
+        ManualResetEvent gate = HeldPull(tm, local);
+        tm.TP.listViewEx.RemoveItem(0);
+        gate.Set();
+        Wait(() => !File.Exists(local + ".tmp"));
+        Assert.Equal("old", File.ReadAllText(local));
+
+        gate = HeldPull(tm, Path.Combine(Phones.Temp(), "big.bin"));
+        // The phone is unplugged: its helper ends with the file half sent.
+        System.IO.Directory.Delete(Path.Combine(Phones.Root, "tmx"), true);
+        Wait(() => !Ui.Started("\0tmx\0" + AdbHelper.PORT).Any());
+        gate.Set();
+        Wait(() => Row(tm, 0).isFailed);
+    }
+
+    // A pull of /mnt/sdcard/big.bin whose thread waits in its first progress report until the returned gate is set.
+    static ManualResetEvent HeldPull(TaskManagerEx tm, string local)
+    {
+        Semaphore pull = (Semaphore)typeof(TaskPanel).GetField("spPull", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        for (int i = 0; i < 3; i++) pull.WaitOne();
+        tm.FilePull(local, "/mnt/sdcard/big.bin", FileType.File);
+        ManualResetEvent gate = new ManualResetEvent(false), held = new ManualResetEvent(false);
+        ProcWithWord pw = Row(tm, tm.TP.listViewEx.Items.Count - 1).pWord;
+        Thread test = Thread.CurrentThread;
+        pw.TaskProgress += (s, e) => { if (Thread.CurrentThread != test) { held.Set(); gate.WaitOne(); } };
+        pull.Release(3);
+        Assert.True(held.WaitOne(60000));
+        return gate;
+    }
+
+    [Fact]
     public void PushdiscAndPulldiscCopyToAndFromTheMountedCard()
     {
         TaskManagerEx tm = Tm("tmd");
@@ -106,6 +166,19 @@ public class TaskManagerTests : PhoneTest
         tm.FilePulldisc(back, card + @"\Music\a.mp3", FileType.Audio);
         Wait(() => Row(tm, 1).isFinished);
         Assert.Equal("disc", File.ReadAllText(back));
+    }
+
+    [Fact]
+    public void DiscCopiesThatFailMarkTheRowFailed()
+    {
+        TaskManagerEx tm = Tm("tmq");
+        string card = Phones.Temp();
+        File.WriteAllText(Path.Combine(card, "Music"), "");   // a file where the folder would go
+        tm.FilePushdisc(Local("a.mp3", "disc"), Path.Combine(card, "Music", "a.mp3"), FileType.Audio);
+        Wait(() => Row(tm, 0).isFailed);
+        File.WriteAllText(Path.Combine(card, "b.mp3"), "b");
+        tm.FilePulldisc(Path.Combine(Phones.Temp(), "gone", "b.mp3"), Path.Combine(card, "b.mp3"), FileType.Audio);
+        Wait(() => Row(tm, 1).isFailed);
     }
 
     [Fact]
@@ -124,6 +197,24 @@ public class TaskManagerTests : PhoneTest
     }
 
     [Fact]
+    public void RetriedEbookPushUnpacksTheBook()
+    {
+        TaskManagerEx tm = Tm("tmb");
+        string zip = Path.Combine(Phones.Temp(), "novel.zip");
+        ZipClass.ZipFile(zip, 9, 0x19000, new string[] { Local("novel.txt", "chapter") });
+        System.IO.Directory.CreateDirectory(Phones.Card("tmb", "Ebook"));
+        File.WriteAllText(Phones.Card("tmb", "Ebook/novel.zip"), "");   // the phone answers 文件已存在
+        tm.FilePushEbook(zip, "/mnt/sdcard/Ebook/novel.zip", FileType.EBook);
+        Wait(() => Row(tm, 0).isFailed);
+        File.Delete(Phones.Card("tmb", "Ebook/novel.zip"));
+        tm.TP.Show();
+        ListViewItem item = tm.TP.listViewEx.Items[0];
+        Click(tm.TP.listViewEx, item.SubItems[1].Bounds.Right - 35, item.SubItems[2].Bounds.Bottom - 15);
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.Equal("chapter", File.ReadAllText(Phones.Card("tmb", "Ebook/novel.txt")));
+    }
+
+    [Fact]
     public void ConverterConvertsThenPushes()
     {
         TaskManagerEx tm = Tm("tmc");
@@ -133,6 +224,27 @@ public class TaskManagerTests : PhoneTest
         Wait(() => Row(tm, 0).isFinished || Row(tm, 0).isFailed);
         Assert.True(Row(tm, 0).isFinished, Row(tm, 0).et.ToString());
         Assert.True(new FileInfo(Phones.Card("tmc", "Video/clip.mp4")).Length > 0);
+    }
+
+    [Fact]
+    public void ConversionThatFfmpegFailsPushesNothing()
+    {
+        TaskManagerEx tm = Tm("tmf");
+        File.WriteAllText(Path.Combine(SettingTools.Configration.Savepath, "Download", "clip.mp4"), "an earlier clip");
+        tm.FileConverter(Local("clip.avi", "not a video"), "/mnt/sdcard/Video/clip.mp4", 32, 24);
+        Wait(() => Row(tm, 0).isFinished || Row(tm, 0).isFailed);
+        Assert.Equal("转换操作失败", Row(tm, 0).et.ToString());
+        Assert.False(File.Exists(Phones.Card("tmf", "Video/clip.mp4")));
+    }
+
+    [Fact]
+    public void BarWithSumZeroPaintsItsPercentage()
+    {
+        ProcWithWord pw = new ProcWithWord();
+        pw.Sum = 0;
+        using (Bitmap b = new Bitmap(pw.Width, pw.Height))
+        using (Graphics g = Graphics.FromImage(b))
+            Ui.Raise(pw, "OnPaint", new PaintEventArgs(g, pw.ClientRectangle));
     }
 
     [Fact]
@@ -147,6 +259,22 @@ public class TaskManagerTests : PhoneTest
         Wait(() => Row(tm, 0).isFinished && Row(tm, 0).type == OperateType.install && Row(tm, 1).isFinished && Row(tm, 1).type == OperateType.filePush);
         Assert.True(File.Exists(Path.Combine(Phones.Root, "tmw", "apps", "com.tm.web.apk")));
         Assert.Equal(new byte[] { 7, 8, 9 }, File.ReadAllBytes(Phones.Card("tmw", "Music/Tune.mp3")));
+
+        // The server ends the response after 10 of the 100 bytes it announced.
+        System.Net.Sockets.TcpListener l = new System.Net.Sockets.TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        new Thread(() =>
+        {
+            using (System.Net.Sockets.TcpClient c = l.AcceptTcpClient())
+            {
+                c.GetStream().Read(new byte[4096], 0, 4096);
+                byte[] r = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Length: 100\r\n\r\n0123456789");
+                c.GetStream().Write(r, 0, r.Length);
+            }
+            l.Stop();
+        }) { IsBackground = true }.Start();
+        tm.FileDownload(Info("http://127.0.0.1:" + ((IPEndPoint)l.LocalEndpoint).Port + "/f", save + "Cut-3.mp3", FileType.Audio, "/mnt/sdcard/Music/Cut.mp3"));
+        Wait(() => Row(tm, 2).isFailed);
     }
 
     // As MainForm.DownloadFile fills it.
@@ -208,6 +336,27 @@ public class TaskManagerTests : PhoneTest
         tm.TP.Hide();
         // The last row gone, the bar is reset (it showed the row's 100 %).
         Assert.Equal(0, typeof(TaskManagerEx).GetField("TMProgress", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(tm));
+    }
+
+    [Fact]
+    public void RemovePressReleasedOutsideTheListRemovesNothingLater()
+    {
+        TaskManagerEx tm = Tm("tmu");
+        tm.FilePush(Local("a.txt", "a"), "/mnt/sdcard/a.txt", FileType.File);
+        tm.FilePush(Local("b.txt", "b"), "/mnt/sdcard/b.txt", FileType.File);
+        Wait(() => Row(tm, 0).isFinished && Row(tm, 1).isFinished);
+        tm.TP.Show();
+        ListViewEx lv = tm.TP.listViewEx;
+        System.Drawing.Rectangle b = lv.Items[0].SubItems[2].Bounds;
+        // Pressed on row 0's remove button, released outside the list (no release reaches it).
+        Ui.Raise(lv, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, b.Left + b.Width / 2, b.Top + b.Height / 2, 0));
+        Click(lv, lv.Items[1].SubItems[1].Bounds.X + 5, lv.Items[1].Bounds.Y + 5);
+        Assert.Equal(2, lv.Items.Count);
+        // Row 0 removed: the strip follows row 1, once.
+        ProcWithWord last = Row(tm, 1).pWord;
+        lv.RemoveItem(0);
+        typeof(TaskManagerEx).GetMethod("StatusTimerTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(tm, new object[] { null, EventArgs.Empty });
+        Assert.Equal(1, last.TaskProgressSum());
     }
 
     // A left click as Mono's ListView passes it on from its item area: OnMouseDown, then OnMouseUp.

@@ -241,6 +241,12 @@ namespace TaskManager
 
         //是否取消下载
         public bool isDownLoadCancel = false;
+
+        //是否取消拉取（行被移除）
+        public bool isPullCancel;
+
+        //是否取消推送（行被移除）
+        public bool isPushCancel;
     }
 
 

@@ -258,8 +258,8 @@ namespace TaskManager{
                 {
                     case ShowTextStatly.Prc:
                         {
-                            // Percent is rounded the same way: 1 of 3 gives 33.33, shown as "33%".
-                            int temp = Convert.ToInt32((double)(((double)this.nowIndex) * 1.0 / ((double)this.sum) * 100.0));
+                            // Percent is rounded the same way: 1 of 3 gives 33.33, shown as "33%". A Sum of 0 shows "0%".
+                            int temp = (this.sum == 0) ? 0 : Convert.ToInt32((double)(((double)this.nowIndex) * 1.0 / ((double)this.sum) * 100.0));
                             // Text starts 20 pixels left of centre and 2 pixels from the top. It
                             // is not measured, so longer strings sit right of centre.
                             e.Graphics.DrawString(temp.ToString() + "%", this.Font, new SolidBrush(this.ForeColor), new PointF((float)((this.Width / 2) - 20), 2f));

@@ -31,8 +31,12 @@ namespace TaskManager
             AttributeCollection atts = pdc[propertyName].Attributes;
             // Writes BrowsableAttribute's private field by reflection, because the attribute
             // exposes no setter.
+            // A property that declares no BrowsableAttribute gets the shared BrowsableAttribute.Default
+            // (Yes) here, and BrowsableAttribute.No is shared too: those are left alone, as writing one
+            // would change every property that uses it, on every type.
             FieldInfo afieldInfo = atype.GetField("browsable", BindingFlags.NonPublic | BindingFlags.Instance);
-            afieldInfo.SetValue(atts[atype], visible);
+            if (atts[atype] != BrowsableAttribute.Yes && atts[atype] != BrowsableAttribute.No)
+                afieldInfo.SetValue(atts[atype], visible);
         }
     }
 }

@@ -137,7 +137,8 @@ namespace TaskManager
                         {
                             CurrentTaskName = oi.et.ToString();
                         }
-                       
+                        // The row may hold the handler already (the first row, shown again while nothing is subscribed): once only.
+                        this.CurrentProgress.TaskProgress-=new EventHandler(CurrentProgress_TaskProgress);
                         this.CurrentProgress.TaskProgress+=new EventHandler(CurrentProgress_TaskProgress);
                     }
               
@@ -169,6 +170,10 @@ namespace TaskManager
            
                 // The progress control embedded in column 1 of the last row becomes current. A
                 // null result leaves the bar without a progress source.
+                if (CurrentProgress != null)
+                {
+                    CurrentProgress.TaskProgress -= new EventHandler(CurrentProgress_TaskProgress);
+                }
                 CurrentProgress = (ProcWithWord)((ListViewEx)sender).GetEmbeddedControl(1, items.Count - 1, DockStyle.None);
                 if (CurrentProgress != null)
                 {
@@ -223,9 +228,7 @@ namespace TaskManager
 
         void CurrentProgress_TaskProgress( object sender, EventArgs e )
         {
-            // This property is static, so it turns off the cross-thread check for every control in
-            // the process, not only this one.
-            System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
+            // Raised on the transfer's thread; the repaint goes to this control's thread (Refresh).
             ProcWithWord p=(ProcWithWord)sender;
             // Events from a progress control that is no longer current still repaint, but do not
             // move the bar.

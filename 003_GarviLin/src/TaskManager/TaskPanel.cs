@@ -56,8 +56,6 @@ namespace TaskManager
         private static Process ip = null;
         private static Process pt = null;
         private static bool isOver = false;
-        private static bool isPullCancel = false;
-        private static bool isPushCancel = false;
         private static bool isDownLoadCancel = false;
         private static Semaphore spDownLoad;
         private static Semaphore spPush;
@@ -152,6 +150,11 @@ namespace TaskManager
                                 {
                                     isOver = true;
                                     Progress = 0.0;
+                                    // ffmpeg failed (bad input) or was killed: its output is missing or cut short, nothing is pushed.
+                                    if (cp.ExitCode != 0)
+                                    {
+                                        et = ErrorType.转换操作失败;
+                                    }
                                 }
                             }
                         }
@@ -692,7 +695,14 @@ namespace TaskManager
                 this.strOutPut = outLine.Data;
                 if ((this.strOutPut.Contains("Duration") || this.strOutPut.Contains("start")) && (Duration == 0.0))
                 {
-                    Duration = this.ParseDuration(this.strOutPut);
+                    // "Duration: N/A" (a stream that does not tell its length) leaves Duration 0: the bar does not move.
+                    try
+                    {
+                        Duration = this.ParseDuration(this.strOutPut);
+                    }
+                    catch (Exception)
+                    {
+                    }
                 }
                 else if (this.strOutPut.Contains("frame=") && this.strOutPut.Contains("time="))
                 {
@@ -819,6 +829,8 @@ namespace TaskManager
                 Thread thread = new Thread(new ParameterizedThreadStart(TaskPanel.ThreadInstallProgress));
                 thread.IsBackground = true;
                 thread.Start(o);
+                try
+                {
                 using (ip = new Process())
                 {
                     ip.StartInfo.FileName = AppDomain.CurrentDomain.BaseDirectory + @"tools\adb.exe";
@@ -865,13 +877,18 @@ namespace TaskManager
                     ip.StartInfo.RedirectStandardError = true;
                     ip.StartInfo.CreateNoWindow = true;
                     ip.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
+                    ip.OutputDataReceived += new DataReceivedEventHandler(TaskPanel.process_OutputDataReceived);
+                    ip.ErrorDataReceived += new DataReceivedEventHandler(TaskPanel.process_OutputDataReceived);
                     ip.Start();
                     ip.BeginOutputReadLine();
                     ip.BeginErrorReadLine();
-                    ip.OutputDataReceived += new DataReceivedEventHandler(TaskPanel.process_OutputDataReceived);
-                    ip.ErrorDataReceived += new DataReceivedEventHandler(TaskPanel.process_OutputDataReceived);
                     ip.WaitForExit();
                     ip = null;
+                    // adb ended without a result line (e.g. "error: device offline"): the install failed.
+                    if ((installet == ErrorType.Noting) && !installoi.isFinished)
+                    {
+                        installet = ErrorType.安装失败;
+                    }
                     if (!string.IsNullOrEmpty(newfilepath))
                     {
                         try
@@ -885,6 +902,13 @@ namespace TaskManager
                         {
                         }
                     }
+                }
+                }
+                catch (Exception)
+                {
+                    // The package could not be copied or adb not started: the row fails and the mutex is released.
+                    ip = null;
+                    installet = ErrorType.安装失败;
                 }
             }
             if (installet != ErrorType.Noting)
@@ -961,8 +985,8 @@ namespace TaskManager
             ProcWithWord pw = oi.pWord;
             System.Windows.Forms.ListViewItem lvi = oi.lvi;
             TcpClient client = null;
+            FileStream stream = null;
             ErrorType type = ErrorType.Noting;
-            isPullCancel = false;
             try
             {
                 int num2 = 0;
@@ -1000,27 +1024,38 @@ namespace TaskManager
                     }
                     buffer = new byte[0x2800];
                     string path = localPath + ".tmp";
-                    FileStream stream = new FileStream(path, FileMode.Create);
+                    stream = new FileStream(path, FileMode.Create);
                     long num4 = 0L;
                     while (num4 < num3)
                     {
                         num5 = client.Client.Receive(buffer);
+                        if (num5 == 0)
+                        {
+                            throw new EndOfStreamException();
+                        }
                         stream.Write(buffer, 0, num5);
                         num4 += num5;
                         pw.NowIndex = (int) ((num4 * 0x5fL) / num3);
-                        if (isPullCancel)
+                        if (oi.isPullCancel)
                         {
                             break;
                         }
                     }
                     client.Close();
                     stream.Close();
-                    if (File.Exists(localPath))
+                    if (oi.isPullCancel)
                     {
-                        File.Delete(localPath);
+                        File.Delete(path);
                     }
-                    File.Move(path, localPath);
-                    pw.NowIndex = 100;
+                    else
+                    {
+                        if (File.Exists(localPath))
+                        {
+                            File.Delete(localPath);
+                        }
+                        File.Move(path, localPath);
+                        pw.NowIndex = 100;
+                    }
                 }
             }
             catch
@@ -1028,6 +1063,10 @@ namespace TaskManager
                 if (client != null)
                 {
                     client.Close();
+                }
+                if (stream != null)
+                {
+                    stream.Close();
                 }
                 type = ErrorType.异常结束;
             }
@@ -1038,7 +1077,7 @@ namespace TaskManager
                 oi.isFailed = true;
                 lvi.Tag = oi;
             }
-            else if (!isPullCancel && (pw.NowIndex != 100))
+            else if (!oi.isPullCancel && (pw.NowIndex != 100))
             {
                 pw.NowIndex = pw.Sum;
             }
@@ -1067,6 +1106,8 @@ namespace TaskManager
             }
             catch
             {
+                ((OperateInfo) o).et = ErrorType.异常结束;
+                ((OperateInfo) o).isFailed = true;
             }
         }
 
@@ -1112,6 +1153,10 @@ namespace TaskManager
                             stream.Close();
                             responseStream.Close();
                             return;
+                        }
+                        if (i == 0)
+                        {
+                            throw new EndOfStreamException();
                         }
                         stream.Write(buffer, 0, i);
                         info.pWord.NowIndex = Convert.ToInt32((double) ((((double) (stream.Length * 1L)) * 100.0) / ((double) response.ContentLength)));
@@ -1257,6 +1302,8 @@ namespace TaskManager
             }
             catch
             {
+                ((OperateInfo) o).et = ErrorType.异常结束;
+                ((OperateInfo) o).isFailed = true;
             }
         }
 
@@ -1269,7 +1316,7 @@ namespace TaskManager
             string fileName = Path.GetFileName(oi.clientPath);
             string output = oi.clientPath.Remove((oi.clientPath.Length - fileName.Length) - 1);
             TcpClient client = null;
-            isPushCancel = false;
+            FileStream stream = null;
             ErrorType type = ErrorType.Noting;
             try
             {
@@ -1278,7 +1325,7 @@ namespace TaskManager
                     string buffer = "CreatDir:" + AdbHelper.SdCard.Path + "/download";
                     AdbHelper.Connect(AdbHelper.hostName, ref buffer, 0x7d0);
                 }
-                FileStream stream = new FileStream(oi.localPath, FileMode.Open);
+                stream = new FileStream(oi.localPath, FileMode.Open, FileAccess.Read);
                 long length = stream.Length;
                 int num2 = 0;
                 Byte[] buffer2;
@@ -1327,7 +1374,7 @@ namespace TaskManager
                                 {
                                     pw.NowIndex = (int) ((num3 * 100L) / length);
                                 }
-                                if (isPushCancel)
+                                if (oi.isPushCancel)
                                 {
                                     break;
                                 }
@@ -1369,6 +1416,10 @@ namespace TaskManager
                 {
                     client.Close();
                 }
+                if (stream != null)
+                {
+                    stream.Close();
+                }
                 type = ErrorType.文件异常;
             }
             if (type != ErrorType.Noting)
@@ -1378,7 +1429,7 @@ namespace TaskManager
                 oi.isFailed = true;
                 lvi.Tag = oi;
             }
-            else if (!isPushCancel && (pw.NowIndex != 100))
+            else if (!oi.isPushCancel && (pw.NowIndex != 100))
             {
                 pw.NowIndex = pw.Sum;
             }
@@ -1429,11 +1480,11 @@ namespace TaskManager
             string fileName = Path.GetFileName(oi.clientPath);
             string output = oi.clientPath.Remove((oi.clientPath.Length - fileName.Length) - 1);
             TcpClient client = null;
-            isPushCancel = false;
+            FileStream stream = null;
             ErrorType type = ErrorType.Noting;
             try
             {
-                FileStream stream = new FileStream(oi.localPath, FileMode.Open);
+                stream = new FileStream(oi.localPath, FileMode.Open, FileAccess.Read);
                 long length = stream.Length;
                 int num2 = 0;
                 Byte[] buffer;
@@ -1505,12 +1556,15 @@ namespace TaskManager
                                 {
                                     pw.NowIndex = (int) ((num3 * 100L) / length);
                                 }
-                                if (isPushCancel)
+                                if (oi.isPushCancel)
                                 {
                                     break;
                                 }
                             }
-                            client.Client.Receive(buffer);
+                            if (!oi.isPushCancel)
+                            {
+                                client.Client.Receive(buffer);
+                            }
                         }
                         break;
 
@@ -1543,6 +1597,10 @@ namespace TaskManager
                 {
                     client.Close();
                 }
+                if (stream != null)
+                {
+                    stream.Close();
+                }
                 type = ErrorType.文件异常;
             }
             if (type != ErrorType.Noting)
@@ -1552,7 +1610,7 @@ namespace TaskManager
                 oi.isFailed = true;
                 lvi.Tag = oi;
             }
-            else if (!isPushCancel && (pw.NowIndex != 100))
+            else if (!oi.isPushCancel && (pw.NowIndex != 100))
             {
                 pw.NowIndex = pw.Sum;
             }
@@ -1576,6 +1634,8 @@ namespace TaskManager
             }
             catch
             {
+                ((OperateInfo) o).et = ErrorType.异常结束;
+                ((OperateInfo) o).isFailed = true;
             }
         }
 
@@ -1588,8 +1648,8 @@ namespace TaskManager
             ProcWithWord pw = oi.pWord;
             System.Windows.Forms.ListViewItem lvi = oi.lvi;
             TcpClient client = null;
+            FileStream stream = null;
             ErrorType type = ErrorType.Noting;
-            isPullCancel = false;
             try
             {
                 client = new TcpClient(AdbHelper.hostName, AdbHelper.PORT);
@@ -1604,15 +1664,19 @@ namespace TaskManager
                     System.IO.Directory.CreateDirectory(directoryName);
                 }
                 buffer = new byte[0x2800];
-                FileStream stream = new FileStream(localPath, FileMode.Create);
+                stream = new FileStream(localPath, FileMode.Create);
                 long num4 = 0L;
                 while (num4 < num3)
                 {
                     int num2 = client.Client.Receive(buffer);
+                    if (num2 == 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
                     stream.Write(buffer, 0, num2);
                     num4 += num2;
                     pw.NowIndex = (int) ((num4 * 100L) / num3);
-                    if (isPullCancel)
+                    if (oi.isPullCancel)
                     {
                         break;
                     }
@@ -1626,6 +1690,10 @@ namespace TaskManager
                 {
                     client.Close();
                 }
+                if (stream != null)
+                {
+                    stream.Close();
+                }
                 type = ErrorType.异常结束;
             }
             if (type != ErrorType.Noting)
@@ -1635,7 +1703,7 @@ namespace TaskManager
                 oi.isFailed = true;
                 lvi.Tag = oi;
             }
-            else if (!isPullCancel && (pw.NowIndex != 100))
+            else if (!oi.isPullCancel && (pw.NowIndex != 100))
             {
                 pw.NowIndex = pw.Sum;
             }
@@ -1667,11 +1735,11 @@ namespace TaskManager
                     }
                     else if (type == OperateType.filePull)
                     {
-                        isPullCancel = true;
+                        oi.isPullCancel = true;
                     }
                     else if (type == OperateType.filePush)
                     {
-                        isPushCancel = true;
+                        oi.isPushCancel = true;
                     }
                     else if (type == OperateType.fileDownload)
                     {
@@ -1710,7 +1778,7 @@ namespace TaskManager
             }
             else if (oi.type == OperateType.filePush)
             {
-                ThreadPool.QueueUserWorkItem(new WaitCallback(TaskPanel.PushFile), oi);
+                ThreadPool.QueueUserWorkItem((oi.ft == FileType.Ebook) ? new WaitCallback(TaskPanel.PushFileEbook) : new WaitCallback(TaskPanel.PushFile), oi);
             }
             else if (oi.type == OperateType.converter)
             {
@@ -1848,9 +1916,12 @@ namespace TaskManager
             }
             catch (Exception)
             {
-                pt.Close();
-                pt.Dispose();
-                pt = null;
+                if (pt != null)
+                {
+                    pt.Close();
+                    pt.Dispose();
+                    pt = null;
+                }
                 return "";
             }
         }
@@ -1863,7 +1934,8 @@ namespace TaskManager
             spPush = semaphore;
             Semaphore semaphore3 = new Semaphore(3, 3);
             spPull = semaphore3;
-            Semaphore semaphore2 = new Semaphore(3, 3);
+            // One conversion at a time: they share the ffmpeg process (cp), its row and bar and the progress fields.
+            Semaphore semaphore2 = new Semaphore(1, 1);
             spConverter = semaphore2;
             Mutex mutex = new Mutex();
             spInstall = mutex;

@@ -789,6 +789,10 @@ namespace TaskManager
             switch (m.Msg)
             {
                 case WM_LBUTTONDOWN:
+                    // A press released outside the list never brought its WM_LBUTTONUP (the press
+                    // does not reach base.WndProc, so the list takes no capture): it ends here.
+                    RemoveBtnClicked = false;
+                    ErrorBtnClicked = false;
                     // The low 16 bits of LParam hold the client X and the high 16 bits the Y,
                     // which is how Point(int) splits the value.
                     Point pt = new Point(m.LParam.ToInt32());

@@ -327,8 +327,8 @@ namespace TaskManager
                         break;
 
                     case ShowTextStatly.Prc:
-                        // One step of three gives 33.33, which rounds to 33%.
-                        int prc = System.Convert.ToInt32((((double)nowIndex*1.0) / ((double)sum*1.0)) * 100);
+                        // One step of three gives 33.33, which rounds to 33%. A sum of 0 shows 0%.
+                        int prc = (sum == 0) ? 0 : System.Convert.ToInt32((((double)nowIndex*1.0) / ((double)sum*1.0)) * 100);
                         e.Graphics.DrawString(prc.ToString() + "%", this.Font, new System.Drawing.SolidBrush(this.ForeColor), new PointF(this.Width / 2 - 20, 2));
                         break;
 

@@ -296,6 +296,8 @@ namespace TaskManager
 
                 // The embedded control in column 1 of the last row is taken as the current job's
                 // progress bar.
+                if(CurrentProgress != null)
+                    CurrentProgress.TaskProgress -= new EventHandler(CurrentProgress_TaskProgress);
                 CurrentProgress = (ProcWithWord)((ListViewEx)sender).GetEmbeddedControl(1,items.Count - 1,DockStyle.None);
 
                 if(CurrentProgress != null)
@@ -326,11 +328,23 @@ namespace TaskManager
             Refresh();
         }
 
+        /// <summary>
+        /// Progress and completions arrive on the jobs' threads: the repaint is passed to this
+        /// control's thread (none once its window is gone).
+        /// </summary>
+        public override void Refresh()
+        {
+            if (!InvokeRequired)
+                base.Refresh();
+            else try { BeginInvoke(new MethodInvoker(Refresh)); }
+            catch (InvalidOperationException) { }
+        }
+
         private void CurrentProgress_TaskProgress(object sender,EventArgs e)
         {
-            Control.CheckForIllegalCrossThreadCalls = false;
             // Reads progress from the sender rather than CurrentProgress, so the value always
-            // comes from the job that raised the event.
+            // comes from the job that raised the event. Raised on the job's thread; Refresh
+            // paints on this control's thread.
             TMProgress = ((ProcWithWord)sender).NowIndex;
             Refresh();
         }   

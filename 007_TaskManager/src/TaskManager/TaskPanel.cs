@@ -77,6 +77,11 @@ namespace TaskManager
             public bool isFailed;
 
             public bool isRetry;
+
+            // Set (and stored back into lvi.Tag) by RemoveItem; the row's own pull or push polls it.
+            public bool isPullCancel;
+
+            public bool isPushCancel;
         }
 
         public enum OperateType
@@ -453,21 +458,19 @@ namespace TaskManager
         private static int TIME_OUT = 2 * 60 * 60 * 1000;
         private static bool isOver = false;  // 转换是否结束
 
-        private static bool isPullCancel = false;
-        private static bool isPushCancel = false;
-
         private string m_SavePath = string.Empty;
 
         private string strOutPut = "";
         private string TotalTime = "";
 
         /// <summary>
-        /// At most three pushes, three pulls and three conversions run at once. Each worker waits
+        /// At most three pushes, three pulls and one conversion run at once (conversions share the
+        /// ffmpeg process cp, the bar converterpw and the progress fields). Each worker waits
         /// here on a pool thread until a slot is free.
         /// </summary>
         private static Semaphore spPush = new Semaphore(3,3);
         private static Semaphore spPull = new Semaphore(3, 3);
-        private static Semaphore spConverter = new Semaphore(3, 3);
+        private static Semaphore spConverter = new Semaphore(1, 1);
         private static System.Threading.Mutex spInstall = new System.Threading.Mutex();
 
         #endregion
@@ -536,8 +539,8 @@ namespace TaskManager
 
         /// <summary>
         /// Raises RemoveItemEvent first, then cancels the work if the row was not finished.
-        /// Converter and install kill their process; pull and push set a flag that their transfer
-        /// loops poll.
+        /// Converter and install kill their process; pull and push set the row's flag that their
+        /// transfer loops poll.
         /// </summary>
         private void RemoveItem(object sender, OperateInfo oi)
         {
@@ -548,7 +551,8 @@ namespace TaskManager
                 switch (oi.type)
                 {
                     case OperateType.converter:
-                        if (cp != null)
+                        // Only the running conversion's own row kills ffmpeg; a queued row's does not.
+                        if (cp != null && converterpw == oi.pWord)
                         {
                             // Reset so the next conversion's progress is not compared against this
                             // one's.
@@ -563,10 +567,12 @@ namespace TaskManager
                         }
                         break;
                     case OperateType.filePull:
-                        isPullCancel = true;
+                        oi.isPullCancel = true;
+                        oi.lvi.Tag = oi;
                         break;
                     case OperateType.filePush:
-                        isPushCancel = true;
+                        oi.isPushCancel = true;
+                        oi.lvi.Tag = oi;
                         break;
                 }
             }
@@ -679,7 +685,6 @@ namespace TaskManager
                 // Copies the package to a uniquely named .apk in the startup folder and installs
                 // that copy. The copy is deleted after adb finishes.
                 tempApk = Application.StartupPath + "\\" + Guid.NewGuid().ToString() + ".apk";
-                File.Copy(localPath, tempApk);
                 ip.StartInfo.Arguments += "install -r \"" + tempApk + "\"";
             }
             else
@@ -687,11 +692,17 @@ namespace TaskManager
                 ip.StartInfo.Arguments += "install -r \"" + localPath + "\"";
             }
             // Progress here is coarse: 10 before adb starts, 50 once it runs, 80 on a reported
-            // failure and 100 on "Success".
+            // failure and 100 on "Success"; output with neither fails the row where it stands.
             pWord.NowIndex = 10;
             ErrorType error = ErrorType.Noting;
             try
             {
+                // Copied inside the try, so a missing or locked package fails the row and the
+                // mutex is still released.
+                if (!string.IsNullOrEmpty(tempApk))
+                {
+                    File.Copy(localPath, tempApk);
+                }
                 ip.StartInfo.UseShellExecute = false;
                 ip.StartInfo.RedirectStandardInput = true;
                 ip.StartInfo.RedirectStandardOutput = true;
@@ -731,6 +742,11 @@ namespace TaskManager
                 {
                     error = ErrorType.Noting;
                     pWord.NowIndex = 100;
+                }
+                else
+                {
+                    // Neither result, e.g. adb's "error: device offline".
+                    error = ErrorType.安装失败;
                 }
                 ip.Close();
                 ip.Dispose();
@@ -773,9 +789,8 @@ namespace TaskManager
             ListViewItem lvi = oi.lvi;
 
             TcpClient client = null;
+            FileStream fs = null;
             ErrorType et = ErrorType.Noting;
-
-            isPullCancel = false;
 
             try
             {
@@ -812,41 +827,59 @@ namespace TaskManager
                 }
                 _fileSize = new byte[10 * 1024];
                 // Data goes to a ".tmp" file beside the target and replaces localPath only after
-                // the loop. An existing file at localPath stays in place while the transfer runs.
+                // the whole file arrived. An existing file at localPath stays in place while the
+                // transfer runs, and after a cancel.
                 string tempFile = localPath + ".tmp";
                 // 创建本地临时文件流
-                FileStream fs = new FileStream(tempFile, FileMode.Create);
+                fs = new FileStream(tempFile, FileMode.Create);
 
                 // 将从服务器端将读到的数据写入本地文件
                 long currentTotal = 0;
                 while (currentTotal < fileSize)
                 {
                     _nReadSize = client.Client.Receive(_fileSize);
+                    // 0 bytes: the phone closed the connection before the announced size arrived.
+                    if (_nReadSize == 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
                     fs.Write(_fileSize, 0, _nReadSize);
                     currentTotal += _nReadSize;
                     // The transfer covers 0 to 95, and the last 5 points are set after the rename.
                     // Example: 512 of 1024 bytes gives 47.
                     pWord.NowIndex = (int)(currentTotal * 95 / fileSize);
 
-                    if (isPullCancel)
+                    if (((OperateInfo)lvi.Tag).isPullCancel)
                     {
                         break;
                     }
                 }
                 client.Close();
                 fs.Close();
-                if (File.Exists(localPath))
+                // A cancelled pull drops its partial file and leaves localPath as it was.
+                if (((OperateInfo)lvi.Tag).isPullCancel)
                 {
-                    File.Delete(localPath);
+                    File.Delete(tempFile);
                 }
-                File.Move(tempFile, localPath);
-                pWord.NowIndex = 100;
+                else
+                {
+                    if (File.Exists(localPath))
+                    {
+                        File.Delete(localPath);
+                    }
+                    File.Move(tempFile, localPath);
+                    pWord.NowIndex = 100;
+                }
             }
             catch
             {
                 if (client != null)
                 {
                     client.Close();
+                }
+                if (fs != null)
+                {
+                    fs.Close();
                 }
                 et = ErrorType.异常结束;
             }
@@ -859,7 +892,7 @@ namespace TaskManager
             }
             else
             {
-                if (!isPullCancel && pWord.NowIndex != 100)
+                if (!((OperateInfo)lvi.Tag).isPullCancel && pWord.NowIndex != 100)
                 {
                     pWord.NowIndex = pWord.Sum;
                 }
@@ -884,11 +917,13 @@ namespace TaskManager
             string folder = oi.clientPath.Remove(oi.clientPath.Length - fileName.Length - 1);
 
             TcpClient client = null;
-            isPushCancel = false;
+            FileStream fs = null;
             ErrorType et = ErrorType.Noting;
             try
             {
-                FileStream fs = new FileStream(oi.localPath, FileMode.Open);
+                // Read access only, so a read-only file or one another program has open for
+                // reading can be pushed.
+                fs = new FileStream(oi.localPath, FileMode.Open, FileAccess.Read);
                 long fileSize = fs.Length;
                 byte[] _fileSize;
                 int _nReadSize;
@@ -930,15 +965,19 @@ namespace TaskManager
                                 // sent.
                                 pWord.NowIndex = (int)(currentTotal * 100 / fileSize);
 
-                                if (isPushCancel)
+                                if (((OperateInfo)lvi.Tag).isPushCancel)
                                 {
                                     break;
                                 }
                             }
 
                             // Waits for the phone's reply after the last chunk, so the socket is
-                            // not closed before the phone has taken the data.
-                            client.Client.Receive(_fileSize);
+                            // not closed before the phone has taken the data. A cancelled push
+                            // sent only part of the file, and the phone sends no reply to it.
+                            if (!((OperateInfo)lvi.Tag).isPushCancel)
+                            {
+                                client.Client.Receive(_fileSize);
+                            }
                         }
                         break;
                     case 1:
@@ -960,6 +999,10 @@ namespace TaskManager
                 {
                     client.Close();
                 }
+                if (fs != null)
+                {
+                    fs.Close();
+                }
                 et = ErrorType.文件异常;
             }
             if (et != ErrorType.Noting)
@@ -971,7 +1014,7 @@ namespace TaskManager
             }
             else
             {
-                if (!isPushCancel && pWord.NowIndex != 100)
+                if (!((OperateInfo)lvi.Tag).isPushCancel && pWord.NowIndex != 100)
                 {
                     pWord.NowIndex = pWord.Sum;
                 }
@@ -995,9 +1038,8 @@ namespace TaskManager
             ListViewItem lvi = oi.lvi;
 
             TcpClient client = null;
+            FileStream fs = null;
             ErrorType et = ErrorType.Noting;
-
-            isPullCancel = false;
 
             try
             {
@@ -1023,19 +1065,24 @@ namespace TaskManager
                 }
                 _fileSize = new byte[10 * 1024];
                 // 创建本地文件流
-                FileStream fs = new FileStream(localPath, FileMode.Create);
+                fs = new FileStream(localPath, FileMode.Create);
 
                 // 将从服务器端将读到的数据写入本地文件
                 long currentTotal = 0;
                 while (currentTotal < fileSize)
                 {
                     _nReadSize = client.Client.Receive(_fileSize);
+                    // 0 bytes: the phone closed the connection before the announced size arrived.
+                    if (_nReadSize == 0)
+                    {
+                        throw new EndOfStreamException();
+                    }
                     fs.Write(_fileSize, 0, _nReadSize);
                     currentTotal += _nReadSize;
                     // Uses the full 0 to 100 scale, since no rename step follows the loop.
                     pWord.NowIndex = (int)(currentTotal * 100 / fileSize);
 
-                    if (isPullCancel)
+                    if (((OperateInfo)lvi.Tag).isPullCancel)
                     {
                         break;
                     }
@@ -1049,6 +1096,10 @@ namespace TaskManager
                 {
                     client.Close();
                 }
+                if (fs != null)
+                {
+                    fs.Close();
+                }
                 et = ErrorType.异常结束;
             }
             if (et != ErrorType.Noting)
@@ -1060,7 +1111,7 @@ namespace TaskManager
             }
             else
             {
-                if (!isPullCancel && pWord.NowIndex != 100)
+                if (!((OperateInfo)lvi.Tag).isPullCancel && pWord.NowIndex != 100)
                 {
                     pWord.NowIndex = pWord.Sum;
                 }
@@ -1097,6 +1148,7 @@ namespace TaskManager
             ListViewItem lvi = oi.lvi;
             ErrorType et = ErrorType.Noting;
             isOver = false;
+            Duration = 0;
             string sPath = oi.localPath;
             // Output goes to the save folder under the file name taken from clientPath, not to
             // clientPath itself.
@@ -1176,6 +1228,12 @@ namespace TaskManager
                                     // the bar.
                                     isOver = true;
                                     Progress = 0;
+                                    // ffmpeg failed (bad input) or was killed (row removed): its
+                                    // output is missing or cut short, so nothing is pushed.
+                                    if (cp.ExitCode != 0)
+                                    {
+                                        et = ErrorType.转换操作失败;
+                                    }
                                 }
                             }
                         }
@@ -1233,10 +1291,17 @@ namespace TaskManager
                 {
 
                     // Only the first Duration/start line sets the total; later matches are
-                    // skipped.
+                    // skipped. ConverterFile sets it back to 0 for each conversion.
+                    // "Duration: N/A" (a stream that does not tell its length) leaves it 0.
                     if (Duration == 0)
                     {
-                        Duration = ParseDuration(strOutPut);
+                        try
+                        {
+                            Duration = ParseDuration(strOutPut);
+                        }
+                        catch (System.Exception)
+                        {
+                        }
                         return;
                     }
                 }
@@ -1374,9 +1439,13 @@ namespace TaskManager
             }
             catch (System.Exception)
             {
-                pt.Close();
-                pt.Dispose();
-                pt = null;
+                // pt is already null when FindFileDuration threw.
+                if (pt != null)
+                {
+                    pt.Close();
+                    pt.Dispose();
+                    pt = null;
+                }
                 return "";
             }
         }
