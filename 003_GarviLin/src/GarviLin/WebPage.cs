@@ -659,7 +659,7 @@ namespace GarviLin
         {
             // This runs every 2000 ms from Load onward. While the current browser has no address
             // or only about:blank and is not loading a page, it restarts the start page. Once any
-            // address is present, the timer switches itself off and is never re-enabled.
+            // address is present, the timer switches itself off (MainForm enables it again).
             if (NowWb.IsBusy) return;
             if (NowWb.Url == null || NowWb.Url.ToString().Equals("about:blank"))
             {
