@@ -239,13 +239,16 @@ namespace MP4_Converter
 
         public void CancelConvert()
         {
-            if (p != null)
+            Process running = p;
+            if (running != null)
             {
                 // Cancel is flagged before Kill so that Convert's wait ends with the worker
                 // already marked as cancelled.
                 Et.Cancel = true;
                 Progress = 0;
-                p.Kill();
+                // A second cancel, or one while ffmpeg is ending, finds the process gone already.
+                try { running.Kill(); }
+                catch (InvalidOperationException) { }
             }
         }
 

@@ -232,11 +232,14 @@ namespace MP4_Converter
         /// </summary>
         public void CancelConvert()
         {
-            if (p != null)
+            Process running = p;
+            if (running != null)
             {
                 Et.Cancel = true;
                 Progress = 0;
-                p.Kill();
+                // A second cancel, or one while ffmpeg is ending, finds the process gone already.
+                try { running.Kill(); }
+                catch (InvalidOperationException) { }
             }
         }
 

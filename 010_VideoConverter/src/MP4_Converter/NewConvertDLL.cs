@@ -317,13 +317,16 @@ namespace MP4_Converter
         /// </summary>
         public void CancelConvert()
         {
-            if (p != null)
+            Process running = p;
+            if (running != null)
             {
                 // Cancel is set before the kill, so the caller's completed event reports
                 // Cancelled.
                 // Convert closes and clears p itself once the killed process has exited.
                 Et.Cancel = true;
-                p.Kill();
+                // A second 取消, or one while ffmpeg is ending, finds the process gone already.
+                try { running.Kill(); }
+                catch (InvalidOperationException) { }
             }
         }
 
