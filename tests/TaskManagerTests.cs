@@ -215,6 +215,22 @@ public class TaskManagerTests : PhoneTest
     }
 
     [Fact]
+    public void RetriedEbookAddedByThePagePushesTheBookAsSent()
+    {
+        TaskManagerEx tm = Tm("tmg");
+        string book = Path.Combine(Phones.Temp(), "story.txt");
+        tm.FilePush(book, "/mnt/sdcard/Ebook/story.txt", FileType.PD_电子书模块);   // gone before its push
+        Wait(() => Row(tm, 0).isFailed);
+        File.WriteAllText(book, "once upon");
+        tm.TP.Show();
+        ListViewItem item = tm.TP.listViewEx.Items[0];
+        Click(tm.TP.listViewEx, item.SubItems[1].Bounds.Right - 35, item.SubItems[2].Bounds.Bottom - 15);
+        Wait(() => Row(tm, 0).isFinished);
+        Assert.Equal("once upon", File.ReadAllText(Phones.Card("tmg", "Ebook/story.txt")));
+        Assert.Equal("/mnt/sdcard/Ebook/story.txt", Row(tm, 0).clientPath);
+    }
+
+    [Fact]
     public void ConverterConvertsThenPushes()
     {
         TaskManagerEx tm = Tm("tmc");

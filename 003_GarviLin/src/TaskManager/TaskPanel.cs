@@ -617,6 +617,7 @@ namespace TaskManager
             oi.clientPath = clientPath;
             oi.pWord = pw;
             oi.ft = ft;
+            oi.Class = ft;
             oi.et = ErrorType.Noting;
             oi.XResolution = 0;
             oi.YResolution = 0;
@@ -1778,7 +1779,7 @@ namespace TaskManager
             }
             else if (oi.type == OperateType.filePush)
             {
-                ThreadPool.QueueUserWorkItem((oi.ft == FileType.Ebook) ? new WaitCallback(TaskPanel.PushFileEbook) : new WaitCallback(TaskPanel.PushFile), oi);
+                ThreadPool.QueueUserWorkItem((oi.Class == FileType.Ebook) ? new WaitCallback(TaskPanel.PushFileEbook) : new WaitCallback(TaskPanel.PushFile), oi);
             }
             else if (oi.type == OperateType.converter)
             {
