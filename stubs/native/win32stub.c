@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Win32 entry points (user32.dll, kernel32.dll, ...) that Mono on Linux does not have.
  * Every function answers as Windows does when the call fails: NULL, 0 or FALSE, and leaves any
- * structure passed by reference as it was. Built by 004_NewControls/NewControls.csproj into
+ * structure passed by reference as it was. Built by NewControls/NewControls.csproj into
  * bin/libwin32stub.so and mapped per function by the <dllentry dll="libwin32stub.so" name="X" target="X"/>
  * lines of bin/<Assembly>.dll.config (source files next to this one).
  *
