@@ -52,7 +52,7 @@ namespace NewControls
 
         private VScrollBarEx vBar;
         private HScrollBarEx hBar;
-        private MouseEventHandler z;
+        private MouseEventHandler mouseWheel;
         /// <summary>
         /// The default text colour is not pure white, so it survives the transparency pass in
         /// OnPaint.
@@ -243,16 +243,16 @@ namespace NewControls
         [Description("Is raised, when the MouseWheel was scrolled.")]
         public new event MouseEventHandler MouseWheel
         {
-            // Synchronized locks this instance while the handler list z is changed.
+            // Synchronized locks this instance while the handler list mouseWheel is changed.
             [MethodImpl(MethodImplOptions.Synchronized)]
             add
             {
-                z += value;
+                mouseWheel += value;
             }
             [MethodImpl(MethodImplOptions.Synchronized)]
             remove
             {
-                z -= value;
+                mouseWheel -= value;
             }
         }
         [Browsable(true)]
@@ -891,19 +891,19 @@ namespace NewControls
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
-            TreeNode tn2 = this.GetNodeAt(e.Location);
-            if (tn2 == null)
+            TreeNode tn = this.GetNodeAt(e.Location);
+            if (tn == null)
                 return;
             // Checked is set only when the pointer moves to a different node, and Update repaints
             // at once so the pressed image appears before selection changes.
-            if (tn2 != this.preNode)
+            if (tn != this.preNode)
             {
-                tn2.Checked = true;
-                this.preNode = tn2;
+                tn.Checked = true;
+                this.preNode = tn;
                 this.Update();
             }
             // Reselecting the same node still assigns SelectedNode on every click.
-            this.SelectedNode = tn2;
+            this.SelectedNode = tn;
         }
 
         /// <summary>
@@ -914,9 +914,9 @@ namespace NewControls
         {
             // Refresh repaints synchronously, before the wheel handlers run.
             this.Refresh();//加快重绘鼠标滚动
-            if (z != null)
+            if (mouseWheel != null)
             {
-                z(this, e);//触发鼠标滚动事件
+                mouseWheel(this, e);//触发鼠标滚动事件
             }
         }
 
