@@ -66,6 +66,7 @@ namespace NewControls
         /// </summary>
         const int treePaddingLen = 19;          //树节点之间的距离。
         const int ImagePaddingLen = 17;         
+        const int HScrollBarHeight = 15;
         const int WM_PAINT = 0xf;               //窗口刷新消息
         const int WM_PRINTCLIENT = 0x0318;      //控件绘制消息
         const int WM_ERASEBKGND = 20;           //背景刷新消息
@@ -389,7 +390,7 @@ namespace NewControls
             if (hBar != null)
             {
                 hBar.Width = this.Width;
-                hBar.Location = new Point(this.Left, this.Bottom - WM_PAINT);
+                hBar.Location = new Point(this.Left, this.Bottom - HScrollBarHeight);
                 int dwStyle = Win32.GetWindowLong(this.Handle, GWL_STYLE);
                 if ((dwStyle & WS_HSCROLL) == WS_HSCROLL)     //有滚动条
                 {
@@ -443,7 +444,7 @@ namespace NewControls
                     if (hBar != null)
                     {
                         hBar.Width = this.Width;
-                        hBar.Location = new Point(this.Left, this.Bottom - WM_PAINT);
+                        hBar.Location = new Point(this.Left, this.Bottom - HScrollBarHeight);
                     }
                     int dwStyle = Win32.GetWindowLong(this.Handle, GWL_STYLE);
                     if ((dwStyle & WS_VSCROLL) == WS_VSCROLL)   //有滚动条
