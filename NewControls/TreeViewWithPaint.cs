@@ -344,8 +344,7 @@ namespace NewControls
                 // GetScrollInfo requires cbSize to be filled in before the call.
                 vScrollInfo.cbSize = (UInt32)Marshal.SizeOf(vScrollInfo);
                 vScrollInfo.fMask = Win32.SIF_RANGE | Win32.SIF_PAGE | Win32.SIF_POS | Win32.SIF_DISABLENOSCROLL | Win32.SIF_TRACKPOS;
-                // Bar 1 is the vertical bar (SB_VERT).
-                Win32.GetScrollInfo(this.Handle, 1, ref vScrollInfo); 
+                Win32.GetScrollInfo(this.Handle, Win32.SB_VERT, ref vScrollInfo);
                 return vScrollInfo;
             }
         }
@@ -356,8 +355,7 @@ namespace NewControls
                 Win32.SCROLLINFO vScrollInfo = new Win32.SCROLLINFO();
                 vScrollInfo.cbSize = (UInt32)Marshal.SizeOf(vScrollInfo);
                 vScrollInfo.fMask = Win32.SIF_RANGE | Win32.SIF_PAGE | Win32.SIF_POS | Win32.SIF_DISABLENOSCROLL | Win32.SIF_TRACKPOS;
-                // Bar 0 is the horizontal bar (SB_HORZ).
-                Win32.GetScrollInfo(this.Handle, 0, ref vScrollInfo);
+                Win32.GetScrollInfo(this.Handle, Win32.SB_HORZ, ref vScrollInfo);
                 return vScrollInfo; 
             }
         }
@@ -853,7 +851,7 @@ namespace NewControls
                 // the tree scroll its content to match, and it is handled after this method
                 // returns.
                 Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref a, true);  //隐藏横滚动条
-                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
 
             }
             catch (Exception)
@@ -1086,7 +1084,7 @@ namespace NewControls
                 // control becomes visible. The posted message then scrolls the content
                 // horizontally.
                 Win32.SetScrollInfo(this.Handle, Win32.SB_BOTH, ref a, true);
-                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
             }
         }
 
@@ -1102,7 +1100,7 @@ namespace NewControls
                 var a = thImageListScrollInfo;   //强制滚动条消失
                 a.nPos = 0;
                 Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref a, true);  //隐藏横滚动条
-                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
 
             }
         }

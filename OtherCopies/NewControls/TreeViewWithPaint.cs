@@ -877,10 +877,9 @@ namespace NewControls
                 // Resets the native horizontal position after an expand, so wide new children do
                 // not leave the view scrolled. Any exception from the interop is swallowed here.
                 Win32.SetScrollInfo(this.Handle, (int)Win32.enumBarType.SB_HORZ, ref nativeScrollInfo, true);
-                // 0x0114 is WM_HSCROLL, and the low word 5 is SB_THUMBTRACK at position 0. Posting
-                // it makes the tree redraw at the left edge after the scroll info was reset to
-                // position 0.
-                Win32.PostMessage(this.Handle, 0x0114, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
+                // Posting SB_THUMBTRACK at position 0 makes the tree redraw at the left edge after
+                // the scroll info was reset to position 0.
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
             }
             catch (Exception) { }
         }
@@ -1111,7 +1110,7 @@ namespace NewControls
                 // The horizontal info is written to both bars, so the vertical position resets to
                 // 0 as well. It also takes the horizontal range and page values.
                 Win32.SetScrollInfo(this.Handle, (int)Win32.enumBarType.SB_BOTH, ref nativeScrollInfo, true);
-                Win32.PostMessage(this.Handle, 0x0114, (IntPtr)Win32.MakeLong(5, 0), IntPtr.Zero);
+                Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
             }
         }
     }
