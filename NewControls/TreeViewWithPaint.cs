@@ -352,11 +352,11 @@ namespace NewControls
         {
             get
             {
-                Win32.SCROLLINFO vScrollInfo = new Win32.SCROLLINFO();
-                vScrollInfo.cbSize = (UInt32)Marshal.SizeOf(vScrollInfo);
-                vScrollInfo.fMask = Win32.SIF_RANGE | Win32.SIF_PAGE | Win32.SIF_POS | Win32.SIF_DISABLENOSCROLL | Win32.SIF_TRACKPOS;
-                Win32.GetScrollInfo(this.Handle, Win32.SB_HORZ, ref vScrollInfo);
-                return vScrollInfo; 
+                Win32.SCROLLINFO hScrollInfo = new Win32.SCROLLINFO();
+                hScrollInfo.cbSize = (UInt32)Marshal.SizeOf(hScrollInfo);
+                hScrollInfo.fMask = Win32.SIF_RANGE | Win32.SIF_PAGE | Win32.SIF_POS | Win32.SIF_DISABLENOSCROLL | Win32.SIF_TRACKPOS;
+                Win32.GetScrollInfo(this.Handle, Win32.SB_HORZ, ref hScrollInfo);
+                return hScrollInfo; 
             }
         }
 
@@ -375,8 +375,8 @@ namespace NewControls
                 int dwStyle = Win32.GetWindowLong(this.Handle, GWL_STYLE);
                 if ((dwStyle & WS_VSCROLL) == WS_VSCROLL)     //有滚动条
                 {
-                    var a = tvImageListScrollInfo;
-                    vBar.Value = (int) a.nPos;  //设置滚动条位置
+                    var scrollInfo = tvImageListScrollInfo;
+                    vBar.Value = scrollInfo.nPos;  //设置滚动条位置
                 }
                 // Always hidden here; ShowScrollBar and OnResize decide later whether it appears.
                 vBar.Hide();
@@ -392,8 +392,8 @@ namespace NewControls
                 int dwStyle = Win32.GetWindowLong(this.Handle, GWL_STYLE);
                 if ((dwStyle & WS_HSCROLL) == WS_HSCROLL)     //有滚动条
                 {
-                    var a = thImageListScrollInfo;
-                    hBar.Value = (int)a.nPos;  //设置滚动条位置
+                    var scrollInfo = thImageListScrollInfo;
+                    hBar.Value = scrollInfo.nPos;  //设置滚动条位置
                 }
                 hBar.Hide();
             }
@@ -452,7 +452,7 @@ namespace NewControls
                             var vertScrollInfo = tvImageListScrollInfo;
                             // Same mapping as in ShowScrollBar.
                             vBar.Minimum = (int)vertScrollInfo.nPage; //设置滚动条最小值
-                            vBar.Maximum = (int)(vertScrollInfo.nMax + 1); //设置滚动条最大值
+                            vBar.Maximum = vertScrollInfo.nMax + 1; //设置滚动条最大值
                             if (vBar.Minimum != 0)  //不能对vBar.Minimum赋值0，因为Minimum最小值为1
                                 vBar.Show();       //显示滚动条
                             else
@@ -468,9 +468,9 @@ namespace NewControls
                     {
                         if (hBar != null)
                         {
-                            var hertScrollInfo = thImageListScrollInfo;
-                            hBar.Minimum = (int)hertScrollInfo.nPage; //设置滚动条最小值
-                            hBar.Maximum = (int)(hertScrollInfo.nMax + 1); //设置滚动条最大值
+                            var horzScrollInfo = thImageListScrollInfo;
+                            hBar.Minimum = (int)horzScrollInfo.nPage; //设置滚动条最小值
+                            hBar.Maximum = horzScrollInfo.nMax + 1; //设置滚动条最大值
                             if (hBar.Minimum != 0)  //不能对vBar.Minimum赋值0，因为Minimum最小值为1
                                 hBar.Show();       //显示滚动条
                             else
@@ -845,12 +845,12 @@ namespace NewControls
             try
             {
                 //强制滚动条消失
-                var a = thImageListScrollInfo;   
-                a.nPos = 0;
+                var scrollInfo = thImageListScrollInfo;   
+                scrollInfo.nPos = 0;
                 // SetScrollInfo only moves the bar's thumb. The posted WM_HSCROLL is what makes
                 // the tree scroll its content to match, and it is handled after this method
                 // returns.
-                Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref a, true);  //隐藏横滚动条
+                Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref scrollInfo, true);  //隐藏横滚动条
                 Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
 
             }
@@ -871,14 +871,14 @@ namespace NewControls
         /// </summary>
         public void OnAfterCollapse(TreeViewEventArgs e) //节点关闭之后触发该事件
         {
-            var a = thImageListScrollInfo;   //强制滚动条消失
-            if (hBar != null && a.nMax > a.nPage)
+            var scrollInfo = thImageListScrollInfo;   //强制滚动条消失
+            if (hBar != null && scrollInfo.nMax > scrollInfo.nPage)
             {
                 hBar.Hide();
             }
 
-            a = tvImageListScrollInfo;   //强制滚动条消失
-            if (vBar != null && a.nMax > a.nPage)
+            scrollInfo = tvImageListScrollInfo;   //强制滚动条消失
+            if (vBar != null && scrollInfo.nMax > scrollInfo.nPage)
             {
                 vBar.Hide();
             }
@@ -982,9 +982,9 @@ namespace NewControls
             {
                 if (vBar != null)
                 {
-                    var a = tvImageListScrollInfo;
-                    vBar.Minimum = (int) a.nPage;    //设置滚动条最小值
-                    vBar.Maximum = (int) (a.nMax + 1);//设置滚动条最大值
+                    var scrollInfo = tvImageListScrollInfo;
+                    vBar.Minimum = (int) scrollInfo.nPage;    //设置滚动条最小值
+                    vBar.Maximum = scrollInfo.nMax + 1;//设置滚动条最大值
                     if (vBar.Minimum != 0)           //不能对vBar.Minimum赋值0，因为Minimum最小值为1
                         vBar.Show();                 //显示滚动条
                     else
@@ -995,9 +995,9 @@ namespace NewControls
             {
                 if (hBar != null)
                 {
-                    var a = thImageListScrollInfo;
-                    hBar.Minimum = (int)a.nPage;    //设置滚动条最小值
-                    hBar.Maximum = (int)(a.nMax + 1);//设置滚动条最大值
+                    var scrollInfo = thImageListScrollInfo;
+                    hBar.Minimum = (int)scrollInfo.nPage;    //设置滚动条最小值
+                    hBar.Maximum = scrollInfo.nMax + 1;//设置滚动条最大值
                     if (hBar.Minimum != 0)           //不能对vBar.Minimum赋值0，因为Minimum最小值为1
                         hBar.Show();                 //显示滚动条
                     else
@@ -1078,12 +1078,12 @@ namespace NewControls
         {
             if (Visible)
             {
-                var a = thImageListScrollInfo;   //强制滚动条消失
-                a.nPos = 0;
+                var scrollInfo = thImageListScrollInfo;   //强制滚动条消失
+                scrollInfo.nPos = 0;
                 // Both native bars are reset to position 0, using the horizontal info, when the
                 // control becomes visible. The posted message then scrolls the content
                 // horizontally.
-                Win32.SetScrollInfo(this.Handle, Win32.SB_BOTH, ref a, true);
+                Win32.SetScrollInfo(this.Handle, Win32.SB_BOTH, ref scrollInfo, true);
                 Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
             }
         }
@@ -1097,9 +1097,9 @@ namespace NewControls
             // the far left in the same way as OnAfterExpand.
             if (Visible)
             {
-                var a = thImageListScrollInfo;   //强制滚动条消失
-                a.nPos = 0;
-                Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref a, true);  //隐藏横滚动条
+                var scrollInfo = thImageListScrollInfo;   //强制滚动条消失
+                scrollInfo.nPos = 0;
+                Win32.SetScrollInfo(this.Handle, Win32.SB_HORZ, ref scrollInfo, true);  //隐藏横滚动条
                 Win32.PostMessage(this.Handle, Win32.WM_HSCROLL, (IntPtr)Win32.MakeLong(Win32.SB_THUMBTRACK, 0), IntPtr.Zero);
 
             }
