@@ -501,8 +501,8 @@ namespace NewControls
                 this.internalGraphics.ReleaseHdc(hdc);
 
                 //获取窗口设备上下文
-                IntPtr hDC = Win32.GetDC(Hwnd);
-                using (Graphics ng = Graphics.FromHdc(hDC))
+                IntPtr windowDC = Win32.GetDC(Hwnd);
+                using (Graphics ng = Graphics.FromHdc(windowDC))
                 {
                     // The rendered rows must be copied before the buffer is cleared on the next
                     // line, or the clear would wipe them. The copy's white pixels become
@@ -526,7 +526,7 @@ namespace NewControls
                 GC.Collect();
 
                 //释放资源
-                Win32.ReleaseDC(Hwnd, hDC);
+                Win32.ReleaseDC(Hwnd, windowDC);
             }
             catch
             {
@@ -580,7 +580,7 @@ namespace NewControls
                 Font font = this.Font;
 
                 int minleft = tn.Bounds.Left - 30;                       //plus和minus图像的位置
-                int imageindex = minleft + minwidth;                     //folder图像的位置
+                int folderleft = minleft + minwidth;                     //folder图像的位置
                 // This is the row's left edge, found by undoing the indent. For example, a Level 2
                 // node with Bounds.Left 68 gives 68 - 2*19 - 30 = 0.
                 int x = tn.Bounds.Left - tn.Level * treePaddingLen - 30; //背景图像的起始位置
@@ -609,23 +609,23 @@ namespace NewControls
                                     // text's right end or the control's right edge. For example,
                                     // Width 200, x 10, right cap 6 and expander 9 give
                                     // 200-10-6-9+14 = 189, so the right cap starts at x 199.
-                                    int textmine = Math.Max(tn.Bounds.Right - x - this.srtemp.Width - minwidth, this.Width - x - this.srtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                    int midwidth = Math.Max(tn.Bounds.Right - x - this.srtemp.Width - minwidth, this.Width - x - this.srtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                     ImageAttributes buildingImageAttrs = new ImageAttributes();
                                     // Mirrored tiling at the source edges stops GDI+ from blending
                                     // transparent pixels into the border when the strip is
                                     // stretched.
                                     buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                    Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                    Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                     gp.DrawImage(smtemp, destinationRect, 0, 0, smtemp.Width, smtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                     buildingImageAttrs.Dispose();
-                                    x += textmine;
+                                    x += midwidth;
                                     gp.DrawImage(this.srtemp, new Rectangle(x, tn.Bounds.Top + 1, this.srtemp.Width, this.srtemp.Height));
                                 }
                                 gp.DrawImage(this.mtemp, minleft, tn.Bounds.Top + mintop, this.mtemp.Width, this.mtemp.Height);//绘制plus和minus图像
                                 // The folder glyph is drawn only below the top level.
                                 if (tn.Level > 0)                   //只有子节点才会绘制folder图像
                                 {
-                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, folderleft, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.selectbh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -640,19 +640,19 @@ namespace NewControls
                                 {
                                     gp.DrawImage(this.sltemp, new Rectangle(x, tn.Bounds.Top + 1, this.sltemp.Width, this.sltemp.Height));
                                     x += this.sltemp.Width;
-                                    int textmine = Math.Max(tn.Bounds.Right - x - this.srtemp.Width - minwidth, this.Width - x - this.srtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                    int midwidth = Math.Max(tn.Bounds.Right - x - this.srtemp.Width - minwidth, this.Width - x - this.srtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                     ImageAttributes buildingImageAttrs = new ImageAttributes();
                                     buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                    Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                    Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                     gp.DrawImage(smtemp, destinationRect, 0, 0, smtemp.Width, smtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                     buildingImageAttrs.Dispose();
-                                    x += textmine;
+                                    x += midwidth;
                                     gp.DrawImage(this.srtemp, new Rectangle(x, tn.Bounds.Top + 1, this.srtemp.Width, this.srtemp.Height));
                                 }
                                 gp.DrawImage(this.ptemp, minleft, tn.Bounds.Top + mintop, this.ptemp.Width, this.ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, folderleft, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.selectbh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -666,19 +666,19 @@ namespace NewControls
                         {
                             gp.DrawImage(this.sltemp, new Rectangle(x, tn.Bounds.Top + 1, this.sltemp.Width, this.sltemp.Height));
                             x += this.sltemp.Width;
-                            int textmine = Math.Max(tn.Bounds.Right - x - this.srtemp.Width - minwidth, this.Width - x - this.srtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                            int midwidth = Math.Max(tn.Bounds.Right - x - this.srtemp.Width - minwidth, this.Width - x - this.srtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                             ImageAttributes buildingImageAttrs = new ImageAttributes();
                             buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                            Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                            Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                             gp.DrawImage(smtemp, destinationRect, 0, 0, smtemp.Width, smtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                             buildingImageAttrs.Dispose();
-                            x += textmine;
+                            x += midwidth;
                             gp.DrawImage(this.srtemp, new Rectangle(x, tn.Bounds.Top + 1, this.srtemp.Width, this.srtemp.Height));
                         }
 
                         if (tn.Level > 0)
                         {
-                            if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                            if (this.ftemp != null) gp.DrawImage(this.ftemp, folderleft, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                             gp.DrawString(tn.Text, font, this.selectbh, fontRect, this._stringFormat);
                         }
                         else
@@ -705,33 +705,33 @@ namespace NewControls
                                     {
                                         gp.DrawImage(this.dltemp, new Rectangle(x, tn.Bounds.Top + 1, dltemp.Width, dltemp.Height));
                                         x += this.oltemp.Width;
-                                        int textmine = Math.Max(tn.Bounds.Right - x - this.drtemp.Width - minwidth, this.Width - x - this.drtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                        int midwidth = Math.Max(tn.Bounds.Right - x - this.drtemp.Width - minwidth, this.Width - x - this.drtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                         ImageAttributes buildingImageAttrs = new ImageAttributes();
                                         buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                         gp.DrawImage(dmtemp, destinationRect, 0, 0, dmtemp.Width, dmtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                         buildingImageAttrs.Dispose();
-                                        x += textmine;
+                                        x += midwidth;
                                         gp.DrawImage(this.drtemp, new Rectangle(x, tn.Bounds.Top + 1, this.drtemp.Width, this.drtemp.Height));
                                     }
                                     else
                                     {
                                         gp.DrawImage(this.oltemp, new Rectangle(x, tn.Bounds.Top + 1, this.oltemp.Width, this.oltemp.Height));
                                         x += this.oltemp.Width;
-                                        int textmine = Math.Max(tn.Bounds.Right - x - this.ortemp.Width - minwidth, this.Width - x - this.ortemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                        int midwidth = Math.Max(tn.Bounds.Right - x - this.ortemp.Width - minwidth, this.Width - x - this.ortemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                         ImageAttributes buildingImageAttrs = new ImageAttributes();
                                         buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                         gp.DrawImage(omtemp, destinationRect, 0, 0, omtemp.Width, omtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                         buildingImageAttrs.Dispose();
-                                        x += textmine;
+                                        x += midwidth;
                                         gp.DrawImage(this.ortemp, new Rectangle(x, tn.Bounds.Top + 1, this.ortemp.Width, this.ortemp.Height));
                                     }
                                 }
                                 gp.DrawImage(this.mtemp, minleft, tn.Bounds.Top + mintop, this.mtemp.Width, this.mtemp.Height);//绘制plus和minus图像
                                 if (tn.Level > 0)
                                 {
-                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, folderleft, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.bh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -749,33 +749,33 @@ namespace NewControls
                                     {
                                         gp.DrawImage(this.dltemp, new Rectangle(x, tn.Bounds.Top + 1, dltemp.Width, dltemp.Height));
                                         x += this.oltemp.Width;
-                                        int textmine = Math.Max(tn.Bounds.Right - x - this.drtemp.Width - minwidth, this.Width - x - this.drtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                        int midwidth = Math.Max(tn.Bounds.Right - x - this.drtemp.Width - minwidth, this.Width - x - this.drtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                         ImageAttributes buildingImageAttrs = new ImageAttributes();
                                         buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                         gp.DrawImage(dmtemp, destinationRect, 0, 0, dmtemp.Width, dmtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                         buildingImageAttrs.Dispose();
-                                        x += textmine;
+                                        x += midwidth;
                                         gp.DrawImage(this.drtemp, new Rectangle(x, tn.Bounds.Top + 1, this.drtemp.Width, this.drtemp.Height));
                                     }
                                     else
                                     {
                                         gp.DrawImage(this.oltemp, new Rectangle(x, tn.Bounds.Top + 1, this.oltemp.Width, this.oltemp.Height));
                                         x += this.oltemp.Width;
-                                        int textmine = Math.Max(tn.Bounds.Right - x - this.ortemp.Width - minwidth, this.Width - x - this.ortemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                        int midwidth = Math.Max(tn.Bounds.Right - x - this.ortemp.Width - minwidth, this.Width - x - this.ortemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                         ImageAttributes buildingImageAttrs = new ImageAttributes();
                                         buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                        Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                         gp.DrawImage(omtemp, destinationRect, 0, 0, omtemp.Width, omtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                         buildingImageAttrs.Dispose();
-                                        x += textmine;
+                                        x += midwidth;
                                         gp.DrawImage(this.ortemp, new Rectangle(x, tn.Bounds.Top + 1, this.ortemp.Width, this.ortemp.Height));
                                     }
                                 }
                                 gp.DrawImage(this.ptemp, minleft, tn.Bounds.Top + mintop, this.ptemp.Width, this.ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                                    if (this.ftemp != null) gp.DrawImage(this.ftemp, folderleft, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                                     gp.DrawString(tn.Text, font, this.bh, fontRect, this._stringFormat);
                                 }
                                 else
@@ -791,32 +791,32 @@ namespace NewControls
                             {
                                 gp.DrawImage(this.dltemp, new Rectangle(x, tn.Bounds.Top + 1, dltemp.Width, dltemp.Height));
                                 x += this.dltemp.Width;
-                                int textmine = Math.Max(tn.Bounds.Right - x - this.drtemp.Width - minwidth, this.Width - x - this.drtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                int midwidth = Math.Max(tn.Bounds.Right - x - this.drtemp.Width - minwidth, this.Width - x - this.drtemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                 ImageAttributes buildingImageAttrs = new ImageAttributes();
                                 buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                 gp.DrawImage(dmtemp, destinationRect, 0, 0, dmtemp.Width, dmtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                 buildingImageAttrs.Dispose();
-                                x += textmine;
+                                x += midwidth;
                                 gp.DrawImage(this.drtemp, new Rectangle(x, tn.Bounds.Top + 1, this.drtemp.Width, this.drtemp.Height));
                             }
                             else
                             {
                                 gp.DrawImage(this.oltemp, new Rectangle(x, tn.Bounds.Top + 1, this.oltemp.Width, this.oltemp.Height));
                                 x += this.oltemp.Width;
-                                int textmine = Math.Max(tn.Bounds.Right - x - this.ortemp.Width - minwidth, this.Width - x - this.ortemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
+                                int midwidth = Math.Max(tn.Bounds.Right - x - this.ortemp.Width - minwidth, this.Width - x - this.ortemp.Width - minwidth) + defaultpadding;   //显示文字部分的长度
                                 ImageAttributes buildingImageAttrs = new ImageAttributes();
                                 buildingImageAttrs.SetWrapMode(WrapMode.TileFlipXY);
-                                Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, textmine, tn.Bounds.Height - 1);
+                                Rectangle destinationRect = new Rectangle(x, tn.Bounds.Top + 1, midwidth, tn.Bounds.Height - 1);
                                 gp.DrawImage(omtemp, destinationRect, 0, 0, omtemp.Width, omtemp.Height, GraphicsUnit.Pixel, buildingImageAttrs);
                                 buildingImageAttrs.Dispose();
-                                x += textmine;
+                                x += midwidth;
                                 gp.DrawImage(this.ortemp, new Rectangle(x, tn.Bounds.Top + 1, this.ortemp.Width, this.ortemp.Height));
                             }
                         }
                         if (tn.Level > 0)
                         {
-                            if (this.ftemp != null) gp.DrawImage(this.ftemp, imageindex, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
+                            if (this.ftemp != null) gp.DrawImage(this.ftemp, folderleft, tn.Bounds.Top + foldertop, this.ftemp.Width, this.ftemp.Height);
                             gp.DrawString(tn.Text, font, this.bh, fontRect, this._stringFormat);
                         }
                         else
