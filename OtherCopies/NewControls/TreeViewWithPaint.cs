@@ -531,13 +531,13 @@ namespace NewControls
                 // This centres the minus icon vertically in the row. For example, a 20 px row with
                 // a 9 px icon gives (20-9)/2 = 5. The plus icon reuses this offset and the minus
                 // width, so both icons are assumed to be the same size.
-                int _tValueminus = this.tMinusImage == null ? 0 : System.Math.Abs(tn.Bounds.Height - this.tMinusImage.Height) / 2;
-                int _tValueplus = this.tMinusImage == null ? 0 : System.Math.Abs(this.tMinusImage.Width);
-                int _tValuef = this.tFolderImage == null ? 0 : System.Math.Abs(tn.Bounds.Height - this.tFolderImage.Height) / 2;
+                int mintop = this.tMinusImage == null ? 0 : System.Math.Abs(tn.Bounds.Height - this.tMinusImage.Height) / 2;
+                int minwidth = this.tMinusImage == null ? 0 : System.Math.Abs(this.tMinusImage.Width);
+                int foldertop = this.tFolderImage == null ? 0 : System.Math.Abs(tn.Bounds.Height - this.tFolderImage.Height) / 2;
                 // The horizontal step from the expander to the text includes a 5 px gap after the
                 // folder icon.
-                int _tValuefplus = this.tFolderImage == null ? 0 : System.Math.Abs(this.tFolderImage.Width + 5);
-                int _tValues = System.Math.Abs(tn.Bounds.Height - this.Font.Height) / 2;
+                int folderwidth = this.tFolderImage == null ? 0 : System.Math.Abs(this.tFolderImage.Width + 5);
+                int texttop = System.Math.Abs(tn.Bounds.Height - this.Font.Height) / 2;
 
                 // Only the skin images that are set are copied (an unset one leaves its copy null
                 // and its size 0); the null checks below then skip the images that are missing.
@@ -579,9 +579,9 @@ namespace NewControls
 
                 // Root text is drawn 10 px left of the node bounds. Nested nodes keep the bounds'
                 // left edge, which leaves room for the folder icon drawn before them.
-                Rectangle rect = new Rectangle(tn.Bounds.Left - 10, tn.Bounds.Top + _tValues + 1,
+                Rectangle rect = new Rectangle(tn.Bounds.Left - 10, tn.Bounds.Top + texttop + 1,
                     tn.Bounds.Width + 5, tn.Bounds.Height);
-                Rectangle rectFolder = new Rectangle(tn.Bounds.Left, tn.Bounds.Top + _tValues + 1,
+                Rectangle rectFolder = new Rectangle(tn.Bounds.Left, tn.Bounds.Top + texttop + 1,
                   tn.Bounds.Width + 5, tn.Bounds.Height);
                 #region Folder Draw
                 int space = 14;
@@ -607,7 +607,7 @@ namespace NewControls
                                     // caps and expander width. The 14 px space is then added on
                                     // top, so the highlight reaches the visible width even for
                                     // short labels.
-                                    int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - srtemp.Width - _tValueplus, (this.Width - rectLeft - srtemp.Width - _tValueplus)) + space;
+                                    int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - srtemp.Width - minwidth, (this.Width - rectLeft - srtemp.Width - minwidth)) + space;
                                     ImageAttributes imgAttr = new ImageAttributes();
                                     // TileFlipXY makes the middle image repeat mirrored when it is
                                     // stretched. This avoids edge seams at tile boundaries.
@@ -619,11 +619,11 @@ namespace NewControls
                                     g.DrawImage(srtemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                         srtemp.Width, srtemp.Height));
                                 }
-                                g.DrawImage(mtemp, rectLeft_Folder, tn.Bounds.Top + _tValueminus,
+                                g.DrawImage(mtemp, rectLeft_Folder, tn.Bounds.Top + mintop,
                                     mtemp.Width, mtemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + minwidth, tn.Bounds.Top + foldertop,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, selectbh, rectFolder, _stringFormat);
                                 }
@@ -642,7 +642,7 @@ namespace NewControls
                                     g.DrawImage(sltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                         sltemp.Width, sltemp.Height));
                                     rectLeft += sltemp.Width;
-                                    int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - srtemp.Width - _tValueplus, (this.Width - rectLeft - srtemp.Width - _tValueplus)) + space;
+                                    int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - srtemp.Width - minwidth, (this.Width - rectLeft - srtemp.Width - minwidth)) + space;
                                     ImageAttributes imgAttr = new ImageAttributes();
                                     imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                     Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -652,11 +652,11 @@ namespace NewControls
                                     g.DrawImage(srtemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                         srtemp.Width, srtemp.Height));
                                 }
-                                g.DrawImage(ptemp, rectLeft_Folder, tn.Bounds.Top + _tValueminus,
+                                g.DrawImage(ptemp, rectLeft_Folder, tn.Bounds.Top + mintop,
                                     ptemp.Width, ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + minwidth, tn.Bounds.Top + foldertop,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, selectbh, rectFolder, _stringFormat);
                                 }
@@ -675,7 +675,7 @@ namespace NewControls
                             g.DrawImage(sltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                 sltemp.Width, sltemp.Height));
                             rectLeft += sltemp.Width;
-                            int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - srtemp.Width - _tValueplus, (this.Width - rectLeft - srtemp.Width - _tValueplus)) + space;
+                            int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - srtemp.Width - minwidth, (this.Width - rectLeft - srtemp.Width - minwidth)) + space;
                             ImageAttributes imgAttr = new ImageAttributes();
                             imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                             Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -687,7 +687,7 @@ namespace NewControls
                         }
                         if (tn.Level > 0)
                         {
-                            if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                            if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + minwidth, tn.Bounds.Top + foldertop,
                                 ftemp.Width, ftemp.Height);
                             g.DrawString(tn.Text, f, selectbh, rectFolder, _stringFormat);
                         }
@@ -715,7 +715,7 @@ namespace NewControls
                                         g.DrawImage(dltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                             dltemp.Width, dltemp.Height));
                                         rectLeft += dltemp.Width;
-                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - drtemp.Width - _tValueplus, (this.Width - rectLeft - drtemp.Width - _tValueplus)) + space;
+                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - drtemp.Width - minwidth, (this.Width - rectLeft - drtemp.Width - minwidth)) + space;
                                         ImageAttributes imgAttr = new ImageAttributes();
                                         imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                         Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -730,7 +730,7 @@ namespace NewControls
                                         g.DrawImage(oltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                             oltemp.Width, oltemp.Height));
                                         rectLeft += oltemp.Width;
-                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - ortemp.Width - _tValueplus, (this.Width - rectLeft - ortemp.Width - _tValueplus)) + space;
+                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - ortemp.Width - minwidth, (this.Width - rectLeft - ortemp.Width - minwidth)) + space;
                                         ImageAttributes imgAttr = new ImageAttributes();
                                         imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                         Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -742,11 +742,11 @@ namespace NewControls
                                     }
                                 }
 
-                                g.DrawImage(mtemp, rectLeft_Folder, tn.Bounds.Top + _tValueminus,
+                                g.DrawImage(mtemp, rectLeft_Folder, tn.Bounds.Top + mintop,
                                     this.mtemp.Width, this.mtemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + minwidth, tn.Bounds.Top + foldertop,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, bh, rectFolder, _stringFormat);
                                 }
@@ -767,7 +767,7 @@ namespace NewControls
                                         g.DrawImage(dltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                             dltemp.Width, dltemp.Height));
                                         rectLeft += dltemp.Width;
-                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - drtemp.Width - _tValueplus, (this.Width - rectLeft - drtemp.Width - _tValueplus)) + space;
+                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - drtemp.Width - minwidth, (this.Width - rectLeft - drtemp.Width - minwidth)) + space;
                                         ImageAttributes imgAttr = new ImageAttributes();
                                         imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                         Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -782,7 +782,7 @@ namespace NewControls
                                         g.DrawImage(oltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                             oltemp.Width, oltemp.Height));
                                         rectLeft += oltemp.Width;
-                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - ortemp.Width - _tValueplus, (this.Width - rectLeft - ortemp.Width - _tValueplus)) + space;
+                                        int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - ortemp.Width - minwidth, (this.Width - rectLeft - ortemp.Width - minwidth)) + space;
                                         ImageAttributes imgAttr = new ImageAttributes();
                                         imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                         Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -793,11 +793,11 @@ namespace NewControls
                                             ortemp.Width, ortemp.Height));
                                     }
                                 }
-                                g.DrawImage(ptemp, rectLeft_Folder, tn.Bounds.Top + _tValueminus,
+                                g.DrawImage(ptemp, rectLeft_Folder, tn.Bounds.Top + mintop,
                                     ptemp.Width, ptemp.Height);
                                 if (tn.Level > 0)
                                 {
-                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                                    if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + minwidth, tn.Bounds.Top + foldertop,
                                         ftemp.Width, ftemp.Height);
                                     g.DrawString(tn.Text, f, bh, rectFolder, _stringFormat);
                                 }
@@ -817,7 +817,7 @@ namespace NewControls
                                 g.DrawImage(dltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                     dltemp.Width, dltemp.Height));
                                 rectLeft += dltemp.Width;
-                                int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - drtemp.Width - _tValueplus, (this.Width - rectLeft - drtemp.Width - _tValueplus)) + space;
+                                int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - drtemp.Width - minwidth, (this.Width - rectLeft - drtemp.Width - minwidth)) + space;
                                 ImageAttributes imgAttr = new ImageAttributes();
                                 imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                 Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -832,7 +832,7 @@ namespace NewControls
                                 g.DrawImage(oltemp, new Rectangle(rectLeft, tn.Bounds.Top + 1,
                                     oltemp.Width, oltemp.Height));
                                 rectLeft += oltemp.Width;
-                                int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - ortemp.Width - _tValueplus, (this.Width - rectLeft - ortemp.Width - _tValueplus)) + space;
+                                int i_Width = System.Math.Max(tn.Bounds.Right - rectLeft - ortemp.Width - minwidth, (this.Width - rectLeft - ortemp.Width - minwidth)) + space;
                                 ImageAttributes imgAttr = new ImageAttributes();
                                 imgAttr.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
                                 Rectangle outtemp = new Rectangle(rectLeft, tn.Bounds.Top + 1, i_Width, tn.Bounds.Height - 1);
@@ -845,7 +845,7 @@ namespace NewControls
                         }
                         if (tn.Level > 0)
                         {
-                            if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + _tValueplus, tn.Bounds.Top + _tValuef,
+                            if (ftemp != null) g.DrawImage(ftemp, rectLeft_Folder + minwidth, tn.Bounds.Top + foldertop,
                                 ftemp.Width, ftemp.Height);
                             g.DrawString(tn.Text, f, bh, rectFolder, _stringFormat);
                         }
