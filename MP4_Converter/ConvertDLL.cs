@@ -57,8 +57,7 @@ namespace MP4_Converter
         public string GetTotalTime(string inputFile)
         {
             // A missing file gives an empty string and no process is started.
-            string _inputFile = inputFile;
-            if (!File.Exists(_inputFile))
+            if (!File.Exists(inputFile))
             {
                 return "";
             }
@@ -137,9 +136,8 @@ namespace MP4_Converter
 			Progress = 0;
             Duration = 0;
             isOver = false;
-            string _inputFile = inputFile;
             string _outputFile = outputFile;
-            if (!File.Exists(_inputFile))
+            if (!File.Exists(inputFile))
             {
                 Et.Result = "请检查输入文件路径！";
                 return;
@@ -335,8 +333,7 @@ namespace MP4_Converter
                 strScan = strScan.Remove(0, strScan.IndexOf("Duration"));
                 strScan = strScan.Remove(strScan.IndexOf(','));
                 strScan = strScan.Replace(" ", "");
-                string duration = strScan;
-                string[] dura = duration.Split(':');
+                string[] dura = strScan.Split(':');
                 string h = dura[1];
                 string m = dura[2];
                 string ss_ms = dura[3];
@@ -361,8 +358,7 @@ namespace MP4_Converter
             // seconds.
             strScan = strScan.Remove(strScan.IndexOf(','));
             strScan = strScan.Replace(" ", "");
-            string duration = strScan;
-            string[] dura = duration.Split(':');
+            string[] dura = strScan.Split(':');
             string h = dura[1];
             string m = dura[2];
             string ss_ms = dura[3];

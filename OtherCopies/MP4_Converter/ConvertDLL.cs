@@ -42,8 +42,7 @@ namespace MP4_Converter
         /// </summary>
         public string GetTotalTime(string inputFile)
         {
-            string tmpInputFile = inputFile;
-            if (!File.Exists(tmpInputFile))
+            if (!File.Exists(inputFile))
             {
                 return "";
             }
@@ -126,9 +125,8 @@ namespace MP4_Converter
             Duration = 0;
             isOver = false;
 
-            string tmpInputFile = inputFile;
             string tmpOutputFile = outputFile;
-            if (!File.Exists(tmpInputFile))
+            if (!File.Exists(inputFile))
             {
                 Et.Result = "请检查输入文件路径！";
                 return;
