@@ -93,7 +93,7 @@ namespace MP4_Converter
                         // If the process cannot be closed gracefully, it is killed and no duration
                         // is returned.
                         return "";
-                    };
+                    }
                 }
                 pt.Close();
                 pt.Dispose();
@@ -120,7 +120,7 @@ namespace MP4_Converter
         }
         /// <param name="inputFile">文件位置</param>
         /// <param name="nXResolution">X轴分辨率</param>
-        /// <param name="nYReslution">Y轴分辨率</param>
+        /// <param name="nYResolution">Y轴分辨率</param>
         public void Convert(string inputFile,
                              string outputFile,
                              int nXResolution,
@@ -350,7 +350,7 @@ namespace MP4_Converter
         /// <param name="strDuration"></param>
         private double ParseDuration(string strDuration)
         {
-            double Duration = 0;
+            double seconds = 0;
             string strScan = strDuration;
             // Worked example: "Duration: 00:07:31.52, start: ..." is cut at the first comma and
             // its spaces are removed, giving "Duration:00:07:31.52". Splitting on ':' puts hours,
@@ -363,11 +363,11 @@ namespace MP4_Converter
             string m = dura[2];
             string ss_ms = dura[3];
             //转换为秒为单位
-            Duration = System.Convert.ToDouble(h) * 60 * 60;
-            Duration += (System.Convert.ToDouble(m) * 60);
-            Duration += System.Convert.ToDouble(ss_ms);
+            seconds = System.Convert.ToDouble(h) * 60 * 60;
+            seconds += (System.Convert.ToDouble(m) * 60);
+            seconds += System.Convert.ToDouble(ss_ms);
 
-            return Duration;
+            return seconds;
         }
         /// <summary>
         /// 解析FFmpeg报告的视频转换进展情况
