@@ -41,11 +41,10 @@ namespace MP4_Converter
             this.Worker = worker;
             this.Et = e;
 
-            string strInputFile = inputFile;
             string strOutputFile = outputFile;
 
             //检查输入文件
-            if (!System.IO.File.Exists(strInputFile))
+            if (!System.IO.File.Exists(inputFile))
             {
                 this.Et.Result = "请检查输入文件路径！";
                 return;
@@ -219,11 +218,10 @@ namespace MP4_Converter
             this.Worker = worker;
             this.Et = e;
 
-            string strInputFile = inputFile;
             string strOutputFile = outputFile;
 
             //检查输入文件
-            if (!System.IO.File.Exists(strInputFile))
+            if (!System.IO.File.Exists(inputFile))
             {
                 this.Et.Result = "请检查输输入文件路径！";
                 return;
@@ -421,11 +419,11 @@ namespace MP4_Converter
             strtmpDuration = strtmpDuration.Replace(" ", "");
 
             string[] arrstrDuration = strtmpDuration.Split(':');
-            string strTime = arrstrDuration[1];
+            string strHour = arrstrDuration[1];
             string strMin = arrstrDuration[2];
             string strSec = arrstrDuration[3];
 
-            nDuration = System.Convert.ToDouble(strTime) * 60 * 60;
+            nDuration = System.Convert.ToDouble(strHour) * 60 * 60;
             nDuration += System.Convert.ToDouble(strMin) * 60;
             nDuration += System.Convert.ToDouble(strSec);
             return nDuration;
