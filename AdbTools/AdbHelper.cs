@@ -58,7 +58,7 @@ namespace AdbTools
         /// <summary>
         /// 检查路径能否直接交给 adb：含中文（非ASCII）字符时返回 false，调用者会先复制成 GUID 文件名再安装
         /// </summary>
-        public static bool CheackStrContainChinese(string path)
+        public static bool IsAsciiPath(string path)
         {
             foreach (char c in path)
             {

@@ -405,7 +405,7 @@ namespace AdbTools
                 p.StartInfo.Arguments += "-r";
             // One branch copies the APK to a GUID-named file and installs the copy; the other
             // installs the path as given.
-            if (!AdbHelper.CheackStrContainChinese(filepath))
+            if (!AdbHelper.IsAsciiPath(filepath))
             {
                 System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\RentetixLittleHelper");
                 sp = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\RentetixLittleHelper\\" + Guid.NewGuid().ToString() + ".apk";
@@ -549,7 +549,7 @@ namespace AdbTools
 
             if (ifcover)
                 p.StartInfo.Arguments += "-r";
-            if (!AdbHelper.CheackStrContainChinese(filepath))
+            if (!AdbHelper.IsAsciiPath(filepath))
             {
                 // Copies go to a different CommonApplicationData subfolder than the other overload.
                 System.IO.Directory.CreateDirectory(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + "\\BraneTor");

@@ -839,7 +839,7 @@ namespace TaskManager
                     string localPath = installoi.localPath;
                     if (SettingTools.Configration.Rinstall)
                     {
-                        if (!AdbHelper.CheackStrContainChinese(localPath))
+                        if (!AdbHelper.IsAsciiPath(localPath))
                         {
                             newfilepath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\RentetixLittleHelper\" + Guid.NewGuid().ToString() + ".apk";
                             if (!System.IO.Directory.Exists(Path.GetDirectoryName(newfilepath)))
@@ -856,7 +856,7 @@ namespace TaskManager
                             info3.Arguments = info3.Arguments + "install -r \"" + localPath + "\"";
                         }
                     }
-                    else if (!AdbHelper.CheackStrContainChinese(localPath))
+                    else if (!AdbHelper.IsAsciiPath(localPath))
                     {
                         newfilepath = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData) + @"\BraneTor\" + Guid.NewGuid().ToString() + ".apk";
                         if (!System.IO.Directory.Exists(Path.GetDirectoryName(newfilepath)))

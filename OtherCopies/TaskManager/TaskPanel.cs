@@ -680,7 +680,7 @@ namespace TaskManager
             {
                 ip.StartInfo.Arguments += "install " + localPath;
             }
-            else if (!AdbHelper.CheackStrContainChinese(localPath))
+            else if (!AdbHelper.IsAsciiPath(localPath))
             {
                 // Copies the package to a uniquely named .apk in the startup folder and installs
                 // that copy. The copy is deleted after adb finishes.
