@@ -129,15 +129,15 @@ namespace AdbTools
                 if (len < 0)
                     throw new InvalidDataException("Invalid message length: " + len);
                 data = new byte[Math.Min(len, 8192)];
-                int recevied = 0;
-                while (recevied < len)
+                int received = 0;
+                while (received < len)
                 {
-                    int i = tcpclnt.Client.Receive(data, 0, Math.Min(data.Length, len - recevied), SocketFlags.None);
+                    int i = tcpclnt.Client.Receive(data, 0, Math.Min(data.Length, len - received), SocketFlags.None);
                     if (i == 0)
                         throw new IOException("Connection closed before the whole message was received.");
                     for (int j = 0; j < i; ++j)
                         bs.Add(data[j]);
-                    recevied += i;
+                    received += i;
                 }
                 tcpclnt.Close();
 
@@ -308,14 +308,14 @@ namespace AdbTools
                 using (FileStream fs = new FileStream(savePath, FileMode.Create))
                 {
                     byte[] buf = new byte[16384];
-                    long recevied = 0;
-                    while (recevied < len)
+                    long received = 0;
+                    while (received < len)
                     {
-                        int i = tcpclnt.Client.Receive(buf, 0, (int)Math.Min(buf.Length, len - recevied), SocketFlags.None);
+                        int i = tcpclnt.Client.Receive(buf, 0, (int)Math.Min(buf.Length, len - received), SocketFlags.None);
                         if (i == 0)
                             throw new IOException("Connection closed before the whole icon was received.");
                         fs.Write(buf, 0, i);
-                        recevied += i;
+                        received += i;
                     }
                 }
                 return savePath;

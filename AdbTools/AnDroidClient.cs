@@ -749,15 +749,15 @@ namespace AdbTools
                 // The buffer is capped at 8192 bytes and larger bodies arrive in chunks. A length
                 // of 0 skips the loop and yields an empty string.
                 data = new byte[Math.Min(len, 8192)];
-                int recevied = 0;
-                while (recevied < len)
+                int received = 0;
+                while (received < len)
                 {
-                    int i = tcpclnt.Client.Receive(data, 0, Math.Min(data.Length, len - recevied), SocketFlags.None);
+                    int i = tcpclnt.Client.Receive(data, 0, Math.Min(data.Length, len - received), SocketFlags.None);
                     if (i == 0)
                         throw new IOException("Connection closed before the whole message was received.");
                     for (int j = 0; j < i; ++j)
                         bs.Add(data[j]);
-                    recevied += i;
+                    received += i;
                 }
                 tcpclnt.Close();
 
