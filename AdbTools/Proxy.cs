@@ -51,13 +51,13 @@ namespace AdbTools
         /// <summary>
         /// Same as above, but sends through the given proxy.
         /// </summary>
-        public static string WebRequest(string requestUrl, WebProxy ProxyTool)
+        public static string WebRequest(string requestUrl, WebProxy proxy)
         {
             try
             {
                 HttpWebRequest webRequest = (HttpWebRequest)HttpWebRequest.Create(requestUrl);
 
-                webRequest.Proxy = ProxyTool;
+                webRequest.Proxy = proxy;
 
                 webRequest.UserAgent = "Mozilla/4.0 (compatible; MSIE 6.0; Windows NT 5.1)";
 
