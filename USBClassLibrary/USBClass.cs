@@ -66,7 +66,7 @@ namespace USBClassLibrary
 
             const int DBT_DEVICEARRIVAL = 0x8000;
             const int DBT_DEVICEREMOVECOMPLETE = 0x8004;
-            int lParam;
+            int unitMask;
 
             if (m.Msg == WM_DEVICECHANGE)
             {
@@ -74,14 +74,14 @@ namespace USBClassLibrary
                 {
                     case DBT_DEVICEARRIVAL:
                         DEV_BROADCAST_VOLUME v = (DEV_BROADCAST_VOLUME)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_VOLUME));
-                        lParam = v.dbcv_unitmask;
-                        // The unit mask is formatted as bare hex so IO can match it as text, e.g.
-                        // 0x10 becomes "10", which is E:\.
-                        string ff = lParam.ToString("x");
+                        unitMask = v.dbcv_unitmask;
+                        // The unit mask is formatted as bare hex so DriveLetterFromUnitMask can match it as
+                        // text, e.g. 0x10 becomes "10", which is E:\.
+                        string unitMaskHex = unitMask.ToString("x");
 
                         // A mask with no bit or more than one bit set yields an empty string, so
                         // no mapping is recorded but the events below still fire.
-                        string driveLetter = IO(ff);
+                        string driveLetter = DriveLetterFromUnitMask(unitMaskHex);
 
                         if (!string.IsNullOrEmpty(driveLetter))
                         {
@@ -107,10 +107,10 @@ namespace USBClassLibrary
 
                     case DBT_DEVICEREMOVECOMPLETE:
                         DEV_BROADCAST_VOLUME v2 = (DEV_BROADCAST_VOLUME)Marshal.PtrToStructure(m.LParam, typeof(DEV_BROADCAST_VOLUME));
-                        lParam = v2.dbcv_unitmask;
-                        string ff2 = lParam.ToString("x");
+                        unitMask = v2.dbcv_unitmask;
+                        string unitMaskHex2 = unitMask.ToString("x");
 
-                        string driveLetter2 = IO(ff2);
+                        string driveLetter2 = DriveLetterFromUnitMask(unitMaskHex2);
 
                         if (!string.IsNullOrEmpty(driveLetter2))
                         {
@@ -273,9 +273,9 @@ namespace USBClassLibrary
         /// <summary>
         /// Match a DriveLetter
         /// </summary>
-        /// <param name="ff"></param>
+        /// <param name="unitMask"></param>
         /// <returns></returns>
-        public string IO(string ff)
+        public string DriveLetterFromUnitMask(string unitMask)
         {
             /*
              * http://msdn.microsoft.com/library/default.asp?url=/library/en-us/wmisdk/wmi/win32_logicaldisk.asp
@@ -296,7 +296,7 @@ namespace USBClassLibrary
             // Each case is one bit of the unit mask, bit n naming the letter n places after A: "1"
             // is A:\, "20" is F:\, "2000000" is Z:\. Zero, several bits or anything else returns
             // "".
-            switch (ff)
+            switch (unitMask)
             {
                 case "1":
                     a = @"A:\";

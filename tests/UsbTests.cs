@@ -75,9 +75,9 @@ public class UsbTests
     public void UnitMaskGivesDrive()
     {
         var usb = new USBClass();
-        Assert.Equal(@"E:\", usb.IO("10"));
-        Assert.Equal(@"Z:\", usb.IO("2000000"));
-        Assert.Equal("", usb.IO("30"));
+        Assert.Equal(@"E:\", usb.DriveLetterFromUnitMask("10"));
+        Assert.Equal(@"Z:\", usb.DriveLetterFromUnitMask("2000000"));
+        Assert.Equal("", usb.DriveLetterFromUnitMask("30"));
     }
 
     [Fact]
