@@ -163,15 +163,15 @@ namespace USBClassLibrary
                 // the VID/PID part after "USB\".
                 if (id.StartsWith(@"USB\VID"))
                 {
-                    string tmp = id.Substring(4, 17);
+                    string vidPid = id.Substring(4, 17);
                     bool isHid = false;
 
                     // If the device is also listed in the HidInstanceID array, it is a Human Interface device and must be skipped
-                    foreach (string q in hidInstanceID)
+                    foreach (string hidID in hidInstanceID)
                     {
                         // Matching is by VID/PID text, so any USB entry whose VID/PID appears
                         // inside a HID instance ID is skipped as well.
-                        if (q.Contains(tmp))
+                        if (hidID.Contains(vidPid))
                         {
                             isHid = true;
                             break;
@@ -253,12 +253,12 @@ namespace USBClassLibrary
             {
                 if (keyName.ToUpper().Contains(keyID.ToUpper()))
                 {
-                    RegistryKey key1 = USBDevicesKey.OpenSubKey(keyName);
-                    string[] keys = key1.GetSubKeyNames();
-                    foreach (string keyName2 in keys)
+                    RegistryKey deviceKey = USBDevicesKey.OpenSubKey(keyName);
+                    string[] instanceNames = deviceKey.GetSubKeyNames();
+                    foreach (string instanceName in instanceNames)
                     {
-                        RegistryKey key2 = key1.OpenSubKey(keyName2);
-                        string driverDesc = (string)key2.GetValue("Driver");
+                        RegistryKey instanceKey = deviceKey.OpenSubKey(instanceName);
+                        string driverDesc = (string)instanceKey.GetValue("Driver");
                         if (string.IsNullOrEmpty(driverDesc))
                         {
                             return false;
