@@ -14,7 +14,7 @@ namespace YouxiWindowsFormsControl
         private static int wordCount = 13;
 
         //行高度固定加12
-        private static int lineHeigth = 12;
+        private static int lineHeight = 12;
 
         /// <summary>
         /// Each row has its own tooltip.
@@ -32,10 +32,10 @@ namespace YouxiWindowsFormsControl
         public void linkXiangqing_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
         {
             // The link text holds the state: "详情" means collapsed and "收起" means expanded, so the
-            // text passed to SetLinkLabe must match these exactly.
+            // text passed to SetLinkLabel must match these exactly.
             if (linkXiangqing.Text == "详情")
             {
-                SetLinkLabe("收起");
+                SetLinkLabel("收起");
                 int top = 0; //底行剩余字数目
                 int hang = 0; //行数
                 // The "\r\n" added by SetTextBox is not counted. For example, a 30-character
@@ -46,11 +46,11 @@ namespace YouxiWindowsFormsControl
                 {
                     hang++;
                 }
-                this.Height = 35 + lineHeigth * hang;
+                this.Height = 35 + lineHeight * hang;
             }
             else
             {
-                SetLinkLabe("详情");
+                SetLinkLabel("详情");
                 // At 30 pixels the description, which starts at y = 31, is hidden.
                 this.Height = 30;
             }
@@ -83,7 +83,7 @@ namespace YouxiWindowsFormsControl
         /// 设置详情链接
         /// </summary>
         /// <param name="message"></param>
-        public void SetLinkLabe(string message)
+        public void SetLinkLabel(string message)
         {
             linkXiangqing.Text = message;
         }

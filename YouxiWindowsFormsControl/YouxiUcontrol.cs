@@ -99,7 +99,7 @@ namespace YouxiWindowsFormsControl
                 // when the visible one is cut short.
                 ucquanxian.SetHdqianxianName(xinxibiao.Rows[i][1].ToString());
                 ucquanxian.SetTextBox(xinxibiao.Rows[i][2].ToString());
-                ucquanxian.SetLinkLabe("详情");
+                ucquanxian.SetLinkLabel("详情");
                 // Only the exact text "1" in column 0 shows the warning icon. Any other value,
                 // including empty, does not.
                 if (xinxibiao.Rows[i][0].ToString() == "1")

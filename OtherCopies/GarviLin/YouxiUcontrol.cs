@@ -166,7 +166,7 @@ namespace GarviLin
                 ucquanxian1.Setlabel(xinxibiao.Rows[i][1].ToString());
                 ucquanxian1.SetHdqianxianName(xinxibiao.Rows[i][1].ToString());
                 ucquanxian1.SetTextBox(xinxibiao.Rows[i][2].ToString());
-                ucquanxian1.SetLinkLabe("详情");
+                ucquanxian1.SetLinkLabel("详情");
                 if (xinxibiao.Rows[i][0].ToString() == "1")
                 {
                     ucquanxian1.SetWrnStatus(true, bmpwarning);
