@@ -78,7 +78,6 @@ namespace YouxiWindowsFormsControl
             for (i = 0; i < xinxibiao.Rows.Count; i++)
             {
                 ucquanxian = new Ucquanxian();
-                System.ComponentModel.ComponentResourceManager resources = new System.ComponentModel.ComponentResourceManager(typeof(YouxiUcontrol));
                 ucquanxian.BackgroundImage = StaticImageTools.BackgroundImage;
                 // Rows start below the 100-pixel header, 30 pixels apart. For example, the third
                 // row (i = 2) is placed at y = 161.
