@@ -119,7 +119,7 @@ namespace AdbTools
             get { return ifAlarm; }
             set { ifAlarm = value; }
         }
-        public SoundItem(String _title, String _path, String _duration, String _singer, String _size, String _type, String _alBum)
+        public SoundItem(String _title, String _path, String _duration, String _singer, String _size, String _type, String _album)
             : base(_title, _path)
         {
             soundname = _title;
@@ -128,7 +128,7 @@ namespace AdbTools
             singer = _singer;
             muSize = _size;
             type = _type;
-            album = _alBum;
+            album = _album;
             // Without ':', the duration is read as milliseconds. int.Parse throws on empty or
             // non-numeric text, and a null duration throws on Contains.
             if (!duration.Contains(":"))
