@@ -90,27 +90,27 @@ namespace TaskManager
             isOver = false;
             Duration = 0.0;
             string inputFile = info.localPath;
-            string str2 = this.m_SavePath + @"\";
-            str2 = str2 + Path.GetFileName(info.clientPath);
+            string outputFile = this.m_SavePath + @"\";
+            outputFile = outputFile + Path.GetFileName(info.clientPath);
             if (!File.Exists(inputFile))
             {
                 et = ErrorType.请检查输入文件路径;
             }
-            else if (string.IsNullOrEmpty(str2.Trim()))
+            else if (string.IsNullOrEmpty(outputFile.Trim()))
             {
                 et = ErrorType.请检查输出文件路径;
             }
             else
             {
-                string directoryName = Path.GetDirectoryName(str2);
+                string directoryName = Path.GetDirectoryName(outputFile);
                 if (!System.IO.Directory.Exists(directoryName))
                 {
                     et = ErrorType.请检查输出文件路径;
                 }
                 else
                 {
-                    directoryName = Path.GetFileName(str2);
-                    if (string.IsNullOrEmpty(directoryName.Trim()))
+                    string fileName = Path.GetFileName(outputFile);
+                    if (string.IsNullOrEmpty(fileName.Trim()))
                     {
                         et = ErrorType.请检查输入文件名;
                     }
@@ -118,7 +118,6 @@ namespace TaskManager
                     {
                         try
                         {
-                            string str4 = "";
                             cp = new Process();
                             cp.StartInfo.CreateNoWindow = true;
                             cp.StartInfo.FileName = Application.StartupPath + @"\ffmpeg.exe";
@@ -127,9 +126,8 @@ namespace TaskManager
                             cp.StartInfo.UseShellExecute = false;
                             cp.StartInfo.RedirectStandardError = true;
                             cp.ErrorDataReceived += new DataReceivedEventHandler(this.ReadFFmpegOutput);
-                            str4 = (nXResolution.ToString() + "x" + nYResolution.ToString());
-                            str4 = " -i \"" + inputFile + "\" -vcodec mpeg4  -s " + str4 + " -y  \"" + str2 + "\"";
-                            cp.StartInfo.Arguments = str4;
+                            string size = nXResolution.ToString() + "x" + nYResolution.ToString();
+                            cp.StartInfo.Arguments = " -i \"" + inputFile + "\" -vcodec mpeg4  -s " + size + " -y  \"" + outputFile + "\"";
                             if (!cp.Start())
                             {
                                 cp.Close();
@@ -184,7 +182,7 @@ namespace TaskManager
                 info.isFailed = false;
                 info.et = ErrorType.Noting;
                 info.pWord.NowIndex = 0;
-                info.localPath = str2;
+                info.localPath = outputFile;
                 info.isFinished = false;
                 converterlvi.Tag = info;
                 this.listViewEx.Refresh();
@@ -251,7 +249,6 @@ namespace TaskManager
 
         private double ParseCurrentTime(string strCurrentTime)
         {
-            double num = 0.0;
             string str = strCurrentTime;
             str = str.Substring(str.IndexOf("time=") + 5);
             str = str.Remove(str.IndexOf("bitrate"));
@@ -261,16 +258,15 @@ namespace TaskManager
 
         private double ParseDuration(string strDuration)
         {
-            double num = 0.0;
             string str = strDuration;
             str = str.Remove(str.IndexOf(','));
             str = str.Replace(" ", "");
             string[] strArray = str.Split(new char[] { ':' });
-            string s = strArray[1];
-            string str3 = strArray[2];
-            string str4 = strArray[3];
-            num = (Convert.ToDouble(s) * 60.0) * 60.0;
-            return (num + (Convert.ToDouble(str3) * 60.0) + Convert.ToDouble(str4));
+            string hours = strArray[1];
+            string minutes = strArray[2];
+            string seconds = strArray[3];
+            double duration = (Convert.ToDouble(hours) * 60.0) * 60.0;
+            return (duration + (Convert.ToDouble(minutes) * 60.0) + Convert.ToDouble(seconds));
         }
 
         public ProcWithWord FileDownload(OperateInfo oi)
@@ -339,12 +335,12 @@ namespace TaskManager
                 str = str.Remove(str.IndexOf(','));
                 str = str.Replace(" ", "");
                 string[] strArray = str.Split(new char[] { ':' });
-                string str2 = strArray[1];
-                string str3 = strArray[2];
-                string str4 = strArray[3];
-                this.TotalTime = str2 + ":";
-                this.TotalTime = this.TotalTime + str3 + ":";
-                this.TotalTime = this.TotalTime + Convert.ToDouble(str4).ToString("00");
+                string hours = strArray[1];
+                string minutes = strArray[2];
+                string seconds = strArray[3];
+                this.TotalTime = hours + ":";
+                this.TotalTime = this.TotalTime + minutes + ":";
+                this.TotalTime = this.TotalTime + Convert.ToDouble(seconds).ToString("00");
                 return this.TotalTime;
             }
             return "";
@@ -707,12 +703,11 @@ namespace TaskManager
                 }
                 else if (this.strOutPut.Contains("frame=") && this.strOutPut.Contains("time="))
                 {
-                    double num = 0.0;
                     CurrentTime = this.ParseCurrentTime(this.strOutPut);
-                    num = Convert.ToDouble((CurrentTime / Duration).ToString("0.00"));
-                    if (((num <= 1.0) && (num > 0.0)) && (num > Progress))
+                    double newProgress = Convert.ToDouble((CurrentTime / Duration).ToString("0.00"));
+                    if (((newProgress <= 1.0) && (newProgress > 0.0)) && (newProgress > Progress))
                     {
-                        Progress = num;
+                        Progress = newProgress;
                         if (this.converterpw != null)
                         {
                             this.converterpw.NowIndex = ((int) (Progress * 100.0)) - 1;
@@ -1874,21 +1869,18 @@ namespace TaskManager
 
         public string GetFileSize(string inputFile)
         {
-            string fileName = inputFile;
-            FileInfo info = new FileInfo(fileName);
-            return ((((double) info.Length) / 1048576.0)).ToString("0.00") + "M";
+            FileInfo info = new FileInfo(inputFile);
+            return (info.Length / 1048576.0).ToString("0.00") + "M";
         }
 
         public string GetTotalTime(string inputFile)
         {
-            string fileName = inputFile;
-            if (!File.Exists(fileName))
+            if (!File.Exists(inputFile))
             {
                 return "";
             }
             try
             {
-                string strInput = "";
                 pt = new Process();
                 pt.StartInfo.CreateNoWindow = true;
                 pt.StartInfo.FileName = Application.StartupPath + @"\ffmpeg.exe";
@@ -1896,8 +1888,7 @@ namespace TaskManager
                 pt.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 pt.StartInfo.UseShellExecute = false;
                 pt.StartInfo.RedirectStandardError = true;
-                strInput = " -i \"" + inputFile;
-                pt.StartInfo.Arguments = strInput;
+                pt.StartInfo.Arguments = " -i \"" + inputFile;
                 if (!pt.Start())
                 {
                     pt.Close();
