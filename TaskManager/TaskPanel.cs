@@ -274,17 +274,17 @@ namespace TaskManager
             System.Windows.Forms.ListViewItem item = null;
             System.Windows.Forms.ListViewItem[] items = null;
             ProcWithWord pw = null;
-            foreach (System.Windows.Forms.ListViewItem item10 in this.listViewEx.Items)
+            foreach (System.Windows.Forms.ListViewItem queued in this.listViewEx.Items)
             {
-                OperateInfo tag = (OperateInfo) item10.Tag;
-                string str = tag.localPath.Remove(tag.localPath.LastIndexOf("."));
-                string str2 = oi.localPath.Remove(oi.localPath.LastIndexOf("."));
+                OperateInfo tag = (OperateInfo) queued.Tag;
+                string queuedPath = tag.localPath.Remove(tag.localPath.LastIndexOf("."));
+                string newPath = oi.localPath.Remove(oi.localPath.LastIndexOf("."));
                 if (oi.Class == FileType.Ebook)
                 {
                     string directoryName = Path.GetDirectoryName(oi.localPath);
-                    str2 = Path.Combine(directoryName, oi.name);
+                    newPath = Path.Combine(directoryName, oi.name);
                 }
-                if (str.Contains(str2))
+                if (queuedPath.Contains(newPath))
                 {
                     return null;
                 }
@@ -348,9 +348,9 @@ namespace TaskManager
 
         public ProcWithWord FileInstall(string localPath)
         {
-            foreach (System.Windows.Forms.ListViewItem item14 in this.listViewEx.Items)
+            foreach (System.Windows.Forms.ListViewItem queued in this.listViewEx.Items)
             {
-                OperateInfo tag = (OperateInfo) item14.Tag;
+                OperateInfo tag = (OperateInfo) queued.Tag;
                 if (tag.localPath.Contains(localPath))
                 {
                     return null;
@@ -842,13 +842,11 @@ namespace TaskManager
                                 System.IO.Directory.CreateDirectory(Path.GetDirectoryName(newfilepath));
                             }
                             File.Copy(localPath, newfilepath, true);
-                            ProcessStartInfo info2 = ip.StartInfo;
-                            info2.Arguments = info2.Arguments + "install -r \"" + newfilepath + "\"";
+                            ip.StartInfo.Arguments += "install -r \"" + newfilepath + "\"";
                         }
                         else
                         {
-                            ProcessStartInfo info3 = ip.StartInfo;
-                            info3.Arguments = info3.Arguments + "install -r \"" + localPath + "\"";
+                            ip.StartInfo.Arguments += "install -r \"" + localPath + "\"";
                         }
                     }
                     else if (!AdbHelper.IsAsciiPath(localPath))
@@ -859,13 +857,11 @@ namespace TaskManager
                             System.IO.Directory.CreateDirectory(Path.GetDirectoryName(newfilepath));
                         }
                         File.Copy(localPath, newfilepath, true);
-                        ProcessStartInfo info4 = ip.StartInfo;
-                        info4.Arguments = info4.Arguments + "install \"" + newfilepath + "\"";
+                        ip.StartInfo.Arguments += "install \"" + newfilepath + "\"";
                     }
                     else
                     {
-                        ProcessStartInfo info5 = ip.StartInfo;
-                        info5.Arguments = info5.Arguments + "install \"" + localPath + "\"";
+                        ip.StartInfo.Arguments += "install \"" + localPath + "\"";
                     }
                     ip.StartInfo.UseShellExecute = false;
                     ip.StartInfo.RedirectStandardInput = true;
