@@ -981,28 +981,28 @@ namespace TaskManager
             ErrorType type = ErrorType.Noting;
             try
             {
-                int num2 = 0;
+                int tries = 0;
                 Byte[] buffer;
-                int num5;
+                int readSize;
                 while (true)
                 {
                     client = new TcpClient(AdbHelper.hostName, AdbHelper.PORT);
                     client.Client.Send(Encoding.UTF8.GetBytes("GetFile:" + clientPath + "\n"));
                     buffer = new byte[8];
-                    num5 = client.Client.Receive(buffer, 8, SocketFlags.Partial);
-                    if (num5 != 0)
+                    readSize = client.Client.Receive(buffer, 8, SocketFlags.Partial);
+                    if (readSize != 0)
                     {
                         break;
                     }
-                    if (num2++ >= 10)
+                    if (tries++ >= 10)
                     {
                         break;
                     }
                     client.Close();
                 }
                 Array.Reverse(buffer);
-                long num3 = BitConverter.ToInt64(buffer, 0);
-                if (num3 == 0L)
+                long fileSize = BitConverter.ToInt64(buffer, 0);
+                if (fileSize == 0L)
                 {
                     client.Close();
                     type = ErrorType.文件为空;
@@ -1017,17 +1017,17 @@ namespace TaskManager
                     buffer = new byte[0x2800];
                     string path = localPath + ".tmp";
                     stream = new FileStream(path, FileMode.Create);
-                    long num4 = 0L;
-                    while (num4 < num3)
+                    long received = 0L;
+                    while (received < fileSize)
                     {
-                        num5 = client.Client.Receive(buffer);
-                        if (num5 == 0)
+                        readSize = client.Client.Receive(buffer);
+                        if (readSize == 0)
                         {
                             throw new EndOfStreamException();
                         }
-                        stream.Write(buffer, 0, num5);
-                        num4 += num5;
-                        pw.NowIndex = (int) ((num4 * 0x5fL) / num3);
+                        stream.Write(buffer, 0, readSize);
+                        received += readSize;
+                        pw.NowIndex = (int) ((received * 0x5fL) / fileSize);
                         if (oi.isPullCancel)
                         {
                             break;
@@ -1306,7 +1306,7 @@ namespace TaskManager
             ProcWithWord pw = oi.pWord;
             System.Windows.Forms.ListViewItem lvi = oi.lvi;
             string fileName = Path.GetFileName(oi.clientPath);
-            string output = oi.clientPath.Remove((oi.clientPath.Length - fileName.Length) - 1);
+            string folder = oi.clientPath.Remove((oi.clientPath.Length - fileName.Length) - 1);
             TcpClient client = null;
             FileStream stream = null;
             ErrorType type = ErrorType.Noting;
@@ -1314,57 +1314,57 @@ namespace TaskManager
             {
                 if ((oi.ft == FileType.WifiSoftware) && (AdbHelper.selectedadc.ClientNetType == NetType.ADBSocket))
                 {
-                    string buffer = "CreatDir:" + AdbHelper.SdCard.Path + "/download";
-                    AdbHelper.Connect(AdbHelper.hostName, ref buffer, 0x7d0);
+                    string command = "CreatDir:" + AdbHelper.SdCard.Path + "/download";
+                    AdbHelper.Connect(AdbHelper.hostName, ref command, 0x7d0);
                 }
                 stream = new FileStream(oi.localPath, FileMode.Open, FileAccess.Read);
                 long length = stream.Length;
-                int num2 = 0;
-                Byte[] buffer2;
-                int num5;
+                int tries = 0;
+                Byte[] buffer;
+                int readSize;
                 while (true)
                 {
                     client = new TcpClient(AdbHelper.hostName, AdbHelper.PORT);
-                    client.Client.Send(Encoding.UTF8.GetBytes(string.Concat(new object[] { "WriteFile:", output, "/", fileName, ":", stream.Length, "\n" })));
-                    buffer2 = new byte[1];
-                    num5 = client.Client.Receive(buffer2);
-                    if (num5 != 0)
+                    client.Client.Send(Encoding.UTF8.GetBytes(string.Concat(new object[] { "WriteFile:", folder, "/", fileName, ":", stream.Length, "\n" })));
+                    buffer = new byte[1];
+                    readSize = client.Client.Receive(buffer);
+                    if (readSize != 0)
                     {
                         break;
                     }
-                    if (num2++ >= 10)
+                    if (tries++ >= 10)
                     {
                         break;
                     }
                     client.Close();
                 }
-                switch (buffer2[0])
+                switch (buffer[0])
                 {
                     case 0:
                         type = ErrorType.Noting;
                         if (length != 0L)
                         {
-                            long num3 = 0L;
-                            while (num3 < length)
+                            long sent = 0L;
+                            while (sent < length)
                             {
-                                buffer2 = new byte[0x4000];
-                                num5 = stream.Read(buffer2, 0, buffer2.Length);
-                                client.Client.Send(buffer2, num5, SocketFlags.Partial);
-                                num3 += num5;
-                                if ((((int) ((num3 * 100L) / length))) == 100)
+                                buffer = new byte[0x4000];
+                                readSize = stream.Read(buffer, 0, buffer.Length);
+                                client.Client.Send(buffer, readSize, SocketFlags.Partial);
+                                sent += readSize;
+                                if ((((int) ((sent * 100L) / length))) == 100)
                                 {
-                                    buffer2 = new byte[4];
+                                    buffer = new byte[4];
                                     client.ReceiveTimeout = 0xbb8;
-                                    client.Client.Receive(buffer2, 4, SocketFlags.Partial);
-                                    Array.Reverse(buffer2);
-                                    int num4 = BitConverter.ToInt32(buffer2, 0);
-                                    buffer2 = ReceiveReply(client.Client, num4);
-                                    oi.clientPath = Encoding.UTF8.GetString(buffer2);
+                                    client.Client.Receive(buffer, 4, SocketFlags.Partial);
+                                    Array.Reverse(buffer);
+                                    int replyLength = BitConverter.ToInt32(buffer, 0);
+                                    buffer = ReceiveReply(client.Client, replyLength);
+                                    oi.clientPath = Encoding.UTF8.GetString(buffer);
                                     stream.Close();
                                 }
                                 else
                                 {
-                                    pw.NowIndex = (int) ((num3 * 100L) / length);
+                                    pw.NowIndex = (int) ((sent * 100L) / length);
                                 }
                                 if (oi.isPushCancel)
                                 {
@@ -1470,7 +1470,7 @@ namespace TaskManager
             ProcWithWord pw = oi.pWord;
             System.Windows.Forms.ListViewItem lvi = oi.lvi;
             string fileName = Path.GetFileName(oi.clientPath);
-            string output = oi.clientPath.Remove((oi.clientPath.Length - fileName.Length) - 1);
+            string folder = oi.clientPath.Remove((oi.clientPath.Length - fileName.Length) - 1);
             TcpClient client = null;
             FileStream stream = null;
             ErrorType type = ErrorType.Noting;
@@ -1478,20 +1478,20 @@ namespace TaskManager
             {
                 stream = new FileStream(oi.localPath, FileMode.Open, FileAccess.Read);
                 long length = stream.Length;
-                int num2 = 0;
+                int tries = 0;
                 Byte[] buffer;
-                int num4;
+                int readSize;
                 while (true)
                 {
                     client = new TcpClient(AdbHelper.hostName, AdbHelper.PORT);
-                    client.Client.Send(Encoding.UTF8.GetBytes(string.Concat(new object[] { "WriteEbook:", output, "/", fileName, ":", stream.Length, "\n" })));
+                    client.Client.Send(Encoding.UTF8.GetBytes(string.Concat(new object[] { "WriteEbook:", folder, "/", fileName, ":", stream.Length, "\n" })));
                     buffer = new byte[1];
-                    num4 = client.Client.Receive(buffer);
-                    if (num4 != 0)
+                    readSize = client.Client.Receive(buffer);
+                    if (readSize != 0)
                     {
                         break;
                     }
-                    if (num2++ >= 10)
+                    if (tries++ >= 10)
                     {
                         break;
                     }
@@ -1503,30 +1503,30 @@ namespace TaskManager
                         type = ErrorType.Noting;
                         if (length != 0L)
                         {
-                            long num3 = 0L;
-                            while (num3 < length)
+                            long sent = 0L;
+                            while (sent < length)
                             {
                                 buffer = new byte[0x4000];
-                                num4 = stream.Read(buffer, 0, buffer.Length);
-                                client.Client.Send(buffer, num4, SocketFlags.Partial);
-                                num3 += num4;
-                                if ((((int) ((num3 * 100L) / length))) == 100)
+                                readSize = stream.Read(buffer, 0, buffer.Length);
+                                client.Client.Send(buffer, readSize, SocketFlags.Partial);
+                                sent += readSize;
+                                if ((((int) ((sent * 100L) / length))) == 100)
                                 {
                                     byte[] reply = new byte[4];
                                     client.ReceiveTimeout = 0xbb8;
                                     client.Client.Receive(reply, 4, SocketFlags.Partial);
                                     Array.Reverse(reply);
-                                    int num5 = BitConverter.ToInt32(reply, 0);
-                                    reply = ReceiveReply(client.Client, num5);
-                                    string str = Encoding.UTF8.GetString(reply);
-                                    oi.clientPath = str.Split(new char[] { ';' })[0];
+                                    int replyLength = BitConverter.ToInt32(reply, 0);
+                                    reply = ReceiveReply(client.Client, replyLength);
+                                    string replyText = Encoding.UTF8.GetString(reply);
+                                    oi.clientPath = replyText.Split(new char[] { ';' })[0];
                                     try
                                     {
-                                        if (str.Split(new char[] { ';' })[1] != null)
+                                        if (replyText.Split(new char[] { ';' })[1] != null)
                                         {
-                                            if ((str.Split(new char[] { ';' })[1] != "") && (str.Split(new char[] { ';' })[1] != "null"))
+                                            if ((replyText.Split(new char[] { ';' })[1] != "") && (replyText.Split(new char[] { ';' })[1] != "null"))
                                             {
-                                                oi.pic = str.Split(new char[] { ';' })[1];
+                                                oi.pic = replyText.Split(new char[] { ';' })[1];
                                             }
                                             else
                                             {
@@ -1546,7 +1546,7 @@ namespace TaskManager
                                 }
                                 else
                                 {
-                                    pw.NowIndex = (int) ((num3 * 100L) / length);
+                                    pw.NowIndex = (int) ((sent * 100L) / length);
                                 }
                                 if (oi.isPushCancel)
                                 {
@@ -1649,7 +1649,7 @@ namespace TaskManager
                 Byte[] buffer = new byte[8];
                 client.Client.Receive(buffer, 8, SocketFlags.Partial);
                 Array.Reverse(buffer);
-                long num3 = BitConverter.ToInt64(buffer, 0);
+                long fileSize = BitConverter.ToInt64(buffer, 0);
                 string directoryName = Path.GetDirectoryName(localPath);
                 if (!System.IO.Directory.Exists(directoryName))
                 {
@@ -1657,17 +1657,17 @@ namespace TaskManager
                 }
                 buffer = new byte[0x2800];
                 stream = new FileStream(localPath, FileMode.Create);
-                long num4 = 0L;
-                while (num4 < num3)
+                long received = 0L;
+                while (received < fileSize)
                 {
-                    int num2 = client.Client.Receive(buffer);
-                    if (num2 == 0)
+                    int readSize = client.Client.Receive(buffer);
+                    if (readSize == 0)
                     {
                         throw new EndOfStreamException();
                     }
-                    stream.Write(buffer, 0, num2);
-                    num4 += num2;
-                    pw.NowIndex = (int) ((num4 * 100L) / num3);
+                    stream.Write(buffer, 0, readSize);
+                    received += readSize;
+                    pw.NowIndex = (int) ((received * 100L) / fileSize);
                     if (oi.isPullCancel)
                     {
                         break;
