@@ -47,7 +47,7 @@ namespace TaskManager
             this.columnHeader4.Width = 0;
             this.columnHeader5.Width = 0;
             this.listViewEx.Columns.AddRange(new ColumnHeader[] { this.columnHeader1, this.columnHeader2, this.columnHeader3, this.columnHeader4, this.columnHeader5 });
-            this.listViewEx.SetItemHeight(64);
+            this.listViewEx.SetItemHeight(itemHeight);
             Control.CheckForIllegalCrossThreadCalls = false;
         }
 
@@ -1110,7 +1110,6 @@ namespace TaskManager
             if (!File.Exists(info.localPath))
             {
                 string path = info.localPath + ".tmp";
-                string requestUriString = info.url;
                 long position = 0L;
                 FileStream stream = null;
                 if (File.Exists(path))
@@ -1126,7 +1125,7 @@ namespace TaskManager
                 }
                 try
                 {
-                    HttpWebRequest request = (HttpWebRequest) WebRequest.Create(requestUriString);
+                    HttpWebRequest request = (HttpWebRequest) WebRequest.Create(info.url);
                     if (SettingTools.Configration.SetProxy)
                     {
                         request.Proxy = Proxy.GetProxy();
@@ -1151,7 +1150,7 @@ namespace TaskManager
                             throw new EndOfStreamException();
                         }
                         stream.Write(buffer, 0, i);
-                        info.pWord.NowIndex = Convert.ToInt32((double) ((((double) (stream.Length * 1L)) * 100.0) / ((double) response.ContentLength)));
+                        info.pWord.NowIndex = Convert.ToInt32(stream.Length * 100.0 / response.ContentLength);
                     }
                     stream.Close();
                     responseStream.Close();
@@ -1224,19 +1223,19 @@ namespace TaskManager
                         string path = Path.Combine(directoryName, info.name + ".zip");
                         if (!File.Exists(path))
                         {
-                            string str4 = directoryName + @"\" + info.name + Path.GetExtension(info.pic);
-                            string str5 = Path.GetDirectoryName(info.localPath) + @"\" + info.name + ".txt";
-                            File.Copy(info.localPath, str5, true);
-                            if (AsyncDownLoadTools.DowloadFile(info.pic, str4))
+                            string coverPath = directoryName + @"\" + info.name + Path.GetExtension(info.pic);
+                            string textPath = Path.GetDirectoryName(info.localPath) + @"\" + info.name + ".txt";
+                            File.Copy(info.localPath, textPath, true);
+                            if (AsyncDownLoadTools.DowloadFile(info.pic, coverPath))
                             {
-                                info.pic = str4;
-                                ZipClass.ZipFile(path, 9, 0x19000, new string[] { str5, info.pic });
+                                info.pic = coverPath;
+                                ZipClass.ZipFile(path, 9, 0x19000, new string[] { textPath, info.pic });
                             }
                             else
                             {
-                                ZipClass.ZipFile(path, 9, 0x19000, new string[] { str5 });
+                                ZipClass.ZipFile(path, 9, 0x19000, new string[] { textPath });
                             }
-                            File.Delete(str5);
+                            File.Delete(textPath);
                         }
                         info.localPath = path;
                         info.type = OperateType.filePush;
@@ -1829,8 +1828,7 @@ namespace TaskManager
 
         private void btn_clear_Click(object sender, EventArgs e)
         {
-            int num = this.listViewEx.Items.Count - 1;
-            for (int i = num; i >= 0; i--)
+            for (int i = this.listViewEx.Items.Count - 1; i >= 0; i--)
             {
                 System.Windows.Forms.ListViewItem item = this.listViewEx.Items[i];
                 OperateInfo tag = (OperateInfo) item.Tag;
@@ -1851,16 +1849,16 @@ namespace TaskManager
 
         public int GetUnfinishedTaskCount()
         {
-            int num = 0;
+            int count = 0;
             foreach (System.Windows.Forms.ListViewItem item in this.listViewEx.Items)
             {
                 OperateInfo tag = (OperateInfo) item.Tag;
                 if (!tag.isFinished)
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         public string GetFileSize(string inputFile)
@@ -1916,17 +1914,12 @@ namespace TaskManager
 
         static TaskPanel()
         {
-            Semaphore semaphore4 = new Semaphore(3, 3);
-            spDownLoad = semaphore4;
-            Semaphore semaphore = new Semaphore(1, 1);
-            spPush = semaphore;
-            Semaphore semaphore3 = new Semaphore(3, 3);
-            spPull = semaphore3;
+            spDownLoad = new Semaphore(3, 3);
+            spPush = new Semaphore(1, 1);
+            spPull = new Semaphore(3, 3);
             // One conversion at a time: they share the ffmpeg process (cp), its row and bar and the progress fields.
-            Semaphore semaphore2 = new Semaphore(1, 1);
-            spConverter = semaphore2;
-            Mutex mutex = new Mutex();
-            spInstall = mutex;
+            spConverter = new Semaphore(1, 1);
+            spInstall = new Mutex();
         }
 
         public delegate void RemoveItemHandle(object sender, OperateInfo oi);
