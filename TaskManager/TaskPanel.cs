@@ -249,22 +249,22 @@ namespace TaskManager
 
         private double ParseCurrentTime(string strCurrentTime)
         {
-            string str = strCurrentTime;
-            str = str.Substring(str.IndexOf("time=") + 5);
-            str = str.Remove(str.IndexOf("bitrate"));
-            str = str.Replace(" ", "");
-            return Convert.ToDouble(str);
+            string line = strCurrentTime;
+            line = line.Substring(line.IndexOf("time=") + 5);
+            line = line.Remove(line.IndexOf("bitrate"));
+            line = line.Replace(" ", "");
+            return Convert.ToDouble(line);
         }
 
         private double ParseDuration(string strDuration)
         {
-            string str = strDuration;
-            str = str.Remove(str.IndexOf(','));
-            str = str.Replace(" ", "");
-            string[] strArray = str.Split(new char[] { ':' });
-            string hours = strArray[1];
-            string minutes = strArray[2];
-            string seconds = strArray[3];
+            string line = strDuration;
+            line = line.Remove(line.IndexOf(','));
+            line = line.Replace(" ", "");
+            string[] fields = line.Split(new char[] { ':' });
+            string hours = fields[1];
+            string minutes = fields[2];
+            string seconds = fields[3];
             double duration = (Convert.ToDouble(hours) * 60.0) * 60.0;
             return (duration + (Convert.ToDouble(minutes) * 60.0) + Convert.ToDouble(seconds));
         }
@@ -328,16 +328,16 @@ namespace TaskManager
 
         private string FindFileDuration(string strOutPut)
         {
-            string str = strOutPut;
-            if (str.Contains("Duration") || str.Contains("start"))
+            string output = strOutPut;
+            if (output.Contains("Duration") || output.Contains("start"))
             {
-                str = str.Remove(0, str.IndexOf("Duration"));
-                str = str.Remove(str.IndexOf(','));
-                str = str.Replace(" ", "");
-                string[] strArray = str.Split(new char[] { ':' });
-                string hours = strArray[1];
-                string minutes = strArray[2];
-                string seconds = strArray[3];
+                output = output.Remove(0, output.IndexOf("Duration"));
+                output = output.Remove(output.IndexOf(','));
+                output = output.Replace(" ", "");
+                string[] fields = output.Split(new char[] { ':' });
+                string hours = fields[1];
+                string minutes = fields[2];
+                string seconds = fields[3];
                 this.TotalTime = hours + ":";
                 this.TotalTime = this.TotalTime + minutes + ":";
                 this.TotalTime = this.TotalTime + Convert.ToDouble(seconds).ToString("00");
