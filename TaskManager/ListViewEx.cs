@@ -514,8 +514,7 @@ namespace TaskManager
             Rectangle rectTitle = new Rectangle(item.SubItems[1].Bounds.X + OFFLeft, item.SubItems[1].Bounds.Y + nTop, Columns[1].Width, Font.Height);
             if (ImagePicture!=null&&taskInfo.ft == FileType.Image)
             {
-                int icoX = 0;     
-                e.Graphics.DrawImage(ImagePicture, icoX, rect.Top + icoY, ImagePicture.Width, ImagePicture.Height);
+                e.Graphics.DrawImage(ImagePicture, 0, rect.Top + icoY, ImagePicture.Width, ImagePicture.Height);
                 e.Graphics.DrawString(strTitle, Font, new SolidBrush(ForeColor), rectTitle, _stringFormat);
 
                 if (taskInfo.isFailed)
@@ -543,8 +542,7 @@ namespace TaskManager
             }
             else if (ImageAudio!=null && taskInfo.ft == FileType.Audio)
             {
-                int icoX = 0;
-                e.Graphics.DrawImage(ImageAudio, icoX, rect.Top + icoY, ImageAudio.Width, ImageAudio.Height);
+                e.Graphics.DrawImage(ImageAudio, 0, rect.Top + icoY, ImageAudio.Width, ImageAudio.Height);
                 e.Graphics.DrawString(strTitle, Font, new SolidBrush(ForeColor), rectTitle, _stringFormat);
    
 					if (taskInfo.isFailed)
@@ -572,8 +570,7 @@ namespace TaskManager
             }
             else if (ImageVideo!=null && taskInfo.ft == FileType.Video)
             {
-                int icoX = 0;
-                e.Graphics.DrawImage(ImageVideo, icoX, rect.Top + icoY, ImageVideo.Width, ImageVideo.Height);
+                e.Graphics.DrawImage(ImageVideo, 0, rect.Top + icoY, ImageVideo.Width, ImageVideo.Height);
                 e.Graphics.DrawString(strTitle, Font, new SolidBrush(ForeColor), rectTitle, _stringFormat);
                 if (taskInfo.isFailed)
                 {
@@ -600,8 +597,7 @@ namespace TaskManager
             }
             else if (ImageSofeware != null && (taskInfo.ft == FileType.Software || taskInfo.ft == FileType.WifiSoftware || taskInfo.ft == FileType.Game))
             {
-                int icoX = 0;
-                e.Graphics.DrawImage(ImageSofeware, icoX, rect.Top + icoY, ImageSofeware.Width, ImageSofeware.Height);
+                e.Graphics.DrawImage(ImageSofeware, 0, rect.Top + icoY, ImageSofeware.Width, ImageSofeware.Height);
                 e.Graphics.DrawString(strTitle, Font, new SolidBrush(ForeColor), rectTitle, _stringFormat);
                 if (taskInfo.isFailed)
                 {
@@ -624,8 +620,7 @@ namespace TaskManager
             }
             else if (ImageFile!=null && taskInfo.ft == FileType.File)
             {
-               int icoX = 0;
-                e.Graphics.DrawImage(ImageFile, icoX, rect.Top + icoY, ImageFile.Width, ImageFile.Height);
+                e.Graphics.DrawImage(ImageFile, 0, rect.Top + icoY, ImageFile.Width, ImageFile.Height);
                 e.Graphics.DrawString(strTitle, Font, new SolidBrush(ForeColor), rectTitle, _stringFormat);
                 if (taskInfo.isFailed)
                 {
@@ -677,8 +672,7 @@ namespace TaskManager
                 // all four images are set.
                 if (taskInfo.isFinished)
                 {
-                    Rectangle rectRemoveButton = rectBtn;
-                    e.Graphics.DrawImage(ImageComplete, rectRemoveButton);
+                    e.Graphics.DrawImage(ImageComplete, rectBtn);
                 }
                 else
                 {
@@ -912,11 +906,11 @@ namespace TaskManager
 										subItemRect.Width = Math.Min(subItemRect.Width, ec.Control.Width);
 										break;
 									case DockStyle.None:
-										// Here WM_PAINT (15) serves as a minimum height. Example:
+										// The control is at least 15 high. Example:
 										// cell 25, control 10 gives a height of 15 and a vertical
 										// offset of (25 − 15) / 2 = 5.
-										subItemRect.Offset(0, Math.Max(0, (subItemRect.Height - Math.Max(WM_PAINT, ec.Control.Height)) / 2));
-										subItemRect.Height = Math.Min(subItemRect.Height, Math.Max(WM_PAINT, ec.Control.Height));
+										subItemRect.Offset(0, Math.Max(0, (subItemRect.Height - Math.Max(15, ec.Control.Height)) / 2));
+										subItemRect.Height = Math.Min(subItemRect.Height, Math.Max(15, ec.Control.Height));
 										break;
 
 									case DockStyle.Fill:
