@@ -1,7 +1,6 @@
 using System.Drawing.Imaging;
 using System.Security.Cryptography;
 using System.IO;
-using MessageBoxButttons = System.Windows.Forms.MessageBoxButtons;
 using System.Windows.Forms;
 namespace TaskManager
 {
