@@ -234,10 +234,9 @@ namespace TaskManager{
             {
                 Rectangle rc;
 
-                int width = 0;
                 // Fill width is proportional and rounded to even. Width 183 at 50 of 100 gives
                 // 91.5, which becomes 92.
-                width = Convert.ToInt32((double)this.Width * (((double)this.nowIndex) * 1.0 / ((double)this.sum * 1.0)));
+                int width = Convert.ToInt32(this.Width * ((double)this.nowIndex / this.sum));
                 rc = new Rectangle(0, 0, width, this.Height);
                 switch (this.pt)
                 {
@@ -259,10 +258,10 @@ namespace TaskManager{
                     case ShowTextStatly.Prc:
                         {
                             // Percent is rounded the same way: 1 of 3 gives 33.33, shown as "33%". A Sum of 0 shows "0%".
-                            int temp = (this.sum == 0) ? 0 : Convert.ToInt32((double)(((double)this.nowIndex) * 1.0 / ((double)this.sum) * 100.0));
+                            int percent = (this.sum == 0) ? 0 : Convert.ToInt32((double)this.nowIndex / this.sum * 100.0);
                             // Text starts 20 pixels left of centre and 2 pixels from the top. It
                             // is not measured, so longer strings sit right of centre.
-                            e.Graphics.DrawString(temp.ToString() + "%", this.Font, new SolidBrush(this.ForeColor), new PointF((float)((this.Width / 2) - 20), 2f));
+                            e.Graphics.DrawString(percent.ToString() + "%", this.Font, new SolidBrush(this.ForeColor), new PointF((float)((this.Width / 2) - 20), 2f));
                             break;
                         }
                     case ShowTextStatly.Sum:

@@ -234,7 +234,7 @@ namespace TaskManager
             // move the bar.
             if (p == CurrentProgress)
             {
-                TMProgress = ((ProcWithWord)sender).NowIndex;
+                TMProgress = p.NowIndex;
             }
             this.Refresh();
         }
@@ -665,7 +665,7 @@ namespace TaskManager
                     // bottom edge at the control's top. For example, a 391-wide panel over the
                     // 191-wide control shifts left by (391 − 191) / 2 = 100.
                     Point p = this.Parent.PointToScreen(this.Location);
-                    p.Offset(-(TP.Width-this.Width)/2 , (-1) * TP.Height);
+                    p.Offset(-(TP.Width-this.Width)/2 , -TP.Height);
                     TP.Show();
                     TP.Location = p;
                 }
