@@ -142,16 +142,16 @@ namespace TaskManager
         /// </summary>
         public int GetUnfinishedTaskCount()
         {
-            int num = 0;
+            int count = 0;
             foreach (ListViewItem item in this.listViewEx.Items)
             {
                 OperateInfo tag = (OperateInfo)item.Tag;
                 if (!tag.isFinished)
                 {
-                    num++;
+                    count++;
                 }
             }
-            return num;
+            return count;
         }
 
         #region 添加各类型
@@ -1196,11 +1196,10 @@ namespace TaskManager
                             // stream is redirected.
                             cp.ErrorDataReceived += new DataReceivedEventHandler(ReadFFmpegOutput);
                             string apresetFilePath = Application.StartupPath + @"\libx264-fast.ffpreset";
-                            string s;
-                            s = nXResolution.ToString() + "x" + nYResolution.ToString();
+                            string size = nXResolution.ToString() + "x" + nYResolution.ToString();
                             // -y lets ffmpeg overwrite an existing output file. -s sets the frame
                             // size, e.g. 480x320.
-                            command = " -i \"" + sPath + "\" -vcodec mpeg4  -s " + s + " -y  \"" + dPath + "\"";
+                            command = " -i \"" + sPath + "\" -vcodec mpeg4  -s " + size + " -y  \"" + dPath + "\"";
                             cp.StartInfo.Arguments = command;
                             if (!cp.Start())
                             {
