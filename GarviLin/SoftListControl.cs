@@ -202,17 +202,16 @@ namespace GarviLin
             int dataLength = BitConverter.ToInt32(by, 0);
             //去除4个字节，还剩多少字节
             by = ReceiveExactly(tcpClient.Client, dataLength);
-            String soft_count = Encoding.UTF8.GetString(by);
             //获取到发过来的正式的数据了
-            String temp = soft_count;
+            String header = Encoding.UTF8.GetString(by);
             // The first message is "userCount:systemCount". For example, "35:120" sets otherCount
             // to 35 and systemCount to 120. A malformed header throws from int.Parse before the
             // list is touched.
-            String[] nn = temp.Split(':');
-            otherCount = int.Parse(nn[0]);
+            String[] counts = header.Split(':');
+            otherCount = int.Parse(counts[0]);
 
 
-            systemCount = int.Parse(nn[1]);
+            systemCount = int.Parse(counts[1]);
             int count = 0;
             // Read as many item messages as the count for the kind of list that was requested: S
             // for system apps, U for the others.
@@ -274,8 +273,7 @@ namespace GarviLin
                 // The row is added through Invoke so that the ListView is touched on its own
                 // thread. SoftList is appended in the same order as the rows, so SoftList[i]
                 // describes row i.
-                AddListItemHandler d = AddItemToListview;
-                this.Invoke(d, new object[] { si });
+                this.Invoke(new AddListItemHandler(AddItemToListview), new object[] { si });
                 SoftList.Add(si);
             }
             }
@@ -435,8 +433,7 @@ namespace GarviLin
         {
             AdbTools.SoftItem si = o as AdbTools.SoftItem;
 
-            EventHandler d2 = new EventHandler(ShowSoftIco);
-            this.Invoke(d2, new object[] { si, new System.EventArgs() });
+            this.Invoke(new EventHandler(ShowSoftIco), new object[] { si, new System.EventArgs() });
             if (si.Perssion == null)
             {
                 DataTable tmpPerssionTable = new DataTable();
@@ -481,8 +478,7 @@ namespace GarviLin
                 si.Perssion = tmpPerssionTable;
             }
 
-            EventHandler d3 = new EventHandler(ShowSoftPerssion);
-            this.Invoke(d3, new object[] { si, new System.EventArgs() });
+            this.Invoke(new EventHandler(ShowSoftPerssion), new object[] { si, new System.EventArgs() });
 
         }
 
@@ -497,9 +493,9 @@ namespace GarviLin
                 AdbTools.APKHelper.GetAPKInfor(apkpath, out name, out displayname, out version);
 
                 // A file whose package name and version are already listed is ignored.
-                foreach (AdbTools.SoftItem si1 in SoftList)
+                foreach (AdbTools.SoftItem listed in SoftList)
                 {
-                    if (si1.Apkname.Equals(name) && si1.Version.Equals(version))
+                    if (listed.Apkname.Equals(name) && listed.Version.Equals(version))
                     {
                         return;
                     }
@@ -520,8 +516,7 @@ namespace GarviLin
                 {
                     System.Threading.Thread.Sleep(100);
                 }
-                AddListItemHandler d = AddItemToListview;
-                this.Invoke(d, new object[] { si });
+                this.Invoke(new AddListItemHandler(AddItemToListview), new object[] { si });
                 SoftList.Add(si);
             }
         }
