@@ -80,7 +80,7 @@ namespace BraneTor
 
         private void GetSoft()
         {
-            threadGetSoft = new Thread(softListControl1.StarGetSoftInfo);
+            threadGetSoft = new Thread(softListControl1.StartGetSoftInfo);
             threadGetSoft.IsBackground = true;
             threadGetSoft.Start();
         }

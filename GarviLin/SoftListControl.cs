@@ -139,7 +139,7 @@ namespace GarviLin
         /// Any failure while reading is swallowed, and the list keeps whatever rows were added
         /// before it.
         /// </summary>
-        public void StarGetSoftInfo()
+        public void StartGetSoftInfo()
         {
             try
             {
@@ -344,7 +344,7 @@ namespace GarviLin
             ListViewPr.tDrawOwnerCheckedImage = true;
             ListViewPr.RowTag rowTag=new ListViewPr.RowTag();
             // A row checkbox is drawn only in the non-system list, matching the hidden check-all
-            // box in StarGetSoftInfo.
+            // box in StartGetSoftInfo.
             rowTag.Checkbox = !ShowSystemSoft;
             rowTag.CheckBoxState = false;
             lv.Tag =rowTag;

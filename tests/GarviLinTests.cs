@@ -719,16 +719,16 @@ public class GarviLinPhoneTests : PhoneTest
         Form f = Ui.Host(sl, new Size(719, 467));
         sl.DefaultIco = new Bitmap(45, 45); // set by the hosting page
         sl.ShowSystemSoft = true;
-        sl.StarGetSoftInfo();
+        sl.StartGetSoftInfo();
         Assert.Equal(new[] { "com.android.sys" }, sl.SoftList.Select(a => a.Apkname).ToArray());
         // read again once the icon is cached (no icon connection then): each list read closes its connection
         string icons = Path.Combine(SettingTools.Configration.Savepath, "ICO");
         Ui.Pump(() => System.IO.Directory.Exists(icons) && System.IO.Directory.GetFiles(icons, "*.ico", SearchOption.AllDirectories).Length == 1 && OpenHelperConnections() == 0);
-        sl.StarGetSoftInfo();
+        sl.StartGetSoftInfo();
         Thread.Sleep(100);
         Assert.Equal(0, OpenHelperConnections());
         sl.ShowSystemSoft = false;
-        sl.StarGetSoftInfo();
+        sl.StartGetSoftInfo();
         Assert.Equal(new[] { "com.t.alpha", "com.t.beta", "com.t.perm" }, sl.SoftList.Select(a => a.Apkname).OrderBy(n => n).ToArray());
         Assert.Equal(3, sl.listViewPr1.Items.Count);
 
