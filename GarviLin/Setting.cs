@@ -1054,7 +1054,7 @@ namespace GarviLin
             }
             // All edits go to this clone. Ok swaps it in as the global configuration; Cancel
             // simply closes and discards it.
-            st = (SettingTools.Configration as SettingTools).Clone() as SettingTools;
+            st = SettingTools.Configration.Clone() as SettingTools;
 
             #region Base Setting Initial
             // Assigning control values here raises the CheckedChanged and TextChanged handlers,
@@ -1212,13 +1212,12 @@ namespace GarviLin
             // Only the root of the save path is queried, so "D:\Data\Cache" reports drive "D:\".
             DriveInfo drive = new DriveInfo(Path.GetPathRoot(st.Savepath));
             Pb_DriverInfo.Style = ProgressBarStyle.Blocks;
-            long t = drive.TotalSize;
-            string totalsize = AdbHelper.GetSizeByString(t.ToString());
-            string usedsissue = AdbHelper.GetSizeByString(drive.TotalFreeSpace.ToString());
+            string totalsize = AdbHelper.GetSizeByString(drive.TotalSize.ToString());
+            string freesize = AdbHelper.GetSizeByString(drive.TotalFreeSpace.ToString());
 
             // Shows the used share. For example, 30G total with 15G free gives 100 - 50 = 50.
             Pb_DriverInfo.Value =100- Convert.ToInt32(drive.TotalFreeSpace * 1.0 / drive.TotalSize * 100.0);
-            Lab_DriverInfo.Text = "磁盘总空间：" + totalsize + " 剩余空间：" + usedsissue;
+            Lab_DriverInfo.Text = "磁盘总空间：" + totalsize + " 剩余空间：" + freesize;
         }
 
         /// <summary>
@@ -1366,13 +1365,12 @@ namespace GarviLin
                 }
                 else//不是文件夹,直接COPY 
                 {
-                    string srcfileName = Path.GetFileName(file);
-                    srcfileName = newpath + "\\" + srcfileName;//转成目的文件名 
+                    string destFileName = newpath + "\\" + Path.GetFileName(file);//转成目的文件名 
                     if (!System.IO.Directory.Exists(newpath))//目的目录如果不存在则创建 
                     {
                         System.IO.Directory.CreateDirectory(newpath);
                     }
-                    File.Copy(file, srcfileName, true);
+                    File.Copy(file, destFileName, true);
                 }
             }
         }
@@ -1405,8 +1403,6 @@ namespace GarviLin
         {
             // The clone is persisted first and then becomes the global configuration instance.
             st.SaveSetting();
-            bool oldopenstarhelper =SettingTools.Configration.OpenStarHelper;
-            bool newopenstarhelper = st.OpenStarHelper;
             SettingTools.Configration= st;
             Close();
         }
