@@ -185,7 +185,7 @@ namespace BraneTor
             // Owner must be the MainForm; its task manager drives the add dialog's transfers.
             tjuc.Tm = (base.Owner as MainForm).taskManagerEx1;
             searchBox.Ico = new Bitmap(Application.StartupPath + @"/images/button/button_seach.png");
-            searchBox.AddSeachButClick(new EventHandler(searchBox_Click));
+            searchBox.AddSearchButClick(new EventHandler(searchBox_Click));
             EbookDiclist.Clear();
             ImageList.Images.Clear();
             ListV_Ebook.Items.Clear();
@@ -931,13 +931,13 @@ namespace BraneTor
             foreach (ListViewItem lvi in list_viewItemForSearch)
             {
                 string strname = Path.GetFileName(lvi.Name);
-                if (string.IsNullOrEmpty(searchBox.GetText) || strname.ToLower().Contains(searchBox.GetText.ToLower()))
+                if (string.IsNullOrEmpty(searchBox.SearchText) || strname.ToLower().Contains(searchBox.SearchText.ToLower()))
                 {
                     ListV_Ebook.Items.Add(lvi);
                 }
             }
             // The "no match" label is shown only for a non-empty search that found nothing.
-            if (ListV_Ebook.Items.Count == 0 && searchBox.GetText != "")
+            if (ListV_Ebook.Items.Count == 0 && searchBox.SearchText != "")
             {
                 Lab_SerachInfo.Show();
             }

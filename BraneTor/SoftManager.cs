@@ -50,7 +50,7 @@ namespace BraneTor
             this.searchBox.Ico = new Bitmap(Application.StartupPath + @"/images/button/button_seach.png");
             this.searchBox.CancelIco = StaticImageTools.SearchClear;
             this.searchBox.BackgroundImage = StaticImageTools.SearchboxBackgroundImage;
-            this.searchBox.AddSeachButClick(new EventHandler(this.searchBox_Click));
+            this.searchBox.AddSearchButClick(new EventHandler(this.searchBox_Click));
             // 
             // SoftManager
             // 
@@ -87,7 +87,7 @@ namespace BraneTor
 
         private void searchBox_Click(object sender, EventArgs e)
         {
-            softListControl1.SearchSoft(searchBox.GetText);
+            softListControl1.SearchSoft(searchBox.SearchText);
         }
 
         /// <summary>

@@ -53,7 +53,7 @@ namespace GarviLin
 		/// <summary>
 		/// 获取或设置搜索框中的文本
 		/// </summary>
-		public string GetText
+		public string SearchText
 		{
 			// Returned in lower case so callers can match without regard to case. The setter
 			// stores the value as given.
@@ -96,7 +96,7 @@ namespace GarviLin
 		/// 绑定搜索按钮点击事件
 		/// </summary>
 		/// <param name="_ClickHandler"></param>
-		public void AddSeachButClick(EventHandler _ClickHandler)
+		public void AddSearchButClick(EventHandler _ClickHandler)
 		{
 			this.ClickHandler = _ClickHandler;
 			// Must be called before any typing, because the timer tick invokes ClickHandler. The

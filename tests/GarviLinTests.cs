@@ -428,7 +428,7 @@ public class GarviLinControlTests
         sb.Ico = StaticImageTools.SearchClear;
         sb.CancelIco = StaticImageTools.SearchClear;
         string searched = null;
-        sb.AddSeachButClick((s, e) => searched = sb.GetText);
+        sb.AddSearchButClick((s, e) => searched = sb.SearchText);
         Form f = Ui.Host(sb, new Size(187, 27));
         Ui.Click(sb, "Lab_search");
         Ui.Get<RichTextBox>(sb, "AT_Text").Text = "Hello";
