@@ -413,7 +413,7 @@ namespace GarviLin
 		{
 			Point mouseLoc;
 			ListViewItem item;
-			System.Windows.Forms.ListViewItem.ListViewSubItem itsubtitem;
+			System.Windows.Forms.ListViewItem.ListViewSubItem subItem;
 			mouseLoc = e.Location;
 			item = this.GetItemAt(mouseLoc.X, mouseLoc.Y);
 
@@ -437,15 +437,15 @@ namespace GarviLin
 
 				if(tEnableEdit==true)//判断是否允许更改名字 可行
 				{
-					itsubtitem=item.GetSubItemAt(mouseLoc.X, mouseLoc.Y); //gets us the item that was clicked
-					if(itsubtitem==item.SubItems[this.DeprtDetailColumnIndex]||itsubtitem==item.SubItems[this.TitleColumnIndex])
+					subItem=item.GetSubItemAt(mouseLoc.X, mouseLoc.Y); //gets us the item that was clicked
+					if(subItem==item.SubItems[this.DeprtDetailColumnIndex]||subItem==item.SubItems[this.TitleColumnIndex])
 					{
 						if(item.Tag!=null)//item添加了tag的话
 						{
 							if(tDrawOwnerCheckedImage==true&&
 								((ListViewPr.RowTag)(item.Tag)).CheckBoxState==true)//ckbox选中的时候
 							{
-								if(itsubtitem!=null)
+								if(subItem!=null)
 								{
 									// The edit box covers both the title and detail columns, the
 									// same width the title is drawn with. It sits 2 pixels below
@@ -651,7 +651,7 @@ namespace GarviLin
 			{
 				// Button q acts for row q: it selects that row alone and marks it as hovered. Only
 				// the adjacent rows are redrawn explicitly.
-				if(Buttons[q]==(System.Windows.Forms.Button)sender)
+				if(Buttons[q]==sender)
 				{
 					this.SelectedItems.Clear();
 					this.Items[q].Selected=true;
@@ -1440,7 +1440,7 @@ namespace GarviLin
 									bounds = new Rectangle(e.Item.SubItems[aRowTag.ColumnIndex].Bounds.X+aRowTag.pt.X, e.Item.SubItems[aRowTag.ColumnIndex].Bounds.Y+aRowTag.pt.Y+this.AddHeight/2,OwenrImageList[0].Width, OwenrImageList[0].Height);
 								}
 								if(OwenrImageList[0]!=null)
-									e.Graphics.DrawImage((System.Drawing.Image)OwenrImageList[0], bounds);
+									e.Graphics.DrawImage(OwenrImageList[0], bounds);
 							}
 							if(aRowTag.MessageShow==true)
 							{
@@ -1459,7 +1459,7 @@ namespace GarviLin
 									location = new Rectangle(e.Item.SubItems[aRowTag.ColumnIndex].Bounds.X+aRowTag.pt.X+OwenrImageList[0].Width+aRowTag.Distance, e.Item.SubItems[aRowTag.ColumnIndex].Bounds.Y+aRowTag.pt.Y+this.AddHeight/2,OwenrImageList[1].Width, OwenrImageList[1].Height);
 								}
 								if(OwenrImageList[1]!=null)
-									e.Graphics.DrawImage((System.Drawing.Image)OwenrImageList[1], location);
+									e.Graphics.DrawImage(OwenrImageList[1], location);
 							}
 							if(aRowTag.RingShow==true)
 							{
@@ -1475,7 +1475,7 @@ namespace GarviLin
 									location = new Rectangle(x, e.Item.SubItems[aRowTag.ColumnIndex].Bounds.Y+aRowTag.pt.Y+this.AddHeight/2,OwenrImageList[2].Width, OwenrImageList[2].Height);
 								}
 								if(OwenrImageList[2]!=null)
-									e.Graphics.DrawImage((System.Drawing.Image)OwenrImageList[2], location);
+									e.Graphics.DrawImage(OwenrImageList[2], location);
 							}
 						}
 					}
@@ -1857,7 +1857,7 @@ namespace GarviLin
 			{
 				// The click selects the control's row alone and marks it as hovered. Rows next to
 				// it are redrawn.
-				if(((EmbeddedControl)(_embeddedControls[q])).Control==(System.Windows.Forms.Control)sender)
+				if(((EmbeddedControl)(_embeddedControls[q])).Control==sender)
 				{
 					this.SelectedItems.Clear();
 					this.Items[((EmbeddedControl)(_embeddedControls[q])).Row].Selected=true;
