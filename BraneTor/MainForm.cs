@@ -253,7 +253,7 @@ namespace BraneTor
                wb.Size = FormPanel.Size;
                wb.Owner = this;
                wb.TopLevel = false;
-               wb.Wbneh=new WebBrowserNavigatingEventHandler(webBrowser1_Navigating);
+               wb.NavigatingHandler=new WebBrowserNavigatingEventHandler(webBrowser1_Navigating);
                wb.Show();
                wb.Hide();
                FormPanel.Controls.Add(wb);

@@ -56,7 +56,7 @@ namespace GarviLin
         private TitileButton Tb_BaiduUrl;
         private TitileButton Tb_JalletoUrl;
         public System.Windows.Forms.Timer Tm_ShowTip;
-        private Thread BeginNavigate;  
+        private Thread navigateThread;  
         #endregion
 
         #region Dispose
@@ -376,8 +376,8 @@ namespace GarviLin
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "WebPage";
             this.Text = "BasePage";
-            this.Load += new System.EventHandler(this.BasePage_Load);
-            this.Paint += new System.Windows.Forms.PaintEventHandler(this.BasePage_Paint);
+            this.Load += new System.EventHandler(this.WebPage_Load);
+            this.Paint += new System.Windows.Forms.PaintEventHandler(this.WebPage_Paint);
             this.Panel_404.ResumeLayout(false);
             this.Panel_404.PerformLayout();
             this.Pan_LinkInternet.ResumeLayout(false);
@@ -459,18 +459,18 @@ namespace GarviLin
 
         #region 绘制
 
-        void BasePage_Paint(object sender, PaintEventArgs e)
+        void WebPage_Paint(object sender, PaintEventArgs e)
         {
         }
 
 
   
-        WebBrowserNavigatingEventHandler wbneh;
+        WebBrowserNavigatingEventHandler navigatingHandler;
 
-        public WebBrowserNavigatingEventHandler Wbneh
+        public WebBrowserNavigatingEventHandler NavigatingHandler
         {
-            get { return wbneh; }
-            set { wbneh = value; }
+            get { return navigatingHandler; }
+            set { navigatingHandler = value; }
         }
 
 
@@ -478,14 +478,14 @@ namespace GarviLin
 
 
         /// <summary>
-        /// BasePage_Load函数
+        /// WebPage_Load函数
         /// </summary>
 
-        void BasePage_Load(object sender, EventArgs e)
+        void WebPage_Load(object sender, EventArgs e)
 		{
             // The handler is attached once, only to Wb_Jalleto, and only at load. A value given to
-            // Wbneh after this has no effect. An unset value adds nothing.
-            Wb_Jalleto.Navigating += wbneh;
+            // NavigatingHandler after this has no effect. An unset value adds nothing.
+            Wb_Jalleto.Navigating += navigatingHandler;
             Pb_Loading.Image=StaticImageTools.LoadingImage;
             Pb_LogoLoading.Image = new Bitmap(Application.StartupPath+"/images/MainForm/LoagingLogo.png");
             Bitmap bit=new Bitmap(Application.StartupPath+"/images/button/File_Left.png");
@@ -564,9 +564,9 @@ namespace GarviLin
             Pan_Top.BringToFront();
             Pan_LinkInternet.Show();
             Pan_LinkInternet.BringToFront();
-            BeginNavigate = new Thread(new ParameterizedThreadStart(NewThreadNavigate));
-            BeginNavigate.IsBackground = true;
-            BeginNavigate.Start(url);
+            navigateThread = new Thread(new ParameterizedThreadStart(NewThreadNavigate));
+            navigateThread.IsBackground = true;
+            navigateThread.Start(url);
         }
         /// <summary>
         /// Runs on a background thread; Navigate is handed to the browser's own thread, and every
