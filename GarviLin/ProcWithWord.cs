@@ -31,7 +31,7 @@ namespace GarviLin
         private void NewRegion()
         {
             gp = new GraphicsPath();
-            Point[] aPonits = new Point[]
+            Point[] points = new Point[]
             {
                 new Point(2,0),
                 new Point(0,2),
@@ -42,7 +42,7 @@ namespace GarviLin
                 new Point(this.Width,2),
                 new Point(this.Width-3,0)
             };
-            gp.AddPolygon(aPonits);
+            gp.AddPolygon(points);
         }
         /// <summary>
         /// Same outline pulled in to Width-1 and Height-1, so the 1 px grey pen falls on pixels
@@ -51,7 +51,7 @@ namespace GarviLin
         private void BordRegion()
         {
             bord = new GraphicsPath();
-            Point[] aPonits = new Point[]
+            Point[] points = new Point[]
             {
                 new Point(2,0),
                 new Point(0,2),
@@ -62,7 +62,7 @@ namespace GarviLin
                 new Point(this.Width-1,2),
                 new Point(this.Width-3,0)
             };
-            bord.AddPolygon(aPonits);
+            bord.AddPolygon(points);
         }
         #region PublicParameter
         private int sum = 100;
@@ -126,10 +126,9 @@ namespace GarviLin
         {
             if (nowIndex > 0)
             {
-                int w = 0;
                 // Width 183, index 3, Sum 10 gives 54.9, which rounds to 55 px. With Sum 0, the
                 // ratio is infinite and Convert.ToInt32 throws.
-                w = Convert.ToInt32(this.Width * ((nowIndex * 1.0) / ((sum * 1.0))));
+                int w = Convert.ToInt32(this.Width * ((nowIndex * 1.0) / ((sum * 1.0))));
                 if (w <= 0) return;
                 Rectangle myRec = new Rectangle(0, 0, w, this.Height);
                 switch (pt)
@@ -159,8 +158,8 @@ namespace GarviLin
                         break;
                     case ShowTextStatly.Prc:
                         // 3 of 10 gives 30. Convert.ToInt32 rounds halves to even. A Sum of 0 shows 0.
-                        int x = sum == 0 ? 0 : Convert.ToInt32((nowIndex * 1.0) / (sum * 1.0) * 100);
-                        e.Graphics.DrawString(x.ToString() + "%", this.Font, new SolidBrush(this.ForeColor), new PointF((this.Width / 2 - 20), 3));
+                        int percent = sum == 0 ? 0 : Convert.ToInt32((nowIndex * 1.0) / (sum * 1.0) * 100);
+                        e.Graphics.DrawString(percent.ToString() + "%", this.Font, new SolidBrush(this.ForeColor), new PointF((this.Width / 2 - 20), 3));
                         break;
                 }
             }
