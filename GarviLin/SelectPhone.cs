@@ -150,9 +150,9 @@ namespace GarviLin
         {
             lock (muxaddclient)
             {
-                foreach (picDeviceInfo pdi0 in PList)
+                foreach (picDeviceInfo pdi in PList)
                 {
-                    if (pdi0.sid.Equals(sid))
+                    if (pdi.sid.Equals(sid))
                     {
                         return;
                     }

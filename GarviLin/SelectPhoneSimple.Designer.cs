@@ -146,7 +146,7 @@ namespace GarviLin
             this.Margin = new System.Windows.Forms.Padding(3, 4, 3, 4);
             this.Name = "SelectPhoneSimple";
             this.Size = new System.Drawing.Size(292, 270);
-            this.Load += new System.EventHandler(this.SeletePhoneSimple_Load);
+            this.Load += new System.EventHandler(this.SelectPhoneSimple_Load);
             this.Gb_ErrInfo.ResumeLayout(false);
             this.Gb_ErrInfo.PerformLayout();
             this.ResumeLayout(false);

@@ -34,7 +34,7 @@ namespace GarviLin
             InitializeComponent();
         }
 
-        private void SeletePhoneSimple_Load(object sender, EventArgs e)
+        private void SelectPhoneSimple_Load(object sender, EventArgs e)
         {
             // This property is static, so it turns off the cross-thread check for every control in
             // the process.
