@@ -17,7 +17,7 @@ namespace BraneTor
     public class EBookManager : OpaqueForm
     {
         /// <summary>
-        /// Virtual folders registered by CreatDir, keyed by their Dicpaht.
+        /// Virtual folders registered by CreatDir, keyed by their DicPath.
         /// </summary>
         private Dictionary<string, EbookDic> EbookDiclist = new Dictionary<string, EbookDic>();
         /// <summary>
@@ -1079,17 +1079,17 @@ namespace BraneTor
         {
             if ((AdbHelper.SdCard != null))
             {
-                edirAll.Dicpaht = AdbHelper.SdCard.Path + "EbookAll";
+                edirAll.DicPath = AdbHelper.SdCard.Path + "EbookAll";
                 edirAll.Name = "ebookAll";
                 edirAll.EbookCount = 0;
                 edirAll.EbookList = new List<Ebookitem>();
-                EbookDiclist.Add(edirAll.Dicpaht, edirAll);
+                EbookDiclist.Add(edirAll.DicPath, edirAll);
 
-                edirLast.Dicpaht = AdbHelper.SdCard.Path + "EbookLast";
+                edirLast.DicPath = AdbHelper.SdCard.Path + "EbookLast";
                 edirLast.Name = "ebookLast";
                 edirLast.EbookCount = 0;
                 edirLast.EbookList = new List<Ebookitem>();
-                EbookDiclist.Add(edirLast.Dicpaht, edirLast);
+                EbookDiclist.Add(edirLast.DicPath, edirLast);
             }
         }
 

@@ -16,12 +16,12 @@ namespace GarviLin
             get { return name; }
             set { name = value; }
         }
-        private string dicpaht;
+        private string dicPath;
 
-        public string Dicpaht
+        public string DicPath
         {
-            get { return dicpaht; }
-            set { dicpaht = value; }
+            get { return dicPath; }
+            set { dicPath = value; }
         }
 
         private List<Ebookitem> ebookList;
