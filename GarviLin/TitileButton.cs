@@ -98,7 +98,7 @@ namespace GarviLin
                 // Deselecting returns to frame 0, not to State1.
                 if (value == false)
                 {
-                    butType = 0;
+                    butType = ButTypes.Nomal;
                 }
                 beselect = value;
                 Invalidate();
