@@ -943,7 +943,7 @@ namespace GarviLin
 		{
 			this.ScoreColumnIndex = scoreColumnIndex;
 		}//设置分数当前的是哪一个item
-		public void SetScoreTitleColumnIndex(int titleColumnIndex)
+		public void SetTitleColumnIndex(int titleColumnIndex)
 		{
 			this.TitleColumnIndex = titleColumnIndex;
 		}
@@ -1687,8 +1687,7 @@ namespace GarviLin
 						// with the same index.
 						for(int i=0;i<Buttons.Count;i++)
 						{
-							Rectangle rec =getBtBounds(i);
-							((System.Windows.Forms.Button)Buttons[i]).Bounds = rec;
+							((System.Windows.Forms.Button)Buttons[i]).Bounds = getBtBounds(i);
 						}
 						// since serie columns were removed then redrawn those were already embedded, need to reposition them
 						foreach(EmbeddedControl em in this._embeddedControls)
@@ -1696,8 +1695,7 @@ namespace GarviLin
 							// Embedded controls are placed at row and column offsets on every
 							// paint, so they follow scrolling and the extra height of the selected
 							// row.
-							Rectangle cRect =getControlBounds(em.Row,em.Column,em.Control);
-							em.Control.Bounds = cRect;
+							em.Control.Bounds = getControlBounds(em.Row,em.Column,em.Control);
 						}
 					}
 					catch
