@@ -168,10 +168,9 @@ namespace GarviLin
         public static  Bitmap GetWindow(IntPtr hWnd)
         {
 
-            IntPtr hscrdc;
             // The window DC covers the whole window, frame included. This matches PrintWindow with
             // flags 0 and the control's outer Width and Height.
-            hscrdc = GetWindowDC(hWnd);
+            IntPtr hscrdc = GetWindowDC(hWnd);
            
             //获取要截取的窗口本身大小
 
@@ -186,8 +185,7 @@ namespace GarviLin
 
 
 
-            IntPtr hmemdc = IntPtr.Zero;
-            hmemdc = CreateCompatibleDC(hscrdc);
+            IntPtr hmemdc = CreateCompatibleDC(hscrdc);
 
            
            
