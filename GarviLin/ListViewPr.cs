@@ -1714,7 +1714,7 @@ namespace GarviLin
 					break;
 			}
 			// This runs for every message, before base processing, with bar 0 and false.
-			NewControls.Win32.ShowScrollBar(this.Handle, 0, false);
+			NewControls.Win32.ShowScrollBar(this.Handle, NewControls.Win32.SB_HORZ, false);
 			base.WndProc(ref m);
 		}
 
