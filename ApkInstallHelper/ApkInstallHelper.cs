@@ -175,8 +175,7 @@ namespace ApkInstallHelper
             proc.StartInfo.CreateNoWindow = true;
             proc.StartInfo.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
             proc.Start();
-            String outputText = null;
-            outputText = proc.StandardOutput.ReadToEnd();
+            String outputText = proc.StandardOutput.ReadToEnd();
             if (outputText == null)
             {
                 return;
@@ -211,25 +210,25 @@ namespace ApkInstallHelper
         /// drawn as soon as they are found. Level 还行 entries are kept in PermissionList and drawn
         /// after the scan, so risky ones appear first in the panel.
         /// </summary>
-        private void GetPermission(String info)
+        private void GetPermission(String output)
         {
-            string info1 = "uses-permission:'";
-            int v1 = info.IndexOf(info1, 0, info.Length);
-            if (v1 < 0)
+            string key = "uses-permission:'";
+            int index = output.IndexOf(key, 0, output.Length);
+            if (index < 0)
             {
                 return;
             }
-            info = info.Substring(v1 + info1.Length, info.Length - v1 - info1.Length);
-            v1 = info.IndexOf("'", 0, info.Length);
-            info1 = info.Substring(0, v1);
+            output = output.Substring(index + key.Length, output.Length - index - key.Length);
+            index = output.IndexOf("'", 0, output.Length);
+            string name = output.Substring(0, index);
             Permission p;
-            if (PerMissionDictionary.ContainsKey(info1))
+            if (PerMissionDictionary.ContainsKey(name))
             {
-                p = PerMissionDictionary[info1];
+                p = PerMissionDictionary[name];
             }
             else {
                 // A permission that permInfo.xml does not list is skipped; the scan goes on.
-                GetPermission(info.Substring(v1 + 1));
+                GetPermission(output.Substring(index + 1));
                 return;
             }
             if (p.Level == WoringType.还行)
@@ -240,8 +239,8 @@ namespace ApkInstallHelper
             {
                 DrawPreItem(p);
             }
-            info = info.Substring(v1 + 1, info.Length - v1 - 1);
-            GetPermission(info);
+            output = output.Substring(index + 1, output.Length - index - 1);
+            GetPermission(output);
         }
 
         /// <summary>
@@ -300,69 +299,69 @@ namespace ApkInstallHelper
             h = lab2.Location.Y + lab2.Height + 5;
         }
 
-        private void GetVersionName(String info)
+        private void GetVersionName(String output)
         {
-            String info1 = "versionname";
-            int v1 = info.IndexOf(info1, 0, info.Length);
-            if (v1 < 0)
+            String key = "versionname";
+            int start = output.IndexOf(key, 0, output.Length);
+            if (start < 0)
             {
                 return;
             }
             // Takes the text up to the end of the line and then the first quoted value in it. If
-            // the match is on a last line with no CRLF, v2 is -1 and Substring throws.
-            int v2 = info.IndexOf("\r\n", v1);
-            String info2 = info.Substring(v1, v2 - v1);
-            int v3 = info2.IndexOf("'", 0);
-            int v4 = info2.IndexOf("'", v3 + 1);
-            Lab_Vi.Text = info2.Substring(v3 + 1, v4 - v3 - 1);
+            // the match is on a last line with no CRLF, lineEnd is -1 and Substring throws.
+            int lineEnd = output.IndexOf("\r\n", start);
+            String line = output.Substring(start, lineEnd - start);
+            int open = line.IndexOf("'", 0);
+            int close = line.IndexOf("'", open + 1);
+            Lab_Vi.Text = line.Substring(open + 1, close - open - 1);
         }
 
-        private void GetName(String info)
+        private void GetName(String output)
         {
-            String info1 = "package: name";
-            int v1 = info.IndexOf(info1, 0, info.Length);
-            if (v1 < 0)
+            String key = "package: name";
+            int start = output.IndexOf(key, 0, output.Length);
+            if (start < 0)
             {
                 return;
             }
             // Example: "package: name='a.b.c' versioncode=..." yields a.b.c.
-            int v2 = info.IndexOf(" ", v1 + info1.Length);
-            string info2 = info.Substring(v1, v2 - v1);
-            int v3 = info2.IndexOf("'", 0);
-            int v4 = info2.IndexOf("'", v3 + 1);
-            Lab_Pak.Text = info2.Substring(v3 + 1, v4 - v3 - 1);
+            int end = output.IndexOf(" ", start + key.Length);
+            string field = output.Substring(start, end - start);
+            int open = field.IndexOf("'", 0);
+            int close = field.IndexOf("'", open + 1);
+            Lab_Pak.Text = field.Substring(open + 1, close - open - 1);
         }
 
-        private void GetLable(String info)
+        private void GetLable(String output)
         {
-            String info1 = "application: label";
-            int v1 = info.IndexOf(info1, 0, info.Length);
-            if (v1 == -1)
+            String key = "application: label";
+            int start = output.IndexOf(key, 0, output.Length);
+            if (start == -1)
             {
                 // Without a label the package id is shown, so this relies on GetName having run.
                 Lab_Softname.Text = Lab_Pak.Text;
                 return;
             }
-            int v2 = info.IndexOf("'", v1 + info1.Length);
-            int v3 = info.IndexOf("'", v2 + 1);
-            Lab_Softname.Text = info.Substring(v2 + 1, v3 - v2 - 1);
+            int open = output.IndexOf("'", start + key.Length);
+            int close = output.IndexOf("'", open + 1);
+            Lab_Softname.Text = output.Substring(open + 1, close - open - 1);
         }
 
-        private void GetIco(String info)
+        private void GetIco(String output)
         {
-            String info1 = "icon";
-            int v1 = info.IndexOf(info1, 0, info.Length);
-            if (v1 < 0)
+            String key = "icon";
+            int start = output.IndexOf(key, 0, output.Length);
+            if (start < 0)
             {
                 return;
             }
-            int v2 = info.IndexOf(" ", v1 + info1.Length);
-            string info2 = info.Substring(v1, v2 - v1);
-            int v3 = info2.IndexOf("'", 0);
-            int v4 = info2.IndexOf("'", v3 + 1);
+            int end = output.IndexOf(" ", start + key.Length);
+            string field = output.Substring(start, end - start);
+            int open = field.IndexOf("'", 0);
+            int close = field.IndexOf("'", open + 1);
             // The path comes from lowercased output. Only a zip entry whose name matches it
             // exactly, in lowercase, is loaded.
-            String iconpath = info2.Substring(v3 + 1, v4 - v3 - 1);
+            String iconpath = field.Substring(open + 1, close - open - 1);
             String err = "";
             UnZipFile(f.FullName, iconpath, out err);
         }
@@ -427,19 +426,19 @@ namespace ApkInstallHelper
             return true;
         }
 
-        private void GetSdkVi(String info)
+        private void GetSdkVi(String output)
         {
-            String info1 = "sdkversion";
-            int v1 = info.IndexOf(info1, 0, info.Length);
-            if (v1 < 0)
+            String key = "sdkversion";
+            int start = output.IndexOf(key, 0, output.Length);
+            if (start < 0)
             {
                 return;
             }
-            int v2 = info.IndexOf(" ", v1 + info1.Length);
-            string info2 = info.Substring(v1, v2 - v1);
-            int v3 = info2.IndexOf("'", 0);
-            int v4 = info2.IndexOf("'", v3 + 1);
-            String sdkini = info2.Substring(v3 + 1, v4 - v3 - 1);
+            int end = output.IndexOf(" ", start + key.Length);
+            string field = output.Substring(start, end - start);
+            int open = field.IndexOf("'", 0);
+            int close = field.IndexOf("'", open + 1);
+            String sdkini = field.Substring(open + 1, close - open - 1);
             // Only minimum SDK levels 1 to 9 get a version number. Any other value shows just
             // "Android".
             switch (sdkini)
