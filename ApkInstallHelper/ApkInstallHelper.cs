@@ -39,12 +39,12 @@ namespace ApkInstallHelper
         FileInfo f;
         string newpath;
         int FormState;
-        Bitmap woringIco = new Bitmap(Application.StartupPath + "/images/Littleicons/warning_32.png");
+        Bitmap warningIcon = new Bitmap(Application.StartupPath + "/images/Littleicons/warning_32.png");
         List<Permission> PermissionList = new List<Permission>();
         /// <summary>
         /// Y offset in Pan_Permission where the next permission row is drawn.
         /// </summary>
-        int h = 10;
+        int rowTop = 10;
         string InstallMessage = string.Empty;
         int time = 3;
 
@@ -195,7 +195,7 @@ namespace ApkInstallHelper
             GetPermission(outputText);
             foreach (Permission p in PermissionList)
             {
-                DrawPreItem(p);
+                DrawPermissionItem(p);
             }
         }
 
@@ -237,66 +237,66 @@ namespace ApkInstallHelper
             }
             else
             {
-                DrawPreItem(p);
+                DrawPermissionItem(p);
             }
             output = output.Substring(index + 1, output.Length - index - 1);
             GetPermission(output);
         }
 
         /// <summary>
-        /// Lays out one permission row at vertical offset h. The title sits at h+8 and the
-        /// description at h+15+17. h then moves below the description plus 5 px.
+        /// Lays out one permission row at vertical offset rowTop. The title sits at rowTop+8 and the
+        /// description at rowTop+15+17. rowTop then moves below the description plus 5 px.
         /// </summary>
-        private void DrawPreItem(Permission p)
+        private void DrawPermissionItem(Permission p)
         {
             if (p.Level == WoringType.危险)
             {
-                PictureBox pictureBox3 = new PictureBox();
-                pictureBox3.Image = woringIco;
-                pictureBox3.SizeMode = PictureBoxSizeMode.AutoSize;
-                pictureBox3.Location = new Point(5, h);
-                Pan_Permission.Controls.Add(pictureBox3);
+                PictureBox warningPicture = new PictureBox();
+                warningPicture.Image = warningIcon;
+                warningPicture.SizeMode = PictureBoxSizeMode.AutoSize;
+                warningPicture.Location = new Point(5, rowTop);
+                Pan_Permission.Controls.Add(warningPicture);
             }
-            Label lab = new Label();
-            lab.Text = p.PermissionInfo;
-            lab.Location = new Point(5 + woringIco.Width + 10, h + 8);
-            lab.Font = new Font(this.Font, FontStyle.Bold);
+            Label title = new Label();
+            title.Text = p.PermissionInfo;
+            title.Location = new Point(5 + warningIcon.Width + 10, rowTop + 8);
+            title.Font = new Font(this.Font, FontStyle.Bold);
             Graphics g = this.CreateGraphics();
-            lab.Size = new Size(200, 17);
-            Pan_Permission.Controls.Add(lab);
-            Label lab2 = new Label();
-            lab2.Text = p.Grostring;
-            lab2.Location = new Point(20, h + 15 + lab.Height);
-            string nnn = string.Empty; ;
-            string nn = string.Empty;
+            title.Size = new Size(200, 17);
+            Pan_Permission.Controls.Add(title);
+            Label description = new Label();
+            description.Text = p.Grostring;
+            description.Location = new Point(20, rowTop + 15 + title.Height);
+            string wrapped = string.Empty;
+            string line = string.Empty;
             // With the 270 px panel from the designer this gives 270 - 20 - 35 = 215 px per line.
-            int width = Pan_Permission.Width - lab2.Location.X - 35;
+            int width = Pan_Permission.Width - description.Location.X - 35;
             // Adds one character at a time and measures. The break goes after the character that
             // crossed the width, so a line may end up to one character wider. An empty Grostring
             // leaves the text empty.
-            for (int i = 0; i < lab2.Text.Length; i++)
+            for (int i = 0; i < description.Text.Length; i++)
             {
-                nn += lab2.Text[i];
-                SizeF length = g.MeasureString(nn, this.Font);
+                line += description.Text[i];
+                SizeF length = g.MeasureString(line, this.Font);
                 if (length.ToSize().Width > width)
                 {
-                    nn += "\r\n";
-                    nnn += nn;
-                    nn = string.Empty;
+                    line += "\r\n";
+                    wrapped += line;
+                    line = string.Empty;
                     continue;
                 }
-                if (i == lab2.Text.Length - 1)
+                if (i == description.Text.Length - 1)
                 {
-                    nnn += nn;
+                    wrapped += line;
                     break;
                 }
             }
-            lab2.Text = nnn;
-            lab2.Size = g.MeasureString(lab2.Text, this.Font).ToSize();
+            description.Text = wrapped;
+            description.Size = g.MeasureString(description.Text, this.Font).ToSize();
 
-            Pan_Permission.Controls.Add(lab2);
+            Pan_Permission.Controls.Add(description);
             // The next row starts 5 px below this description.
-            h = lab2.Location.Y + lab2.Height + 5;
+            rowTop = description.Location.Y + description.Height + 5;
         }
 
         private void GetVersionName(String output)
