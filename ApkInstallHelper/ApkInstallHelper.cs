@@ -25,18 +25,18 @@ namespace ApkInstallHelper
         public static extern IntPtr FindWindow(string lpClassName, string lpWindowName);
 
         [DllImport("User32.dll", EntryPoint = "ShowWindow")]
-        public static extern bool ShowWindow(IntPtr lpClassName, int nCmdShow);
+        public static extern bool ShowWindow(IntPtr hWnd, int nCmdShow);
 
         /// <summary>
         /// Keyed by lowercase permission name.
         /// </summary>
-        Dictionary<string, Permission> PerMissionDictionary = new Dictionary<string, Permission>();
+        Dictionary<string, Permission> PermissionDictionary = new Dictionary<string, Permission>();
         /// <summary>
         /// Stays set after the first pick so later installs skip the phone dialog.
         /// </summary>
         AnDroidClient selectAdc;//保留下的手机
         String filepath;
-        FileInfo f;
+        FileInfo apkFile;
         string newpath;
         int FormState;
         Bitmap warningIcon = new Bitmap(Application.StartupPath + "/images/Littleicons/warning_32.png");
@@ -72,12 +72,12 @@ namespace ApkInstallHelper
             SHGFI_USEFILEATTRIBUTES = 0x000000010
         }
 
-        public ApkInstallHelper(String _fielpath)
+        public ApkInstallHelper(String _filepath)
         {
             InitializeComponent();
-            if (!File.Exists(_fielpath))
+            if (!File.Exists(_filepath))
             {
-                byte[] bytes = Encoding.Default.GetBytes(_fielpath);
+                byte[] bytes = Encoding.Default.GetBytes(_filepath);
                 filepath = Encoding.Default.GetString(bytes);
 
                 if (!File.Exists(filepath))
@@ -88,7 +88,7 @@ namespace ApkInstallHelper
             }
             else
             {
-                filepath = _fielpath;
+                filepath = _filepath;
             }
 
             try
@@ -112,11 +112,11 @@ namespace ApkInstallHelper
                     string name = permnode.SelectSingleNode("name").InnerText.ToLower();
                     string perstring = permnode.SelectSingleNode("perstring").InnerText;
                     string grostring = permnode.SelectSingleNode("grostring").InnerText;
-                    int lvi = int.Parse(permnode.SelectSingleNode("level").InnerText);
+                    int level = int.Parse(permnode.SelectSingleNode("level").InnerText);
                     p.Name = name;
                     p.PermissionInfo = perstring;
                     p.Grostring = grostring;
-                    if (lvi == 0)
+                    if (level == 0)
                     {
                         p.Level = WoringType.还行;
                     }
@@ -126,7 +126,7 @@ namespace ApkInstallHelper
                     }
                     // A duplicate name makes Add throw. So does a missing child node or a
                     // non-numeric level. The empty catch then stops loading every later entry.
-                    PerMissionDictionary.Add(p.Name, p);
+                    PermissionDictionary.Add(p.Name, p);
                 }
             }
             catch 
@@ -140,9 +140,9 @@ namespace ApkInstallHelper
             // message loop that starts after it: the window closes here instead.
             if (File.Exists(filepath))
             {
-                // f must be set before GetAPKInfor, because GetIco reads f.FullName.
-                f = new FileInfo(filepath);
-                Lab_Size.Text= AdbHelper.GetSizeByString(f.Length.ToString());
+                // apkFile must be set before GetAPKInfor, because GetIco reads apkFile.FullName.
+                apkFile = new FileInfo(filepath);
+                Lab_Size.Text= AdbHelper.GetSizeByString(apkFile.Length.ToString());
                 try
                 {
                     GetAPKInfor();
@@ -185,11 +185,11 @@ namespace ApkInstallHelper
             byte[] bytes = Encoding.Default.GetBytes(outputText);
             outputText = Encoding.UTF8.GetString(bytes);
             outputText = outputText.ToLower();
-            // GetName must run before GetLable, which falls back to Lab_Pak.Text. An exception in
+            // GetName must run before GetLabel, which falls back to Lab_Pak.Text. An exception in
             // any step is caught in Form1_Load and skips all later steps.
             GetVersionName(outputText);
             GetName(outputText);
-            GetLable(outputText);
+            GetLabel(outputText);
             GetIco(outputText);
             GetSdkVi(outputText);
             GetPermission(outputText);
@@ -222,9 +222,9 @@ namespace ApkInstallHelper
             index = output.IndexOf("'", 0, output.Length);
             string name = output.Substring(0, index);
             Permission p;
-            if (PerMissionDictionary.ContainsKey(name))
+            if (PermissionDictionary.ContainsKey(name))
             {
-                p = PerMissionDictionary[name];
+                p = PermissionDictionary[name];
             }
             else {
                 // A permission that permInfo.xml does not list is skipped; the scan goes on.
@@ -332,7 +332,7 @@ namespace ApkInstallHelper
             Lab_Pak.Text = field.Substring(open + 1, close - open - 1);
         }
 
-        private void GetLable(String output)
+        private void GetLabel(String output)
         {
             String key = "application: label";
             int start = output.IndexOf(key, 0, output.Length);
@@ -363,7 +363,7 @@ namespace ApkInstallHelper
             // exactly, in lowercase, is loaded.
             String iconpath = field.Substring(open + 1, close - open - 1);
             String err = "";
-            UnZipFile(f.FullName, iconpath, out err);
+            UnZipFile(apkFile.FullName, iconpath, out err);
         }
 
         /// <summary>
@@ -486,12 +486,12 @@ namespace ApkInstallHelper
         {
 
             RegistryKey root;
-            RegistryKey FileKye;
+            RegistryKey fileKey;
                 try
                 {
                     root = Registry.ClassesRoot.OpenSubKey("", true);
-                    FileKye = root.OpenSubKey(p_FileTypeName);
-                    if (FileKye != null) root.DeleteSubKeyTree(p_FileTypeName);//删除旧注册表项
+                    fileKey = root.OpenSubKey(p_FileTypeName);
+                    if (fileKey != null) root.DeleteSubKeyTree(p_FileTypeName);//删除旧注册表项
                     root.CreateSubKey(p_FileTypeName);
                 }
                 catch
@@ -499,31 +499,31 @@ namespace ApkInstallHelper
                     MessageBox.Show("权限不足，请切换Admin 用户再试");
                     return;
                 }
-            FileKye = root.OpenSubKey(p_FileTypeName, true);
-            FileKye.SetValue("", "Exec");
+            fileKey = root.OpenSubKey(p_FileTypeName, true);
+            fileKey.SetValue("", "Exec");
 
-            FileKye = root.OpenSubKey("Exec", true);//尝试删除原有的子键
-            if (FileKye != null) root.DeleteSubKeyTree("Exec");
+            fileKey = root.OpenSubKey("Exec", true);//尝试删除原有的子键
+            if (fileKey != null) root.DeleteSubKeyTree("Exec");
 
             root.CreateSubKey("Exec");
-            FileKye = root.OpenSubKey("Exec", true);
-            FileKye.CreateSubKey("shell");
-            FileKye = FileKye.OpenSubKey("shell", true);
-            FileKye.CreateSubKey("open");
-            FileKye = FileKye.OpenSubKey("open", true);
-            FileKye.CreateSubKey("command");
-            FileKye = FileKye.OpenSubKey("command", true);
-            String info = "\"" + p_Filename + "\" \"%1\"";
-            FileKye.SetValue("", info);
+            fileKey = root.OpenSubKey("Exec", true);
+            fileKey.CreateSubKey("shell");
+            fileKey = fileKey.OpenSubKey("shell", true);
+            fileKey.CreateSubKey("open");
+            fileKey = fileKey.OpenSubKey("open", true);
+            fileKey.CreateSubKey("command");
+            fileKey = fileKey.OpenSubKey("command", true);
+            String command = "\"" + p_Filename + "\" \"%1\"";
+            fileKey.SetValue("", command);
         }
 
         public static void DelReg(string p_FileTypeName) {
             RegistryKey root = Registry.ClassesRoot.OpenSubKey("", true);
-            RegistryKey FileKye = root.OpenSubKey(p_FileTypeName);
-            if (FileKye != null) root.DeleteSubKeyTree(p_FileTypeName);//删除旧注册表项
-            // FileKye was read before the deletion above, so Exec is removed only when the type
+            RegistryKey fileKey = root.OpenSubKey(p_FileTypeName);
+            if (fileKey != null) root.DeleteSubKeyTree(p_FileTypeName);//删除旧注册表项
+            // fileKey was read before the deletion above, so Exec is removed only when the type
             // key existed.
-            if (FileKye != null) root.DeleteSubKeyTree("Exec");
+            if (fileKey != null) root.DeleteSubKeyTree("Exec");
         }
 
 
@@ -587,10 +587,10 @@ namespace ApkInstallHelper
             InstallMessage = selectAdc.install(filepath,true);
             // The install runs off the UI thread, so control updates are marshalled back with
             // Invoke.
-            this.Invoke(new EventHandler(InsatllEnd));
+            this.Invoke(new EventHandler(InstallEnd));
         }
 
-        private void InsatllEnd(object o, EventArgs e) {
+        private void InstallEnd(object o, EventArgs e) {
             Lab_Insatllendinfo.Show();
             // Success is recognised only by this exact text from install. On success the buttons
             // stay disabled and the close countdown starts.
@@ -634,13 +634,13 @@ namespace ApkInstallHelper
 
         private void But_StarHelper_Click(object sender, EventArgs e)
         {
-            Boolean isSet;
-            new Mutex(false, "www.jalleto.com", out isSet);
-            // isSet is false when another process already created this named mutex. In that case
+            Boolean createdNew;
+            new Mutex(false, "www.jalleto.com", out createdNew);
+            // createdNew is false when another process already created this named mutex. In that case
             // the running window is brought forward instead of starting a second copy. ShowWindow
             // with 1 shows it normally. If no window matches, the handle is zero and nothing is
             // shown.
-            if (isSet == false)
+            if (createdNew == false)
             {
                 IntPtr hWnd_littlehelper = FindWindow("WindowsForms10.Window.8.app.0.33c0d9d", "傲游手机助手");
                 ShowWindow(hWnd_littlehelper, 1);
