@@ -156,7 +156,7 @@ namespace BraneTor
             Pan_Top.Focus();
         }
 
-		private void ImageManager_Load(object sender, EventArgs e)
+		private void EBookManager_Load(object sender, EventArgs e)
 		{
             this.Pan_ImageShow.BackgroundImage = StaticImageTools.BackgroundImage;
             searchBox = new SearchBox();
@@ -951,10 +951,10 @@ namespace BraneTor
         {
             Pan_Top.SuspendLayout();
             e.Graphics.DrawImage(StaticImageTools.FormLeftTop, new Rectangle(0, 0, 37, 37), new Rectangle(0, 0, 37, 37), GraphicsUnit.Pixel);
-            System.Drawing.Imaging.ImageAttributes mona = new System.Drawing.Imaging.ImageAttributes();
-            mona.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
-            e.Graphics.DrawImage(StaticImageTools.FormTop, new System.Drawing.Rectangle(37, 0, (Pan_Top.Width - 37), 37), 0, 0, StaticImageTools.FormTop.Width, StaticImageTools.FormTop.Height, GraphicsUnit.Pixel, mona);
-            mona.Dispose();
+            System.Drawing.Imaging.ImageAttributes attributes = new System.Drawing.Imaging.ImageAttributes();
+            attributes.SetWrapMode(System.Drawing.Drawing2D.WrapMode.TileFlipXY);
+            e.Graphics.DrawImage(StaticImageTools.FormTop, new System.Drawing.Rectangle(37, 0, (Pan_Top.Width - 37), 37), 0, 0, StaticImageTools.FormTop.Width, StaticImageTools.FormTop.Height, GraphicsUnit.Pixel, attributes);
+            attributes.Dispose();
             e.Graphics.DrawImage(StaticImageTools.FormRightTop, new Rectangle(Pan_Top.Width - 37, 0, 37, 37), new Rectangle(0, 0, 37, 37), GraphicsUnit.Pixel);
 
             Pan_Top.PerformLayout();
@@ -1072,7 +1072,7 @@ namespace BraneTor
 
         /// <summary>
         /// Registers the two virtual folders, keyed by the card path plus "EbookAll" or
-        /// "EbookLast", only when a card is known. ImageManager_Load clears EbookDiclist just
+        /// "EbookLast", only when a card is known. EBookManager_Load clears EbookDiclist just
         /// before this, so these Adds don't meet existing keys.
         /// </summary>
         private void CreatDir()
@@ -1499,11 +1499,11 @@ namespace BraneTor
                     Ebookitem si;
                     if (TB_EbookAll.Beselect)
                     {
-                        si = edirAll[lvi.Name] as Ebookitem;
+                        si = edirAll[lvi.Name];
                     }
                     else
                     {
-                        si = edirLast[lvi.Name] as Ebookitem;
+                        si = edirLast[lvi.Name];
                     }
                     si.EbookLocalPath = SettingTools.Configration.Savepath + "\\" + SettingTools.Configration.EBookSaveDir + "\\" + AdbHelper.selectedadc.Id + "\\" + Path.GetFileName(si.EbookSdPath);
                     if (!File.Exists(si.EbookLocalPath))
@@ -1541,7 +1541,7 @@ namespace BraneTor
                                 ListV_Ebook.Items.Remove(lvi);
                                 if (TB_EbookAll.Beselect)
                                 {
-                                    Ebookitem si = edirAll[lvi.Name] as Ebookitem;
+                                    Ebookitem si = edirAll[lvi.Name];
                                     edirAll.EbookList.Remove(si);
                                     OldedirAllList.Remove(lvi.Name);
 
@@ -1552,7 +1552,7 @@ namespace BraneTor
                                 }
                                 else
                                 {
-                                    Ebookitem si = edirLast[lvi.Name] as Ebookitem;
+                                    Ebookitem si = edirLast[lvi.Name];
                                     edirLast.EbookList.Remove(si);
                                     OldedirLastList.Remove(lvi.Name);
 
@@ -1600,18 +1600,18 @@ namespace BraneTor
             }
             string[] filePaths = new string[ListV_Ebook.SelectedItems.Count];
             int count = 0;
-            Ebookitem lvi;
+            Ebookitem book;
             foreach (ListViewItem item in ListV_Ebook.SelectedItems)
             {
                 if (TB_EbookAll.Beselect)
                 {
-                    lvi = edirAll[item.Name] as Ebookitem;
+                    book = edirAll[item.Name];
                 }
                 else
                 {
-                    lvi = edirLast[item.Name] as Ebookitem;
+                    book = edirLast[item.Name];
                 }
-                filePaths[count++] = lvi.EbookLocalPath;
+                filePaths[count++] = book.EbookLocalPath;
             }
             DataObject data = new DataObject(DataFormats.FileDrop, filePaths);
             data.SetData(DataFormats.StringFormat, filePaths);
@@ -1636,11 +1636,11 @@ namespace BraneTor
             if (AdbHelper.iffindCard)
             {
                 string[] filePaths = e.Data.GetData(DataFormats.FileDrop) as string[];
-                foreach (string sourePath in filePaths)
+                foreach (string sourcePath in filePaths)
                 {
-                    if (File.Exists(sourePath))
+                    if (File.Exists(sourcePath))
                     {
-                        string extension = Path.GetExtension(sourePath).ToLower();
+                        string extension = Path.GetExtension(sourcePath).ToLower();
                         if (extension.Equals(".txt") || extension.Equals(".chm") || extension.Equals(".umd") ||
                             extension.Equals(".ndz") || extension.Equals(".jar") || extension.Equals(".epub") ||
                             extension.Equals(".fb2") || extension.Equals(".lit") || extension.Equals(".lrf") ||
@@ -1653,12 +1653,12 @@ namespace BraneTor
                             // EBookSaveDir + '\' + file name.
                             if (AdbHelper.selectedadc.clientSDCardState == SDCardState.OuterSD)
                             {
-                                (((MainForm)base.Owner)).taskManagerEx1.FilePush(sourePath, AdbHelper.SdCard.Path + "/" + SettingTools.Configration.EBookSaveDir + "/" + Path.GetFileName(sourePath), FileType.PD_电子书模块);
+                                ((MainForm)base.Owner).taskManagerEx1.FilePush(sourcePath, AdbHelper.SdCard.Path + "/" + SettingTools.Configration.EBookSaveDir + "/" + Path.GetFileName(sourcePath), FileType.PD_电子书模块);
 
                             }
                             else if (AdbHelper.selectedadc.clientSDCardState == SDCardState.ClientDisk)
                             {
-                               ((MainForm)base.Owner).taskManagerEx1.FilePushdisc(sourePath, AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir + "\\" + Path.GetFileName(sourePath), FileType.PD_电子书模块);
+                               ((MainForm)base.Owner).taskManagerEx1.FilePushdisc(sourcePath, AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir + "\\" + Path.GetFileName(sourcePath), FileType.PD_电子书模块);
                             }
                         }
                     }
@@ -1999,7 +1999,7 @@ namespace BraneTor
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.None;
             this.Name = "EBookManager";
             this.Text = "ImageManager";
-            this.Load += new System.EventHandler(this.ImageManager_Load);
+            this.Load += new System.EventHandler(this.EBookManager_Load);
             this.Pan_ImageShow.ResumeLayout(false);
             this.Pan_ImageShow.PerformLayout();
             this.Pan_imageList.ResumeLayout(false);
