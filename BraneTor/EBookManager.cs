@@ -318,22 +318,22 @@ namespace BraneTor
                         });
                         return;
                     }
-                    XmlNode xn = xd.SelectSingleNode("response/body/EbookCount/AllCount");
-                    XmlNode xn1 = xd.SelectSingleNode("response/body/EbookCount/LastCount");
+                    XmlNode allCountNode = xd.SelectSingleNode("response/body/EbookCount/AllCount");
+                    XmlNode lastCountNode = xd.SelectSingleNode("response/body/EbookCount/LastCount");
 
                     OnPage(delegate {
-                    TB_EbookAll.DrawText = "全部" + " (" + xn.InnerText.ToString() + ")";
-                    TB_EbookLast.DrawText = "最近添加" + " (" + xn1.InnerText.ToString() + ")";
+                    TB_EbookAll.DrawText = "全部" + " (" + allCountNode.InnerText + ")";
+                    TB_EbookLast.DrawText = "最近添加" + " (" + lastCountNode.InnerText + ")";
                     });
                     // int.Parse throws on a non-numeric count, and the outer catch then abandons
                     // the load.
-                    ebookAllCount = int.Parse(xn.InnerText);
-                    ebookLastCount = int.Parse(xn1.InnerText);
+                    ebookAllCount = int.Parse(allCountNode.InnerText);
+                    ebookLastCount = int.Parse(lastCountNode.InnerText);
                     XmlNodeList nodelist = xd.SelectNodes("response/body/Ebook");
-                    foreach (XmlNode xn2 in nodelist)
+                    foreach (XmlNode ebookNode in nodelist)
                     {
-                        string name = xn2.SelectSingleNode("name").InnerText.ToString();
-                        string path = xn2.SelectSingleNode("ebookpath").InnerText.ToString();
+                        string name = ebookNode.SelectSingleNode("name").InnerText;
+                        string path = ebookNode.SelectSingleNode("ebookpath").InnerText;
                         // A path already in the map is on screen from an earlier load; its row
                         // stays searchable. Taking it out of the map marks it as still present, so
                         // only new books are pulled and added below.
@@ -347,12 +347,12 @@ namespace BraneTor
                         });
                         if (known)
                             continue;
-                        string imagepath = xn2.SelectSingleNode("imagepath").InnerText.ToString();
-                        string length = xn2.SelectSingleNode("length").InnerText.ToString();
+                        string imagepath = ebookNode.SelectSingleNode("imagepath").InnerText;
+                        string length = ebookNode.SelectSingleNode("length").InnerText;
                         // Only the first 10 characters of uploadtime are kept. A shorter value
                         // throws, and the outer catch then ends the whole load (LoadFailed).
-                        string writetime = xn2.SelectSingleNode("uploadtime").InnerText.ToString().Substring(0, 10).ToString();
-                        string type = xn2.SelectSingleNode("type").InnerText.ToString();
+                        string writetime = ebookNode.SelectSingleNode("uploadtime").InnerText.Substring(0, 10);
+                        string type = ebookNode.SelectSingleNode("type").InnerText;
                         Ebookitem si = new Ebookitem();
                         si.EbookSdPath = path;
                         si.Size = length;
@@ -395,7 +395,7 @@ namespace BraneTor
                         lvi.ImageIndex = si.Index;
                         lvi.Tag = si.ImageSdPath;
                         si.Information = si.Information + "文件路径:" + si.EbookSdPath + "\r\n";
-                        si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size).ToString() + "\r\n";
+                        si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size) + "\r\n";
                         si.Information = si.Information + "文件类型:" + Path.GetExtension(si.EbookSdPath) + "\r\n";
                         si.Information = si.Information + "修改时间:" + si.WriteTime;
                         lvi.ToolTipText = si.Information;
@@ -409,9 +409,9 @@ namespace BraneTor
                     if (edirAll.EbookList.Count > 0)
                     {
                         List<int> list = new List<int>();
-                        foreach (int md in OldedirAllList.Values)
+                        foreach (int position in OldedirAllList.Values)
                         {
-                            list.Add(md);
+                            list.Add(position);
                         }
                         // Entries still left in OldedirAllList here are paths the phone did not
                         // report this time. They are removed from the highest collected position
@@ -496,20 +496,20 @@ namespace BraneTor
                         });
                         return;
                     }
-                    XmlNode xn = xd.SelectSingleNode("response/body/EbookCount/AllCount");
-                    XmlNode xn1 = xd.SelectSingleNode("response/body/EbookCount/LastCount");
+                    XmlNode allCountNode = xd.SelectSingleNode("response/body/EbookCount/AllCount");
+                    XmlNode lastCountNode = xd.SelectSingleNode("response/body/EbookCount/LastCount");
 
                     OnPage(delegate {
-                    TB_EbookAll.DrawText = "全部" + " (" + xn.InnerText.ToString() + ")";
-                    TB_EbookLast.DrawText = "最近添加" + " (" + xn1.InnerText.ToString() + ")";
+                    TB_EbookAll.DrawText = "全部" + " (" + allCountNode.InnerText + ")";
+                    TB_EbookLast.DrawText = "最近添加" + " (" + lastCountNode.InnerText + ")";
                     });
-                    ebookAllCount = int.Parse(xn.InnerText);
-                    ebookLastCount = int.Parse(xn1.InnerText);
+                    ebookAllCount = int.Parse(allCountNode.InnerText);
+                    ebookLastCount = int.Parse(lastCountNode.InnerText);
                     XmlNodeList nodelist = xd.SelectNodes("response/body/Ebook");
-                    foreach (XmlNode xn2 in nodelist)
+                    foreach (XmlNode ebookNode in nodelist)
                     {
-                        string name = xn2.SelectSingleNode("name").InnerText.ToString();
-                        string path = xn2.SelectSingleNode("ebookpath").InnerText.ToString();
+                        string name = ebookNode.SelectSingleNode("name").InnerText;
+                        string path = ebookNode.SelectSingleNode("ebookpath").InnerText;
                         bool known = false;
                         OnPage(delegate {
                         if (known = OldedirLastList.ContainsKey(path))
@@ -520,10 +520,10 @@ namespace BraneTor
                         });
                         if (known)
                             continue;
-                        string imagepath = xn2.SelectSingleNode("imagepath").InnerText.ToString();
-                        string length = xn2.SelectSingleNode("length").InnerText.ToString();
-                        string writetime = xn2.SelectSingleNode("uploadtime").InnerText.ToString().Substring(0, 10).ToString();
-                        string type = xn2.SelectSingleNode("type").InnerText.ToString();
+                        string imagepath = ebookNode.SelectSingleNode("imagepath").InnerText;
+                        string length = ebookNode.SelectSingleNode("length").InnerText;
+                        string writetime = ebookNode.SelectSingleNode("uploadtime").InnerText.Substring(0, 10);
+                        string type = ebookNode.SelectSingleNode("type").InnerText;
                         Ebookitem si = new Ebookitem();
                         si.EbookSdPath = path;
                         si.Size = length;
@@ -561,7 +561,7 @@ namespace BraneTor
                         lvi.ImageIndex = si.Index;
                         lvi.Tag = si.ImageSdPath;
                         si.Information = si.Information + "文件路径:" + si.EbookSdPath + "\r\n";
-                        si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size).ToString() + "\r\n";
+                        si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size) + "\r\n";
                         si.Information = si.Information + "文件类型:" + Path.GetExtension(si.EbookSdPath) + "\r\n";
                         si.Information = si.Information + "修改时间:" + si.WriteTime;
                         lvi.ToolTipText = si.Information;
@@ -573,9 +573,9 @@ namespace BraneTor
                     if (edirLast.EbookList.Count > 0)
                     {
                         List<int> list = new List<int>();
-                        foreach (int md in OldedirLastList.Values)
+                        foreach (int position in OldedirLastList.Values)
                         {
-                            list.Add(md);
+                            list.Add(position);
                         }
                         for (int i = list.Count - 1; i >= 0; i--)
                         {
@@ -724,7 +724,7 @@ namespace BraneTor
                                 lvi.ImageIndex = si.Index;
                                 lvi.Tag = si.ImageSdPath;
                                 si.Information = si.Information + "文件路径:" + si.EbookSdPath + "\r\n";
-                                si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size).ToString() + "\r\n";
+                                si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size) + "\r\n";
                                 si.Information = si.Information + "文件类型:" + Path.GetExtension(si.EbookSdPath) + "\r\n";
                                 si.Information = si.Information + "修改时间:" + si.WriteTime;
                                 lvi.ToolTipText = si.Information;
@@ -740,9 +740,9 @@ namespace BraneTor
                 if (edirAll.EbookList.Count > 0)
                 {
                     List<int> list = new List<int>();
-                    foreach (int md in OldedirAllList.Values)
+                    foreach (int position in OldedirAllList.Values)
                     {
-                        list.Add(md);
+                        list.Add(position);
                     }
                     for (int i = list.Count - 1; i >= 0; i--)
                     {
@@ -868,7 +868,7 @@ namespace BraneTor
                                     lvi.ImageIndex = si.Index;
                                     lvi.Tag = si.ImageSdPath;
                                     si.Information = si.Information + "文件路径:" + si.EbookSdPath + "\r\n";
-                                    si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size).ToString() + "\r\n";
+                                    si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size) + "\r\n";
                                     si.Information = si.Information + "文件类型:" + Path.GetExtension(si.EbookSdPath) + "\r\n";
                                     si.Information = si.Information + "修改时间:" + si.WriteTime;
                                     lvi.ToolTipText = si.Information;
@@ -885,9 +885,9 @@ namespace BraneTor
                 if (edirLast.EbookList.Count > 0)
                 {
                     List<int> list = new List<int>();
-                    foreach (int md in OldedirLastList.Values)
+                    foreach (int position in OldedirLastList.Values)
                     {
-                        list.Add(md);
+                        list.Add(position);
                     }
                     for (int i = list.Count - 1; i >= 0; i--)
                     {
@@ -1060,7 +1060,7 @@ namespace BraneTor
                 lvi.ImageIndex = si.Index;
                 lvi.Tag = si.ImageSdPath;
                 si.Information = si.Information + "文件路径:" + si.EbookSdPath + "\r\n";
-                si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size).ToString() + "\r\n";
+                si.Information = si.Information + "文件大小:" + AdbHelper.GetSizeByString(si.Size) + "\r\n";
                 si.Information = si.Information + "文件类型:" + Path.GetExtension(si.EbookSdPath) + "\r\n";
                 si.Information = si.Information + "修改时间:" + si.WriteTime;
                 lvi.ToolTipText = si.Information;
