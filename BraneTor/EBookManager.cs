@@ -58,7 +58,7 @@ namespace BraneTor
         /// <summary>
         /// Index of the first selected row; the rename handler works on this row.
         /// </summary>
-        int delindex;
+        int selectedIndex;
 
         private System.ComponentModel.IContainer components = null;
         private System.Windows.Forms.Panel Pan_ImageShow;
@@ -649,20 +649,20 @@ namespace BraneTor
                 }
                 // This is the same extension set that ListV_Ebook_DragDrop accepts for import.
                 string strfilter = "*.txt|*.chm|*.umd|*.ndz|*.jar|*.epub|*.fb2|*.lit|*.lrf|*.mob|*.pdb|*.pdf|*.pmlz|*.rb|*.rtf|*.tcr|*.doc|*.docx|*.ceb|*.pdg|*.stk";
-                string[] stringstrings = strfilter.Split('|');
-                for (int i = 0; i < stringstrings.Length; i++)//搜索文件选目录
+                string[] patterns = strfilter.Split('|');
+                for (int i = 0; i < patterns.Length; i++)//搜索文件选目录
                 {
                     if (System.IO.Directory.Exists(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir))
                     {
-                        string[] files = System.IO.Directory.GetFiles(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir, stringstrings[i]);
+                        string[] files = System.IO.Directory.GetFiles(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir, patterns[i]);
                         foreach (var filePath in files)
                         {
-                            var extention = Path.GetExtension(filePath);
+                            var extension = Path.GetExtension(filePath);
                             // A three-character pattern such as "*.doc" also matches ".docx" in
                             // Directory.GetFiles. This exact comparison stops such files from
                             // being counted and listed twice. It is also case-sensitive, so an
                             // upper-case extension like ".TXT" is skipped here.
-                            if (extention.Equals(stringstrings[i].Substring(1)))
+                            if (extension.Equals(patterns[i].Substring(1)))
                             {
                                 ebookAllCount++;
                                 // A book counts as recent if it was created on or after midnight
@@ -685,7 +685,7 @@ namespace BraneTor
                                 Ebookitem si = new Ebookitem();
                                 si.EbookSdPath = filePath;
                                 si.Size = new FileInfo(filePath).Length.ToString();
-                                si.Type = stringstrings[i];
+                                si.Type = patterns[i];
                                 // LastWriteTime.ToString() follows the current culture. The text
                                 // before the first space is kept as the date.
                                 si.WriteTime = new FileInfo(filePath).LastWriteTime.ToString().Split(' ')[0];
@@ -802,16 +802,16 @@ namespace BraneTor
                     System.IO.Directory.CreateDirectory(strebookimage);
                 }
                 string strfilter = "*.txt|*.chm|*.umd|*.ndz|*.jar|*.epub|*.fb2|*.lit|*.lrf|*.mob|*.pdb|*.pdf|*.pmlz|*.rb|*.rtf|*.tcr|*.doc|*.docx|*.ceb|*.pdg|*.stk";
-                string[] stringstrings = strfilter.Split('|');
-                for (int i = 0; i < stringstrings.Length; i++)//搜索文件选目录
+                string[] patterns = strfilter.Split('|');
+                for (int i = 0; i < patterns.Length; i++)//搜索文件选目录
                 {
                     if (System.IO.Directory.Exists(AdbHelper.ClientDiskName + SettingTools.Configration.EBookSaveDir))
                     {
-                        string[] files = System.IO.Directory.GetFiles(AdbHelper.ClientDiskName + "\\" + SettingTools.Configration.EBookSaveDir, stringstrings[i]);
+                        string[] files = System.IO.Directory.GetFiles(AdbHelper.ClientDiskName + "\\" + SettingTools.Configration.EBookSaveDir, patterns[i]);
                         foreach (var filePath in files)
                         {
-                            var extention = Path.GetExtension(filePath);
-                            if (extention.Equals(stringstrings[i].Substring(1)))
+                            var extension = Path.GetExtension(filePath);
+                            if (extension.Equals(patterns[i].Substring(1)))
                             {
                                 ebookAllCount++;
                                 if (new FileInfo(filePath).CreationTime >= DateTime.Now.Date.AddDays(-10)) //最近10天添加的
@@ -833,7 +833,7 @@ namespace BraneTor
                                     Ebookitem si = new Ebookitem();
                                     si.EbookSdPath = filePath;
                                     si.Size = new FileInfo(filePath).Length.ToString();
-                                    si.Type = stringstrings[i];
+                                    si.Type = patterns[i];
                                     si.WriteTime = new FileInfo(filePath).LastWriteTime.ToString().Split(' ')[0];
                                     si.EbookLocalPath = strtargetebook + "\\" + Path.GetFileName(si.EbookSdPath);
                                     if (!File.Exists(si.EbookLocalPath))
@@ -1350,10 +1350,10 @@ namespace BraneTor
             }
             if (ListV_Ebook.Items.Count > 0)
             {
-                // The row being renamed is taken from delindex, the first selected row's index set
+                // The row being renamed is taken from selectedIndex, the first selected row's index set
                 // in ListV_Ebook_SelectedIndexChanged.
-                strsrc = ListV_Ebook.Items[delindex].Name;
-                strimagesrc = ListV_Ebook.Items[delindex].Tag.ToString();
+                strsrc = ListV_Ebook.Items[selectedIndex].Name;
+                strimagesrc = ListV_Ebook.Items[selectedIndex].Tag.ToString();
             }
             if (AdbHelper.selectedadc.clientSDCardState == SDCardState.OuterSD)
             {
@@ -1440,24 +1440,24 @@ namespace BraneTor
                 // Re-key the map entry under the new path and keep the same position, so the next
                 // refresh treats the renamed book as already shown.
                 OldedirAllList.Remove(strsrc);
-                OldedirAllList.Add(strdest, delindex);
+                OldedirAllList.Add(strdest, selectedIndex);
             }
             else
             {
                 OldedirLastList.Remove(strsrc);
-                OldedirLastList.Add(strdest, delindex);
+                OldedirLastList.Add(strdest, selectedIndex);
             }
 
-            (TB_EbookAll.Beselect ? edirAll : edirLast).EbookList[delindex].EbookSdPath = strdest;
-            (TB_EbookAll.Beselect ? edirAll : edirLast).EbookList[delindex].Information = "";
-            ListV_Ebook.Items[delindex].Name = strdest;
-            ListV_Ebook.Items[delindex].Text = Path.GetFileName(strdest);
-            ListV_Ebook.Items[delindex].Tag = strimagedest;
-            string strinfo = ListV_Ebook.Items[delindex].ToolTipText;
+            (TB_EbookAll.Beselect ? edirAll : edirLast).EbookList[selectedIndex].EbookSdPath = strdest;
+            (TB_EbookAll.Beselect ? edirAll : edirLast).EbookList[selectedIndex].Information = "";
+            ListV_Ebook.Items[selectedIndex].Name = strdest;
+            ListV_Ebook.Items[selectedIndex].Text = Path.GetFileName(strdest);
+            ListV_Ebook.Items[selectedIndex].Tag = strimagedest;
+            string strinfo = ListV_Ebook.Items[selectedIndex].ToolTipText;
             // The tooltip text embeds the full path, so the old path is swapped for the new one in
             // place.
             strinfo = strinfo.Replace(strsrc, strdest);
-            ListV_Ebook.Items[delindex].ToolTipText = strinfo;
+            ListV_Ebook.Items[selectedIndex].ToolTipText = strinfo;
             ListV_Ebook.Refresh();
         }
 
@@ -1574,13 +1574,13 @@ namespace BraneTor
         }
 
         /// <summary>
-        /// delindex keeps its previous value when the selection becomes empty.
+        /// selectedIndex keeps its previous value when the selection becomes empty.
         /// </summary>
         private void ListV_Ebook_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (ListV_Ebook.SelectedItems.Count > 0 && ListV_Ebook.SelectedItems[0] != null)
             {
-                delindex = ListV_Ebook.SelectedItems[0].Index;
+                selectedIndex = ListV_Ebook.SelectedItems[0].Index;
             }
             ListV_Ebook.Refresh();
         }
