@@ -1000,25 +1000,25 @@ namespace BraneTor
         }
         private void USBPort_USBDeviceRemove(object sender, EventArgs e)
         {
-            System.Threading.Thread thead = new System.Threading.Thread(bp.RemoveClientFromUsb);
-            thead.IsBackground = true;
-            thead.Start();
+            System.Threading.Thread thread = new System.Threading.Thread(bp.RemoveClientFromUsb);
+            thread.IsBackground = true;
+            thread.Start();
 
         }
 
         private void USBPort_USBDeviceArrival(object sender, EventArgs e)
         {
-            System.Threading.Thread thead = new System.Threading.Thread(bp.ArrivalClientFromUsb);
-            thead.IsBackground = true;
-            thead.Start();
+            System.Threading.Thread thread = new System.Threading.Thread(bp.ArrivalClientFromUsb);
+            thread.IsBackground = true;
+            thread.Start();
 
         }
 
         private void USBPort_USBDeviceChanged(object sender, EventArgs e)
         {
-            System.Threading.Thread thead = new System.Threading.Thread(bp.GetClientFromUsb);
-            thead.IsBackground = true;
-            thead.Start();
+            System.Threading.Thread thread = new System.Threading.Thread(bp.GetClientFromUsb);
+            thread.IsBackground = true;
+            thread.Start();
 
         }
 
@@ -1226,19 +1226,18 @@ namespace BraneTor
 
         private void DownloadFile(WebBrowserNavigatingEventArgs e,bool GoOnWorking)
         {
-            string tempPath = e.Url.AbsolutePath;
-            string[] tempStr = tempPath.Split('/');
+            string[] segments = e.Url.AbsolutePath.Split('/');
             string id = string.Empty;
             string attachId = string.Empty;
-            for (int i = 0; i < tempStr.Length; i++)
+            for (int i = 0; i < segments.Length; i++)
             {
-                if (tempStr[i].Equals("id"))
+                if (segments[i].Equals("id"))
                 {
-                    id = tempStr[i + 1];
+                    id = segments[i + 1];
                 }
-                if (tempStr[i].Equals("attach_id"))
+                if (segments[i].Equals("attach_id"))
                 {
-                    attachId = tempStr[i + 1];
+                    attachId = segments[i + 1];
                 }
             }
             if (id == string.Empty)
@@ -1250,13 +1249,13 @@ namespace BraneTor
             {
                 System.IO.Directory.CreateDirectory(Configration.Savepath + @"\Download");
             }
-            string Getjson1 = Proxy.WebRequest(e.Url.AbsoluteUri);
+            string response = Proxy.WebRequest(e.Url.AbsoluteUri);
 
             XmlDocument xd = new XmlDocument();
             xd.XmlResolver = null;
             try
             {
-                xd.LoadXml(Getjson1);
+                xd.LoadXml(response);
             }
             catch
             {
