@@ -310,7 +310,7 @@ namespace ApkInstallHelper
             this.Name = "ApkInstallHelper";
             this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
             this.Text = "APK安装器";
-            this.Load += new System.EventHandler(this.Form1_Load);
+            this.Load += new System.EventHandler(this.ApkInstallHelper_Load);
             this.FormClosed += new System.Windows.Forms.FormClosedEventHandler(this.ApkInstallHelper_FormClosed);
             ((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
             this.panel1.ResumeLayout(false);

@@ -134,7 +134,7 @@ namespace ApkInstallHelper
             }
 
         }
-        private void Form1_Load(object sender, EventArgs e)
+        private void ApkInstallHelper_Load(object sender, EventArgs e)
         {
             // A missing file was reported by the constructor, whose Application.Exit does not stop the
             // message loop that starts after it: the window closes here instead.
@@ -186,7 +186,7 @@ namespace ApkInstallHelper
             outputText = Encoding.UTF8.GetString(bytes);
             outputText = outputText.ToLower();
             // GetName must run before GetLabel, which falls back to Lab_Pak.Text. An exception in
-            // any step is caught in Form1_Load and skips all later steps.
+            // any step is caught in ApkInstallHelper_Load and skips all later steps.
             GetVersionName(outputText);
             GetName(outputText);
             GetLabel(outputText);

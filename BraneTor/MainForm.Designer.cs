@@ -121,7 +121,7 @@ namespace BraneTor
             this.Pan_Sdcard.TabIndex = 0;
             this.Pan_Sdcard.MouseLeave += new System.EventHandler(this.Pan_Phone_MouseLeave);
             this.Pan_Sdcard.Paint += new System.Windows.Forms.PaintEventHandler(this.Pan_Sdcard_Paint);
-            this.Pan_Sdcard.MouseHover += new System.EventHandler(this.Pan_Memorry_MouseHover);
+            this.Pan_Sdcard.MouseHover += new System.EventHandler(this.Pan_Sdcard_MouseHover);
             // 
             // Pan_Phone
             // 
@@ -399,7 +399,7 @@ namespace BraneTor
             this.设置ToolStripMenuItem.Name = "设置ToolStripMenuItem";
             this.设置ToolStripMenuItem.Size = new System.Drawing.Size(99, 22);
             this.设置ToolStripMenuItem.Text = "设置";
-            this.设置ToolStripMenuItem.Click += new System.EventHandler(this.asdasToolStripMenuItem_Click);
+            this.设置ToolStripMenuItem.Click += new System.EventHandler(this.设置ToolStripMenuItem_Click);
             // 
             // 意见反馈ToolStripMenuItem1
             // 
@@ -413,7 +413,7 @@ namespace BraneTor
             this.关于ToolStripMenuItem.Name = "关于ToolStripMenuItem";
             this.关于ToolStripMenuItem.Size = new System.Drawing.Size(99, 22);
             this.关于ToolStripMenuItem.Text = "关于";
-            this.关于ToolStripMenuItem.Click += new System.EventHandler(this.驱蚊器ToolStripMenuItem_Click);
+            this.关于ToolStripMenuItem.Click += new System.EventHandler(this.关于ToolStripMenuItem_Click);
             // 
             // Lab_Book
             // 
@@ -669,7 +669,7 @@ namespace BraneTor
             this.TB_ToolsManager.TextCenter = true;
             this.TB_ToolsManager.Textpoint = new System.Drawing.Point(0, 0);
             this.TB_ToolsManager.UnableForeColor = System.Drawing.Color.FromArgb(((int)(((byte)(137)))), ((int)(((byte)(137)))), ((int)(((byte)(137)))));
-            this.TB_ToolsManager.Click += new System.EventHandler(this.TB_FileManager_Click);
+            this.TB_ToolsManager.Click += new System.EventHandler(this.TB_ToolsManager_Click);
             // 
             // Tb_SoftManager
             // 

@@ -719,7 +719,7 @@ namespace BraneTor
 
         }
 
-        private void TB_FileManager_Click(object sender, EventArgs e)
+        private void TB_ToolsManager_Click(object sender, EventArgs e)
         {
             if (ft != FormType.ToolsManager)
             {
@@ -1055,7 +1055,7 @@ namespace BraneTor
             }
         }
 
-        private void Pan_Memorry_MouseHover(object sender, EventArgs e)
+        private void Pan_Sdcard_MouseHover(object sender, EventArgs e)
         {
             Lab_Tittle.Text = "存储卡内存总量:";
             Lab_Sum.Text = AdbHelper.ClientPrememorry.strsdsum;
@@ -1520,7 +1520,7 @@ namespace BraneTor
 
         }
 
-        private void 驱蚊器ToolStripMenuItem_Click(object sender, EventArgs e)
+        private void 关于ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Cms_Mune.Hide();
             AboutSoftWare about = new AboutSoftWare();
@@ -1528,7 +1528,7 @@ namespace BraneTor
             about.ShowDialog();
         }
 
-        private void asdasToolStripMenuItem_Click(object sender, EventArgs e)
+        private void 设置ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             Cms_Mune.Hide();
             GarviLin.Setting setdialog = new GarviLin.Setting();
