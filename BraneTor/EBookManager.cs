@@ -1467,10 +1467,10 @@ namespace BraneTor
         /// </summary>
         void ShowMessage(object o)
         {
-            string mes = (string)o;
-            string[] m = mes.Split(',');
+            string text = (string)o;
+            string[] parts = text.Split(',');
             // Shown on the page's own thread: Mono's forms are not safe on a second UI thread.
-            this.BeginInvoke(new MethodInvoker(() => MessageBox.Show(m[0], m[1])));
+            this.BeginInvoke(new MethodInvoker(() => MessageBox.Show(parts[0], parts[1])));
         }
 
         /// <summary>
