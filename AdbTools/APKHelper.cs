@@ -39,14 +39,14 @@ namespace AdbTools
         /// </summary>
         private static string GetValue(string info, string key)
         {
-            int v1 = info.IndexOf(key);
-            if (v1 < 0)
+            int start = info.IndexOf(key);
+            if (start < 0)
                 return "";
-            int v2 = info.IndexOf("'", v1 + key.Length);
-            int v3 = v2 < 0 ? -1 : info.IndexOf("'", v2 + 1);
-            if (v3 < 0)
+            int open = info.IndexOf("'", start + key.Length);
+            int close = open < 0 ? -1 : info.IndexOf("'", open + 1);
+            if (close < 0)
                 return "";
-            return info.Substring(v2 + 1, v3 - v2 - 1);
+            return info.Substring(open + 1, close - open - 1);
         }
 
         /// <summary>
