@@ -145,8 +145,8 @@ namespace GarviLin
             {
                 if (ShowSystemSoft)
                 {
-                    // The system list gets no check-all box.
-                    CheckAll.Visible = false;
+                    // The system list gets no check-all box; it is hidden on the control's own thread.
+                    this.Invoke(new MethodInvoker(delegate { CheckAll.Visible = false; }));
                     ConnectGetSoftInfo("getInstalledApp:S");
                 }
                 else
@@ -231,8 +231,12 @@ namespace GarviLin
                 SelectedItems.Clear();
             }
             SoftList.Clear();
+            // The ListView and the box are cleared on their own thread, as the rows are added.
+            this.Invoke(new MethodInvoker(delegate
+            {
             listViewPr1.ItemClear();
             CheckAll.Checked = false;
+            }));
             for (int i = 0; i < count; i++)
             {
                 by = new byte[4];

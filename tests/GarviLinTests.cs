@@ -748,6 +748,41 @@ public class GarviLinPhoneTests : PhoneTest
     }
 
     [Fact]
+    public void SoftListReadAgainFromAnotherThreadShowsThePhonesNewList()
+    {
+        Phones.Make("soft2");
+        Phones.Install("soft2", "com.t.alpha");
+        Phones.Install("soft2", "com.t.beta");
+        Phones.Connect("soft2");
+        SettingTools.Configration.Savepath = Phones.Temp();
+        SoftListControl sl = new SoftListControl();
+        Form f = Ui.Host(sl, new Size(719, 467));
+        sl.DefaultIco = new Bitmap(45, 45);
+        sl.ShowSystemSoft = false;
+        sl.StartGetSoftInfo();
+        Assert.Equal(2, sl.listViewPr1.Items.Count);
+        // an app is uninstalled, and the list read again on a thread of its own, as SoftManager.GetSoft does
+        File.Delete(Path.Combine(Phones.Root, "soft2", "apps", "com.t.alpha.apk"));
+        bool check = Control.CheckForIllegalCrossThreadCalls;
+        Control.CheckForIllegalCrossThreadCalls = true;
+        try
+        {
+            foreach (bool system in new[] { false, true })
+            {
+                sl.ShowSystemSoft = system;
+                Thread read = new Thread(sl.StartGetSoftInfo);
+                read.Start();
+                Assert.True(Ui.Pump(() => !read.IsAlive));
+                if (!system) Assert.Equal(new[] { "com.t.beta" }, sl.listViewPr1.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray());
+            }
+        }
+        finally { Control.CheckForIllegalCrossThreadCalls = check; }
+        Assert.Empty(sl.listViewPr1.Items.Cast<ListViewItem>());
+        Assert.False(Ui.Get<Control>(sl, "CheckAll").Visible);
+        f.Close();
+    }
+
+    [Fact]
     public void UnInstallMessageBoxDeletesOnThePhone()
     {
         Phones.Make("del1");
