@@ -226,14 +226,14 @@ namespace GarviLin
 
             // Everything is cleared only after the header has parsed, so a failed connection
             // leaves the previous list in place.
+            // The lists, the ListView and the box are cleared on the control's thread, as the rows are added.
+            this.Invoke(new MethodInvoker(delegate
+            {
             if (SelectedItems != null)
             {
                 SelectedItems.Clear();
             }
             SoftList.Clear();
-            // The ListView and the box are cleared on their own thread, as the rows are added.
-            this.Invoke(new MethodInvoker(delegate
-            {
             listViewPr1.ItemClear();
             CheckAll.Checked = false;
             }));
@@ -274,11 +274,10 @@ namespace GarviLin
                 si.Version = version;
 
                 
-                // The row is added through Invoke so that the ListView is touched on its own
-                // thread. SoftList is appended in the same order as the rows, so SoftList[i]
+                // The row is added and SoftList appended through Invoke, so both are touched on the
+                // control's thread. SoftList is appended in the same order as the rows, so SoftList[i]
                 // describes row i.
-                this.Invoke(new AddListItemHandler(AddItemToListview), new object[] { si });
-                SoftList.Add(si);
+                this.Invoke(new MethodInvoker(delegate { AddItemToListview(si); SoftList.Add(si); }));
             }
             }
             finally

@@ -770,8 +770,16 @@ public class GarviLinPhoneTests : PhoneTest
             foreach (bool system in new[] { false, true })
             {
                 sl.ShowSystemSoft = system;
+                if (!system) sl.SelectedItems.Add(sl.SoftList[0]);
                 Thread read = new Thread(sl.StartGetSoftInfo);
                 read.Start();
+                if (!system)
+                {
+                    // this thread pumps no messages until the read waits for it; till then SoftList and SelectedItems are as they were
+                    Assert.True(SpinWait.SpinUntil(() => (read.ThreadState & System.Threading.ThreadState.WaitSleepJoin) != 0, 10000));
+                    Assert.Equal(2, sl.SoftList.Count);
+                    Assert.Single(sl.SelectedItems);
+                }
                 Assert.True(Ui.Pump(() => !read.IsAlive));
                 if (!system) Assert.Equal(new[] { "com.t.beta" }, sl.listViewPr1.Items.Cast<ListViewItem>().Select(i => i.SubItems[3].Text).ToArray());
             }
