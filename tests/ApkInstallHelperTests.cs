@@ -180,7 +180,8 @@ public class ApkInstallHelperTests : PhoneTest
         t.Start();
         Assert.True(t.Join(30000));
         Assert.Equal(apk + "文件无法打开！", d.GetData("message"));
-        Assert.Equal("", d.GetData("output").ToString());   // the window closed without an error
+        // the window closed without an error; Mono's X11 driver may note its input method setup on stderr at random
+        Assert.Equal("", d.GetData("output").ToString().Replace("Could not set X locale modifiers\n", ""));
         AppDomain.Unload(d);
     }
 }
